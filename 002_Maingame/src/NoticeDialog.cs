@@ -1,0 +1,34 @@
+using UnityEngine;
+
+/// <summary>
+/// A notice with an open/close pair; isActive is what OnOk checks.
+/// </summary>
+public class NoticeDialog : MonoBehaviour {
+	
+	[SerializeField]
+	protected TweenAlpha background;
+
+	[SerializeField]
+	protected SlideAnimation noticeFrame;
+
+	public bool isActive = false;
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	public void showAnimation(){
+		
+		print("showAnimation");
+		// Opening only activates the object. Closing plays the tweens in reverse.
+		gameObject.SetActive(true);
+		isActive = true;
+	}
+
+	public void hideAnimation(){
+		background.PlayReverse();
+		noticeFrame.closeAnimation();
+		isActive = false;
+	}
+}

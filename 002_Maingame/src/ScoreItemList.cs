@@ -1,0 +1,35 @@
+using UnityEngine;
+
+public class ScoreItemList : MonoBehaviour {
+	[SerializeField]
+	protected GameObject prefabItem;
+	
+	/// <summary>
+	/// Each new row sits 55 units below the one before it. The offset uses childCount after
+	/// reparenting, so the first row is at 0.
+	/// </summary>
+	public void AddScoreItem(string text, string option, int score){
+		GameObject bathListItem = (GameObject)Instantiate(prefabItem);
+		ScoreItemFrame scoreItem = bathListItem.GetComponent<ScoreItemFrame>();
+		scoreItem.Label = text;
+		scoreItem.Option = option;
+		scoreItem.Score = score;
+		
+		bathListItem.transform.parent = transform;
+		bathListItem.transform.localScale = Vector3.one;
+		bathListItem.transform.localPosition =  new Vector3(0, -55*(transform.childCount -1), 0);
+	}
+	
+	public void ActivateChild(int pos){
+		// pos must be less than childCount.
+		transform.GetChild(pos).gameObject.SetActive(true);
+	}
+
+	public void SkipAnimation(){
+		for(int i = 0; i < transform.childCount; i++){
+			transform.GetChild(i).gameObject.SetActive(true);
+			// Every row prefab must carry a SlideAnimation.
+			transform.GetChild(i).gameObject.GetComponent<SlideAnimation>().SkipAnimation();
+		}
+	}
+}

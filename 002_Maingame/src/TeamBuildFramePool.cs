@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Pool singleton for team build frames.
+/// </summary>
+public class TeamBuildFramePool : NGUIPool<TeamBuildFramePool>{
+}
