@@ -543,7 +543,7 @@ public class APIManager : SingletonMonoBehaviour<APIManager>
 			result.httpStatus = ext.status;
 			// A non-200 response is reported as FATAL and returned at once. The callback runs
 			// here, and the dialog handling below is skipped for this case.
-			if (result.httpStatus != 200 || ext.GetErrorStr().Length > 0)
+			if (result.httpStatus != System.Net.HttpStatusCode.OK || ext.GetErrorStr().Length > 0)
 			{
 				result.apiStatus = APIResult.STATUS.FATAL;
 				if (resultCallback != null) resultCallback(result);

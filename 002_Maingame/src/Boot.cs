@@ -75,7 +75,7 @@ public class Boot : MonoBehaviour
 		//正常でない場合
         if (ret.apiStatus != APIResult.STATUS.OK && ret.apiStatus != APIResult.STATUS.RETRY)
         {
-			if(SingletonMonoBehaviour<APIManager>.Instance.GetInterruptionStatus() == APIManager.INTERRUPTION_STATUS.NONE)
+			if(SingletonMonoBehaviour<APIManager>.Instance.GetInterruptionStatus() == APIResult.STATUS.OK)
 			{
 				//途中抜け
 				SingletonMonoBehaviour<APIManager>.Instance.OpenFatalErrorDialog ();

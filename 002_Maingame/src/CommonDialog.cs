@@ -143,7 +143,7 @@ public class CommonDialog : SingletonMonoBehaviour<CommonDialog> {
 	public bool CheckUnitBoxExceed(bool isIncludeUnitMax)
 	{
 		// Makes no check while an API interruption is in progress.
-		if (SingletonMonoBehaviour<APIManager>.Instance.GetInterruptionStatus() != APIManager.InterruptionStatus.NONE)
+		if (SingletonMonoBehaviour<APIManager>.Instance.GetInterruptionStatus() != APIResult.STATUS.OK)
 		{
 			return false;
 		}

@@ -207,12 +207,12 @@ public class EventDetailSerialFrame : MonoBehaviour
 
 
   /// <summary>
-  /// Does nothing unless the API manager reports STOP, so no text or button changes are made while
-  /// it is in another interruption state.
+  /// Does nothing while the API manager has an interruption latched, so no text or button changes
+  /// are made then.
   /// </summary>
   private void changeState( SceneState i_state )
   {
-    if (SingletonMonoBehaviour<APIManager>.Instance.GetInterruptionStatus() != APIManager.InterruptionStatus.STOP)
+    if (SingletonMonoBehaviour<APIManager>.Instance.GetInterruptionStatus() != APIResult.STATUS.OK)
     {
       return;
     }

@@ -229,7 +229,7 @@ public class EvolvMaterialFrame : MonoBehaviour
 				});
 				return;
 			}
-			else if ( result.apiStatus != APIResult.STATUS.SUCCESS ) {
+			else if ( result.apiStatus != APIResult.STATUS.OK ) {
 				return;
 			}
 

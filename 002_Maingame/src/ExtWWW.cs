@@ -128,7 +128,7 @@ public class ExtWWW
       if( tmpRetryApi.ContainsKey(urlKey) ) {
           tmpRetryApi.Remove(urlKey);
           if( tmpRetryApi.Count <= 0 ) {
-              if (tmpObjCommonDialog != null && (SingletonMonoBehaviour<APIManager>.Instance.GetInterruptionStatus() == APIManager.Interruption.NO)) {
+              if (tmpObjCommonDialog != null && (SingletonMonoBehaviour<APIManager>.Instance.GetInterruptionStatus() == APIResult.STATUS.OK)) {
                   if (SingletonMonoBehaviour<CommonDialog>.Instance.isCoverContinue) SingletonMonoBehaviour<CommonDialog>.Instance.isCoverContinue = false; //カバー残留フラグをリセット（必要）
               }
               

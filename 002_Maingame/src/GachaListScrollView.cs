@@ -163,7 +163,7 @@ public class GachaListScrollView : MonoBehaviour
 			SingletonMonoBehaviour<APIManager>.Instance.OpenNGDialog(result.apiMessage, () => {});
 			return;
 		}
-		if (result.apiStatus != APIResult.STATUS.SUCCESS) return;
+		if (result.apiStatus != APIResult.STATUS.OK) return;
 		
 		// gacha一覧を取得して設定する
 		List<object> gachaList = (List<object>)result.data["gacha_list"];
@@ -282,13 +282,13 @@ public class GachaListScrollView : MonoBehaviour
 	IEnumerator Start()
 	{
 		// Unit data must be ready before the draw list loads.
-		yield return StartCoroutine(SingletonMonoBehaviour<UnitDataManager>.Instance.WaitForReady());
+		yield return StartCoroutine(SingletonMonoBehaviour<UnitDataManager>.Instance.WaitForReady(null));
 		if (tutorialRoot) {
 			SingletonMonoBehaviour<TutoMenuMain>.Instance.isShowLoadingIndicator = true;
 		} else {
 			// Loading is shown only if the unit box isn't over capacity, because that check may
 			// open its own dialog.
-			if (!SingletonMonoBehaviour<CommonDialog>.Instance.CheckUnitBoxExceed()) {
+			if (!SingletonMonoBehaviour<CommonDialog>.Instance.CheckUnitBoxExceed(false)) {
 				SingletonMonoBehaviour<MenuMain>.Instance.isShowLoadingIndicator = true;
 			}
 		}

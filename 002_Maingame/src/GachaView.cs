@@ -258,12 +258,12 @@ public class GachaView : MonoBehaviour
 
 	public void OnDialogCancel()
 	{
-		SingletonMonoBehaviour<GachaCautionDialog>.Instance.CloseDialog();
+		SingletonMonoBehaviour<CommonDialog>.Instance.CloseDialog();
 	}
 
 	public void responceCallbackMulti(APIResult result)
 	{
-		if (result.apiStatus != APIResult.STATUS.SUCCESS) {
+		if (result.apiStatus != APIResult.STATUS.OK) {
 			SingletonMonoBehaviour<MenuMain>.Instance.HideLoadingIndicator(Defs.LOADING_INDICATOR_TYPE.JERRY);
 		}
 		
@@ -287,7 +287,7 @@ public class GachaView : MonoBehaviour
 			});
 			return;
 		}
-		if (result.apiStatus != APIResult.STATUS.SUCCESS) return;
+		if (result.apiStatus != APIResult.STATUS.OK) return;
 		
 		// json取得
 		Dictionary<string,object> gachaResult = (Dictionary<string,object>)result.data["result"];
@@ -334,7 +334,7 @@ public class GachaView : MonoBehaviour
 
 	public void responceCallbackSingle(APIResult result)
 	{
-		if (result.apiStatus != APIResult.STATUS.SUCCESS) {
+		if (result.apiStatus != APIResult.STATUS.OK) {
 			if (this.isTutoRareGacha) {
 				SingletonMonoBehaviour<TutoMenuMain>.Instance.HideLoadingIndicator(Defs.LOADING_INDICATOR_TYPE.JERRY);
 			} else {
@@ -359,7 +359,7 @@ public class GachaView : MonoBehaviour
 			});
 			return;
 		}
-		if (result.apiStatus != APIResult.STATUS.SUCCESS) return;
+		if (result.apiStatus != APIResult.STATUS.OK) return;
 		
 		// json取得
 		Dictionary<string,object> gachaResult = (Dictionary<string,object>)result.data["result"];

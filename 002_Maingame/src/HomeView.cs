@@ -45,7 +45,7 @@ public class HomeView : MonoBehaviour {
 		// interruption is in progress.
 		if(ret.apiStatus == APIResult.STATUS.DATE_CHANGE)
 		{
-			if(SingletonMonoBehaviour<APIManager>.Instance.GetInterruptionStatus() == APIManager.InterruptionStatus.NONE)
+			if(SingletonMonoBehaviour<APIManager>.Instance.GetInterruptionStatus() == APIResult.STATUS.OK)
 			{
 				SingletonMonoBehaviour<APIManager>.Instance.OpenDateChangeDialog();
 			}
@@ -94,7 +94,7 @@ public class HomeView : MonoBehaviour {
 	
 	void LoadBannerData(APIResult bannerret)
 	{
-		if(bannerret.apiStatus != APIResult.STATUS.SUCCESS) return;
+		if(bannerret.apiStatus != APIResult.STATUS.OK) return;
 		
 
 		// The banner list must be cached before Setup, because BannerRoot reads it from the cache.
@@ -123,7 +123,7 @@ public class HomeView : MonoBehaviour {
 	
 	void LoadPresentData(APIResult presentret)
 	{
-		if(presentret.apiStatus != APIResult.STATUS.SUCCESS) return;
+		if(presentret.apiStatus != APIResult.STATUS.OK) return;
 		
 		_presentList = (List<object>)presentret.data["present_list"];
 		int cnt = _presentList.Count;
@@ -148,7 +148,7 @@ public class HomeView : MonoBehaviour {
 	void LoadFriendData(APIResult friendret)
 	{
 		if(friendret == null ) return;
-		if(friendret.apiStatus != APIResult.STATUS.SUCCESS) return;
+		if(friendret.apiStatus != APIResult.STATUS.OK) return;
 		
 		_applyerList = (List<object>)friendret.data["apply_users"];
 		int cnt = _applyerList.Count;

@@ -10,7 +10,7 @@ public class LayeredThumbnail : MonoBehaviour {
   public int unitid {
     set {
       // Loading runs as a coroutine, so the sprite updates later.
-      StartCoroutine(ResourceManager.SetThumbnail(value, unitThumbnail));
+      StartCoroutine(ResourceManager.SetThumbnail(value, unitThumbnail, null));
     }
   }
 

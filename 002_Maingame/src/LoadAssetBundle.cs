@@ -97,7 +97,7 @@ public class LoadAssetBundle : MonoBehaviour {
 		yield return StartCoroutine(SingletonMonoBehaviour<APIManager>.Instance.GetMyUserInfo( result => { retUser = result; } ));
 
 		// Without user info the tutorial flag is unknown, so the title scene is shown.
-		if(retUser.apiStatus != APIStatus.SUCCESS) {
+		if(retUser.apiStatus != APIResult.STATUS.OK) {
 			// ユーザー情報取得エラー
 			// チュートリアル終了フラグは確認できないので
 			// 一旦、タイトルを表示してもらう

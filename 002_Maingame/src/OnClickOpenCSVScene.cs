@@ -14,7 +14,7 @@ public class OnClickOpenCSVScene : MonoBehaviour
 		var csv = Cache.getInstance().get((Defs.CACHE_KEY)csvCacheKey);
 		if(csv == null) csv = csvAsset.text;
 
-		MenuMain.Scenes scene = isCSV3 ? MenuMain.Scenes.CommanCSV3 : MenuMain.Scenes.CommanCSV;
+		MenuMain.Scenes scene = isCSV3 ? MenuMain.Scenes.CSV3 : MenuMain.Scenes.CSV2;
 		// The scene gets a two-element array: the page title, then the raw CSV text.
 		SingletonMonoBehaviour<MenuMain>.Instance.pushScene(scene, new string[] {pageTitle, (string)csv});
 	}

@@ -32,7 +32,7 @@ public class StageListView : MonoBehaviour {
 	/// it is cleared.
 	/// </summary>
 	private bool exclusiveFlg = false;									//画面が開いている間のボタンを押した時の2重起動フラグ
-	public Defs.QUEST_TYPE type = Defs.QUEST_TYPE.MAIN;					// クエストタイプ
+	public Defs.QUEST_TYPE type = Defs.QUEST_TYPE.NORMAL;					// クエストタイプ
 	private int selectPos = 0;											// 現在選択しているクエストの位置
 	/// <summary>
 	/// Set by OnDestroy, so a reply that arrives after the screen is gone builds nothing.
@@ -85,7 +85,7 @@ public class StageListView : MonoBehaviour {
 			SingletonMonoBehaviour<APIManager>.Instance.OpenNGDialog(result.apiMessage, delegate() {
 			});
 			return;
-		} else if(result.apiStatus != APIResult.STATUS.SUCCEED){
+		} else if(result.apiStatus != APIResult.STATUS.OK){
 			return;
 		}
 		
@@ -157,7 +157,7 @@ public class StageListView : MonoBehaviour {
 		try {
 			// The main quest screen and the special quest screen are found by their object names.
 			// Only a cast error is caught.
-			string screen_name = (type == Defs.QUEST_TYPE.MAIN) ? "Stage" : "StageSpecial";
+			string screen_name = (type == Defs.QUEST_TYPE.NORMAL) ? "Stage" : "StageSpecial";
 			GameObject.Find(screen_name).SendMessage("Open");
 		} catch(System.InvalidCastException e){
 			Lg.e(e.ToString());
@@ -339,7 +339,7 @@ public class StageListView : MonoBehaviour {
 	/// </summary>
 	/// <param name="result">API結果.</param>
 	private void RecoveryActionCallBack(APIResult result) {
-		if (result.apiStatus == APIResult.STATUS.SUCCEED) {
+		if (result.apiStatus == APIResult.STATUS.OK) {
 			Debug.Log ("RecoveryAction Succ");
 			SingletonMonoBehaviour<APIManager>.Instance.ClearUserInfoCache();
 			SingletonMonoBehaviour<UserInfoManager>.Instance.SyncServer();

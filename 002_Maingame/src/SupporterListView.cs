@@ -108,7 +108,7 @@ private void initRoutine() {
 			SingletonMonoBehaviour<APIManager>.Instance.OpenNGDialog(data.apiMessage, delegate() {
 			});
 			return;
-		} else if(data.apiStatus != APIResult.STATUS.SUCCEED){
+		} else if(data.apiStatus != APIResult.STATUS.OK){
 			return;
 		}
 

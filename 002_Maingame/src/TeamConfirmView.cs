@@ -107,13 +107,13 @@ public class TeamConfirmView : MonoBehaviour
 		{
 			//この中が通信リトライのインターフェースになる
 			SingletonMonoBehaviour<APIManager>.Instance.OpenRetryDialog(
-				responceYes: () =>
+				onClickRetry: () =>
 				{
 					//ダイアログを別の場所に持ってくるのが原因かこの行を外すとボタンの連打防止がかからない
 					exclusiveFlg = false;
 					changeScene();
 				},
-				responceNo: () =>
+				onClickCancel: () =>
 				{
 					
 				}
@@ -137,8 +137,8 @@ public class TeamConfirmView : MonoBehaviour
 		{
 			// On NG, swipe and the top widget are restored only after the dialog is closed.
 			SingletonMonoBehaviour<APIManager>.Instance.OpenNGDialog(
-				message: result.apiMessage, 
-				commit:	() => 
+				text: result.apiMessage, 
+				onClickOK:	() => 
 				{
 					exclusiveFlg = false;
 					if(scrollView != null)

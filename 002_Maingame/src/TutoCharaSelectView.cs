@@ -122,7 +122,7 @@ public class TutoCharaSelectView : MonoBehaviour {
 			yield break;
 		}
 		
-		if (userRet.apiStatus == APIResult.STATUS.SUCCESS)
+		if (userRet.apiStatus == APIResult.STATUS.OK)
 		{
 			//カードデッキ初期ID保存
 			PlayerPrefs.SetInt(Defs.TUTO_PLAYER_PREFS_KEY.TUTO_LEADER_ID.ToString(), System.Convert.ToInt32(selectElement));

@@ -46,7 +46,7 @@ public class UnitListView : MonoBehaviour
 
 	// 情報表示フレーム関連
 	List<object> unitList;
-	Defs.SortType currentSortType = Defs.SortType.BY_UNIT_GET;
+	Defs.SortType currentSortType = Defs.SortType.Latest;
 	public bool hasRemoveButton = false; //リストに「ユニットボックスへ」の表示が必要か指定
 	Dictionary<string,object> removeButton;  //「ユニットボックスへ」の情報
 	public InfrormationFrame informationFrame = null;

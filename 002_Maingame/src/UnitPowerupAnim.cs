@@ -191,7 +191,7 @@ public class UnitPowerupAnim : MonoBehaviour
 		} else {
 			// The history chain lets back navigation from the result go through the powerup
 			// screens to the unit list.
-			MenuMain.Instance.pushSceneWithHistory(MenuMain.Scenes.Unit, MenuMain.Scenes.UnitPowerupBase, MenuMain.Scenes.UnitPowerup, MenuMain.Scenes.UnitPowerupResult);
+			MenuMain.Instance.pushSceneWithHistory(new MenuMain.Scenes[] { MenuMain.Scenes.Unit, MenuMain.Scenes.UnitPowerupBase, MenuMain.Scenes.UnitPowerup, MenuMain.Scenes.UnitPowerupResult });
 		}
 	}
 	

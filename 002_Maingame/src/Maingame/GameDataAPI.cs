@@ -422,7 +422,7 @@ namespace Maingame
 
 			// On failure the callback is never called, so the caller only hears of success; errors
 			// go to the fatal dialog.
-			if ((int)resultContinue.apiStatus == (int)APIStatus.OK)
+			if ((int)resultContinue.apiStatus == (int)APIResult.STATUS.OK)
 			{
 				Dictionary<string,object> continue_result = (Dictionary<string,object>)resultContinue.data["result"];
 				// The server's balance after the paid continue replaces the local wallet, with no

@@ -148,7 +148,7 @@ namespace Maingame
 				));
 			// Only a successful post updates encountered units; the scene still changes on
 			// failure.
-			if(quest_game_result.apiStatus == APIResult.Status.Success){
+			if(quest_game_result.apiStatus == APIResult.STATUS.OK){
 				Dictionary<string, object> questGameResult = (Dictionary<string, object>)quest_game_result.data["quest_game_result"]; 
 				List<object> encounteredUnitIds = (List<object>)questGameResult["encountered_unit_list"];
 				SingletonMonoBehaviour<UnitModelManager>.Instance.UpdateUnitDataListInEncounteredUnitIds(encounteredUnitIds);

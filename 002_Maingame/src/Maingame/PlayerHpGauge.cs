@@ -80,12 +80,12 @@ namespace Maingame
 				//	transform.localScale.xとsetWidthを渡して、何割増えたのか減ったのかを計算する
 
 				if(this.transform.localScale.x < setWidth){
-					StartCoroutine( efManager.Play("GaugeHeal",false,this.transform.localScale.x,setWidth,this.transform.position) );
+					StartCoroutine( efManager.Play("GaugeHeal",false,new object[]{this.transform.localScale.x,setWidth,this.transform.position}) );
 					cloneNumberText.SetColor(6);
 					cloneNumberText.SetText("+" + beforNum.ToString());
 				}else if(this.transform.localScale.x > setWidth){
 					//ダメージ時のエフェクト
-					StartCoroutine( efManager.Play("GaugeDamage",false,this.transform.localScale.x,this.transform.position) );
+					StartCoroutine( efManager.Play("GaugeDamage",false,new object[]{this.transform.localScale.x,this.transform.position}) );
 					cloneNumberText.SetColor(1);
 					cloneNumberText.SetText("-" + beforNum.ToString());
 				}

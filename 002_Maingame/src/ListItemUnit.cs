@@ -1,0 +1,37 @@
+using UnityEngine;
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// One unit of UnitListView: the material thumbnail with the value of the current sort order and,
+/// when picked for selling or power-up, its pick number. A tap hands it to the list.
+/// </summary>
+public class ListItemUnit : MaterialButton
+{
+	[SerializeField]
+	protected UILabel sortValue;		// 並び順の値
+	[SerializeField]
+	protected UILabel selectedNumber;	// 選択順
+	[SerializeField]
+	protected GameObject teamMark;		// 編成中
+
+	private UnitListView parent;
+
+	/// <summary>
+	/// Shows the unit at unitData as the parent list currently sorts and selects it.
+	/// </summary>
+	public void SetUnit(Dictionary<string, object> unitData, UnitListView parent)
+	{
+		this.parent = parent;
+		UnitData = unitData;
+		sortValue.text = UnitCollection.UnitStringForSortType(unitData, parent.SortType);
+		object selected;
+		selectedNumber.text = unitData.TryGetValue(UnitListView.LOCAL_KEY_UNIT_SELECTED, out selected) ? Convert.ToString(selected) : string.Empty;
+		teamMark.SetActive(UnitModel.GetIntegerForKey(unitData, "is_team") != 0);
+	}
+
+	void OnClick()
+	{
+		parent.selectUnit(this);
+	}
+}

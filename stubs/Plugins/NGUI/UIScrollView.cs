@@ -1,0 +1,175 @@
+// A replacement for NGUI's UIScrollView, UIGrid and UICenterOnChild. Content positions are the children's centres: drag amount 0 shows the first child, 1 the last.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIScrollView : MonoBehaviour
+{
+	public UIProgressBar verticalScrollBar;
+
+	UIPanel mPanel;
+
+	public UIPanel panel
+	{
+		get
+		{
+			if (mPanel == null) mPanel = GetComponent<UIPanel>();
+			return mPanel;
+		}
+	}
+
+	// No pointer input reaches a scroll view here, so it is never being dragged.
+	public bool isDragging { get { return false; } }
+
+	// Moves the content by the offset: the panel moves and its clip region moves back by as much.
+	public void MoveRelative(Vector3 relative)
+	{
+		transform.localPosition += relative;
+		if (panel != null)
+		{
+			Vector2 co = panel.clipOffset;
+			panel.clipOffset = new Vector2(co.x - relative.x, co.y - relative.y);
+		}
+	}
+
+	// Shows the content's start: the first child at the clip centre.
+	public void ResetPosition()
+	{
+		if (!enabled || !gameObject.activeInHierarchy) return;
+		SetDragAmount(0f, 0f, true);
+	}
+
+	// x runs from the leftmost child (0) to the rightmost (1), y from the top child (0) to the bottom one (1).
+	public void SetDragAmount(float x, float y, bool updateScrollbars)
+	{
+		Vector2 min, max;
+		GetContentRange(out min, out max);
+		Vector2 clip = panel != null ? panel.clipOffset : Vector2.zero;
+		float cx = min.x + x * (max.x - min.x);
+		float cy = max.y - y * (max.y - min.y);
+		MoveRelative(new Vector3(clip.x - cx, clip.y - cy, 0f));
+		if (updateScrollbars) UpdateScrollbars(false);
+	}
+
+	// Moves the content to where the scroll bar points.
+	public void UpdatePosition()
+	{
+		if (verticalScrollBar == null) return;
+		SetDragAmount(0f, verticalScrollBar.value, false);
+		UpdateScrollbars(true);
+	}
+
+	// Sets the scroll bar to the current drag amount.
+	public void UpdateScrollbars(bool recalculateBounds)
+	{
+		if (verticalScrollBar == null || panel == null) return;
+		Vector2 min, max;
+		GetContentRange(out min, out max);
+		float span = max.y - min.y;
+		verticalScrollBar.value = span > 0f ? (max.y - panel.clipOffset.y) / span : 0f;
+	}
+
+	void GetContentRange(out Vector2 min, out Vector2 max)
+	{
+		min = max = Vector2.zero;
+		bool first = true;
+		foreach (Transform child in transform)
+		{
+			if (!child.gameObject.activeSelf) continue;
+			Vector3 p = child.localPosition;
+			if (first)
+			{
+				min = max = p;
+				first = false;
+				continue;
+			}
+			min = new Vector2(Mathf.Min(min.x, p.x), Mathf.Min(min.y, p.y));
+			max = new Vector2(Mathf.Max(max.x, p.x), Mathf.Max(max.y, p.y));
+		}
+	}
+}
+
+public class UIGrid : MonoBehaviour
+{
+	public enum Arrangement
+	{
+		Horizontal,
+		Vertical,
+	}
+
+	public Arrangement arrangement = Arrangement.Horizontal;
+	public float cellWidth = 200f;
+	public float cellHeight = 200f;
+	// Cells per line; 0 puts every child on one line.
+	public int maxPerLine = 0;
+	public bool sorted = false;
+
+	// Lays the active children out in cells, in sibling order or by name when sorted.
+	public void Reposition()
+	{
+		List<Transform> list = new List<Transform>();
+		foreach (Transform child in transform)
+		{
+			if (child.gameObject.activeSelf) list.Add(child);
+		}
+		if (sorted) list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
+
+		int x = 0, y = 0;
+		foreach (Transform t in list)
+		{
+			float z = t.localPosition.z;
+			t.localPosition = arrangement == Arrangement.Horizontal
+				? new Vector3(cellWidth * x, -cellHeight * y, z)
+				: new Vector3(cellWidth * y, -cellHeight * x, z);
+			if (++x >= maxPerLine && maxPerLine > 0)
+			{
+				x = 0;
+				++y;
+			}
+		}
+	}
+}
+
+// Centres a child in the scroll view at once (NGUI springs there).
+public class UICenterOnChild : MonoBehaviour
+{
+	UIScrollView FindScrollView()
+	{
+		for (Transform t = transform; t != null; t = t.parent)
+		{
+			UIScrollView sv = t.GetComponent<UIScrollView>();
+			if (sv != null) return sv;
+		}
+		return null;
+	}
+
+	public void CenterOn(Transform target)
+	{
+		UIScrollView sv = FindScrollView();
+		if (sv == null || sv.panel == null || target == null) return;
+		Vector3 p = Vector3.zero;
+		for (Transform t = target; t != null && t != sv.transform; t = t.parent) p += t.localPosition;
+		Vector2 clip = sv.panel.clipOffset;
+		sv.MoveRelative(new Vector3(clip.x - p.x, clip.y - p.y, 0f));
+	}
+
+	// Centres the active child nearest to the clip centre.
+	public void Recenter()
+	{
+		UIScrollView sv = FindScrollView();
+		if (sv == null || sv.panel == null) return;
+		Vector2 clip = sv.panel.clipOffset;
+		Transform closest = null;
+		float best = float.MaxValue;
+		foreach (Transform child in transform)
+		{
+			if (!child.gameObject.activeSelf) continue;
+			float d = Vector2.Distance(child.localPosition, clip);
+			if (d < best)
+			{
+				best = d;
+				closest = child;
+			}
+		}
+		if (closest != null) CenterOn(closest);
+	}
+}
