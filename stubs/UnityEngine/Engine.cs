@@ -14,6 +14,7 @@ namespace UnityEngine
 		static readonly List<Pending> invokes = new List<Pending>();
 		static readonly List<Pending> destroys = new List<Pending>();
 		static readonly List<Pending> loads = new List<Pending>();
+		internal static bool LoadsPending { get { return loads.Count > 0; } }
 		static readonly List<MonoBehaviour> deferred = new List<MonoBehaviour>();
 		static int deferDepth;
 		static List<GameObject> building;	// objects made while a scene builder runs
@@ -436,7 +437,7 @@ namespace UnityEngine
 		}
 
 		/// Gives each null public or [SerializeField] field whose type is a UnityEngine.Object type from another assembly a blank placeholder.
-		static void FillPlaceholders(Component c)
+		internal static void FillPlaceholders(Component c)
 		{
 			Assembly own = c.GetType().Assembly;
 			if (own == typeof(Object).Assembly) return;
@@ -446,9 +447,17 @@ namespace UnityEngine
 					if (f.GetValue(c) != null) continue;
 					Type ft = f.FieldType;
 					if (ft.IsArray) {
-						if (Outside(ft.GetElementType(), own)) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+						if (Outside(ft.GetElementType(), own)) {
+							Array a = Array.CreateInstance(ft.GetElementType(), 1);
+							a.SetValue(Placeholder(ft.GetElementType(), f.Name + "0", c.go), 0);
+							f.SetValue(c, a);
+						}
 					} else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) {
-						if (Outside(ft.GetGenericArguments()[0], own)) f.SetValue(c, Activator.CreateInstance(ft));
+						if (Outside(ft.GetGenericArguments()[0], own)) {
+							var list = (System.Collections.IList)Activator.CreateInstance(ft);
+							list.Add(Placeholder(ft.GetGenericArguments()[0], f.Name + "0", c.go));
+							f.SetValue(c, list);
+						}
 					} else if (Outside(ft, own)) {
 						Object p = Placeholder(ft, f.Name, c.go);
 						if (p != null) f.SetValue(c, p);

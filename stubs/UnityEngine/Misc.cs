@@ -34,7 +34,16 @@ namespace UnityEngine
 			if (loaded.TryGetValue(key, out o) && o) return o;
 			o = Blank(path.Substring(path.LastIndexOf('/') + 1), type);
 			Action<GameObject> fill;
-			if (o is GameObject && StandIn.Prefabs != null && StandIn.Prefabs.TryGetValue(path, out fill)) fill((GameObject)o);
+			if (o is GameObject && StandIn.Prefabs != null && StandIn.Prefabs.TryGetValue(path, out fill)) {
+				Engine.makingAsset = true;
+				try {
+					fill((GameObject)o);
+					foreach (GameObject g in Engine.Subtree((GameObject)o))
+						foreach (Component c in g.comps.ToArray()) Engine.FillPlaceholders(c);
+				} finally {
+					Engine.makingAsset = false;
+				}
+			}
 			return loaded[key] = o;
 		}
 		public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }

@@ -5,15 +5,16 @@
 //                                                  [SerializeField] field of their components whose type is a UnityEngine.Object type from another
 //                                                  assembly than the component's class gets a blank placeholder (GameObject or Component type: a new
 //                                                  child GameObject named after the field, holding that component; TextAsset/AudioClip/Texture/
-//                                                  Material/Sprite...: a blank asset; null arrays / List<T> of such types: empty). Then SceneLoaded
+//                                                  Material/Sprite...: a blank asset; null arrays / List<T> of such types: one such placeholder). Then SceneLoaded
 //                                                  fires, then Awake and OnEnable run for all new components.
-//   Dictionary<string, Action<GameObject>> StandIn.Prefabs   optional: Resources path -> fills the blank template that Resources.Load returns
+//   Dictionary<string, Action<GameObject>> StandIn.Prefabs   optional: Resources path -> fills the blank template that Resources.Load returns, then its null outside-typed fields get placeholders as in a scene
 //                                                  (add components to it; templates get no messages; Instantiate copies them).
 //   event Action<string, bool> StandIn.SceneLoaded (name, additive) after a scene is built (also for names not in the table).
 //   float StandIn.FrameTime = 1/30                 virtual seconds per frame.
 //   string StandIn.PlayerPrefsFile                 file that PlayerPrefs.Save writes and the first PlayerPrefs access reads (null: memory only).
 //   string StandIn.PersistentDataPath              Application.persistentDataPath (null: a folder under the temp folder).
 //   bool StandIn.QuitRequested                     set by Application.Quit.
+//   bool StandIn.Busy                              true while a WWW is in flight or a scene load is pending.
 //   void StandIn.Frame()                           one frame: WWW answers that arrived, pending scene loads, Start, Update, coroutines, invokes,
 //                                                  LateUpdate, end-of-frame destroys, one-frame input cleared; waits (real time, up to FrameTime) for
 //                                                  a WWW in flight; then time advances by FrameTime.
@@ -48,6 +49,8 @@ namespace UnityEngine
 			Action<string, bool> handler = SceneLoaded;
 			if (handler != null) handler(name, additive);
 		}
+
+		public static bool Busy { get { return WWW.AnyInFlight || Engine.LoadsPending; } }
 
 		public static void Frame() { Engine.RunFrame(); }
 

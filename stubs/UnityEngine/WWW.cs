@@ -106,6 +106,8 @@ namespace UnityEngine
 			}
 		}
 
+		internal static bool AnyInFlight { get { lock (gate) return inFlight.Count > 0; } }
+
 		/// At a frame end: waits up to ms (real time) while requests are in flight and none has finished yet.
 		internal static void WaitForAny(int ms)
 		{

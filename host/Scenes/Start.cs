@@ -1,0 +1,54 @@
+using UnityEngine;
+using static Scene;
+
+/// <summary>The scenes of the start: Title, Boot, LoadAssetBundle, Maintenance, and Home with MenuMain.</summary>
+public static partial class Scenes
+{
+	static void RegisterStart()
+	{
+		StandIn.Scenes["Title"] = () => {
+			Common();
+			Audio();
+			Obj<Title>("Title");
+			Obj<TitleFlick>("TitleFlick");
+		};
+		StandIn.Scenes["Boot"] = () => {
+			Common();
+			var boot = Obj<Boot>("Boot");
+			boot.gameObject.AddComponent<UserCreate>();
+			boot.ObjUnitDataManager = Obj<UnitDataManager>("UnitDataManager", null, false).gameObject;
+			boot.ObjUnitDataManager.AddComponent<UnitModelManager>();
+			boot.ObjUserInfoManager = Obj<UserInfoManager>("UserInfoManager", null, false).gameObject;
+		};
+		StandIn.Scenes["LoadAssetBundle"] = () => {
+			Common();
+			Obj<LoadAssetBundle>("LoadAssetBundle");
+		};
+		StandIn.Scenes["Maintenance"] = () => {
+			Common();
+			Obj<Maintenance>("Maintenance");
+		};
+		StandIn.Scenes["Home"] = () => {
+			Common();
+			MenuRoot();
+			Screen("Home").AddComponent<HomeView>();
+		};
+	}
+
+	/// The menu root that loads the menu screens additively, with its frame (background, header, footer, telop).
+	static void MenuRoot()
+	{
+		var menu = Obj<MenuMain>("MenuMain");
+		menu.framePrefab = Prefab("MenuFrame", go => {
+			var frame = go.AddComponent<MenuFrame>();
+			frame.header = Obj<Header>("Header", go).gameObject;
+			frame.header.AddComponent<SlideAnimation>();
+			frame.footer = Obj<SlideAnimation>("Footer", go).gameObject;
+			frame.telop = Obj<Telop>("Telop", go);
+			frame.telop.marqueeText = Obj<Marquee>("Marquee", frame.telop.gameObject);
+			EventDelegate.Set(frame.telop.marqueeText.gameObject.AddComponent<TweenPosition>().onFinished, frame.telop.marqueeText.nextAnimation);
+			frame.loadingIndicator = new System.Collections.Generic.List<GameObject> { Obj("Loading0", go, false), Obj("Loading1", go, false) };
+		});
+		menu.particlePrefab = Prefab("Particle", go => { });
+	}
+}

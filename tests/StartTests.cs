@@ -1,0 +1,252 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+/// The start (jobs 1–5): boot and login against the game server stand-in, the next-scene choice,
+/// APIManager's answers to errors, ExtWWW's signing and retry ids, Title and Maintenance.
+public class StartTests : IDisposable
+{
+	readonly List<IDisposable> servers = new List<IDisposable>();
+
+	public StartTests()
+	{
+		StandIn.PlayerPrefsFile = null;
+		StandIn.Reset();
+		User.ResetUserId();
+		User.ResetUserKey();
+		Cache.getInstance().clear();
+		CacheExp.getInstance().clear();
+		if (StandIn.Scenes.Count == 0) Scenes.Register();
+	}
+
+	public void Dispose()
+	{
+		foreach (IDisposable s in servers) s.Dispose();
+		StandIn.Reset();
+	}
+
+	/// Starts the game server stand-in, with the data files of overrides (action -> JSON) searched first.
+	string Server(Dictionary<string, string> overrides = null)
+	{
+		int port = FreePort();
+		string dir = Path.Combine(Path.GetTempPath(), "start-tests-" + port);
+		Directory.CreateDirectory(dir);
+		if (overrides != null)
+			foreach (var o in overrides) File.WriteAllText(Path.Combine(dir, o.Key + ".json"), o.Value);
+		var info = new ProcessStartInfo("mono", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GameServer.exe") + " " + port) {
+			UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardInput = true,
+		};
+		info.EnvironmentVariables["GAME_SERVER_DATA"] = dir;
+		var p = Process.Start(info);
+		servers.Add(new Killer(p));
+		string line;
+		while ((line = p.StandardOutput.ReadLine()) != null && !line.StartsWith("listening")) { }
+		string url = "http://127.0.0.1:" + port;
+		Program.Configure(url);
+		return url;
+	}
+
+	class Killer : IDisposable
+	{
+		readonly Process p;
+		public Killer(Process p) { this.p = p; }
+		public void Dispose() { try { p.Kill(); } catch (InvalidOperationException) { } p.Dispose(); }
+	}
+
+	static int FreePort()
+	{
+		var l = new TcpListener(IPAddress.Loopback, 0);
+		l.Start();
+		int port = ((IPEndPoint)l.LocalEndpoint).Port;
+		l.Stop();
+		return port;
+	}
+
+	static void Load(string scene)
+	{
+		Application.LoadLevel(scene);
+		StandIn.Frames(2);
+	}
+
+	static void ReachScene(string scene)
+	{
+		StandIn.RunUntil(() => Application.loadedLevelName == scene, 3000);
+		Assert.Equal(scene, Application.loadedLevelName);
+	}
+
+	static string DialogText()
+	{
+		var dialog = (CommonDialog)UnityEngine.Object.FindObjectOfType(typeof(CommonDialog));
+		string text = dialog == null || !dialog.gameObject.activeInHierarchy ? null : ((UILabel)Scene.Get(dialog, "textOnlyContent")).text;
+		return string.IsNullOrEmpty(text) ? null : text;
+	}
+
+	[Fact]
+	public void FirstStartRegistersAndReachesHomeAndASecondStartKeepsTheUser()
+	{
+		Server();
+		Load("Title");
+		GameObject.Find("Title").SendMessage("pushStart");
+		ReachScene("Home");
+		Assert.Equal("100001", User.GetUserId());
+		Assert.Equal("k7Q2m9X4p1Z8r5T3", User.GetUserKey());
+		string authCode = PlayerPrefs.GetString("AUTH_CODE");
+		Assert.Equal("100001", CryptAES.getDecryptString(authCode));
+
+		Load("Boot");
+		ReachScene("Home");
+		Assert.Equal(authCode, PlayerPrefs.GetString("AUTH_CODE"));
+	}
+
+	[Fact]
+	public void BootGoesToASuspendedBattleAndToTheTutorialWhileItIsUncleared()
+	{
+		Server();
+		Load("Boot");
+		ReachScene("Home");
+		EncryptPlayerPrefs.SetString(Defs.PLAYER_PREFS_KEY.MAINGAME_CONF.ToString(), "{\"quest_id\":1}");
+		Load("Boot");
+		ReachScene("MainGameBoot");
+
+		Server(new Dictionary<string, string> {
+			{ "user-get_user_info", File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../stubs/GameServer/data/variants/tutorial/user-get_user_info.json")) },
+		});
+		Load("Boot");
+		ReachScene("TutoRule");
+	}
+
+	[Fact]
+	public void BootOpensTheFatalDialogWhenRegistrationFails()
+	{
+		Program.Configure("http://127.0.0.1:" + FreePort());
+		Load("Boot");
+		StandIn.RunUntil(() => DialogText() != null, 600);
+		Assert.Equal("", User.GetUserId());
+		Assert.Equal("Boot", Application.loadedLevelName);
+		Assert.Contains("タイトル画面に戻ります", DialogText());
+	}
+
+	[Fact]
+	public void ApiManagerAnswersMaintenanceRetryAndFatal()
+	{
+		// MAINTENANCE: the Maintenance scene shows the server's message.
+		Server(new Dictionary<string, string> {
+			{ "common-get_boot_info", "{\"api_status\":\"MAINTENANCE\",\"api_message\":\"until 15:00\"}" },
+			{ "common-get_maintenance_status", "{\"api_status\":\"MAINTENANCE\",\"api_message\":\"until 15:00\"}" },
+		});
+		Load("Boot");
+		ReachScene("Maintenance");
+		StandIn.Frames(60);
+		Assert.Equal("until 15:00", GameObject.Find("Maintenance").GetComponent<Maintenance>().LblTime.text);
+
+		// A body that is not JSON is FATAL: the fatal dialog.
+		using (var answer = new Answer("<html>busy</html>"))
+		{
+			Program.Configure(answer.Url);
+			Load("Home");
+			APIResult got = null;
+			var api = APIManager.Instance;
+			api.StartCoroutine(api.GetMaintenanceStatus(r => got = r));
+			StandIn.RunUntil(() => got != null, 600);
+			Assert.Equal(APIResult.STATUS.FATAL, got.apiStatus);
+			Assert.Equal(APIResult.STATUS.FATAL, api.GetInterruptionStatus());
+			StandIn.Frames(2);
+			Assert.Contains("タイトル画面に戻ります", DialogText());
+		}
+
+		// No server: RETRY, and requestWithRetry opens the retry dialog.
+		Program.Configure("http://127.0.0.1:" + FreePort());
+		Load("Home");
+		APIResult retried = null;
+		APIManager.Instance.StartCoroutine(APIManager.Instance.GetMyUserInfo(r => retried = r));
+		StandIn.RunUntil(() => DialogText() != null, 600);
+		Assert.Null(retried);
+		Assert.Contains("電波の良い所で再度お試しください", DialogText());
+	}
+
+	[Fact]
+	public void ExtWwwSignsEachRequestAndResendsARetryWithItsTransactionId()
+	{
+		PlayerPrefs.SetString("AUTH_CODE", CryptAES.getEncryptString("100001"));
+		PlayerPrefs.SetString("AUTH_KEY", CryptAES.getEncryptString("k7Q2m9X4p1Z8r5T3"));
+		using (var answer = new Answer("{}"))
+		{
+			var host = new GameObject("host").AddComponent<EndEffect>();
+			var ext = new ExtWWW();
+			var retry = new Dictionary<string, string> { { answer.Url + "/?jb=x", "20200101000000" } };
+			Cache.getInstance().set(Defs.CACHE_KEY.RETRY_API, retry);
+			host.StartCoroutine(ext.AddAuthcodeWWW(answer.Url + "/?jb=x", new Dictionary<string, string> { { "id", "7" } }, true));
+			StandIn.RunUntil(() => answer.Requests.Count > 0, 600);
+			StandIn.Frames(3);
+
+			HttpListenerRequest sent = answer.Requests[0];
+			Assert.EndsWith("tran_id=20200101000000", sent.RawUrl);
+			Assert.Null(Cache.getInstance().get(Defs.CACHE_KEY.RETRY_API));
+			string code = CryptAES.getDecryptString(sent.Headers["X_AUTH_CODE"]);
+			Assert.Matches("^[0-9]{4}100001$", code);
+			Assert.Equal(code, CryptAES.getDecryptStringKey(sent.Headers["X_AUTH_TOKEN"], "k7Q2m9X4p1Z8r5T3"));
+			Assert.Equal("a1.0.4", sent.Headers["X_VERSION_CODE"]);
+			Assert.Equal("id=7", answer.Bodies[0]);
+			Assert.Equal(HttpStatusCode.OK, ext.status);
+
+			// A first call that allows retry stores a fresh id under its URL while it is in flight.
+			host.StartCoroutine(ext.AddAuthcodeWWW(answer.Url + "/?jb=y", null, true));
+			var stored = (Dictionary<string, string>)Cache.getInstance().get(Defs.CACHE_KEY.RETRY_API);
+			Assert.Matches("^[0-9]{14}$", stored[answer.Url + "/?jb=y"]);
+		}
+	}
+
+	[Fact]
+	public void TitleHidesContactWithoutAUserAndMaintenanceReturnsToTitleWhenOver()
+	{
+		Server();
+		Load("Title");
+		Title title = GameObject.Find("Title").GetComponent<Title>();
+		Assert.False(title.ObjContactButton.activeSelf);
+		Assert.Equal("Ver1.0.4", title.LblVersion.text);
+
+		PlayerPrefs.SetString("AUTH_CODE", CryptAES.getEncryptString("100001"));
+		PlayerPrefs.SetString("AUTH_KEY", CryptAES.getEncryptString("k7Q2m9X4p1Z8r5T3"));
+		Load("Maintenance");
+		ReachScene("Title");
+		Assert.True(GameObject.Find("Title").GetComponent<Title>().ObjContactButton.activeSelf);
+	}
+
+	/// A one-answer HTTP server on loopback that records what it was sent.
+	sealed class Answer : IDisposable
+	{
+		readonly HttpListener listener = new HttpListener();
+		public readonly string Url;
+		public readonly List<HttpListenerRequest> Requests = new List<HttpListenerRequest>();
+		public readonly List<string> Bodies = new List<string>();
+
+		public Answer(string body)
+		{
+			Url = "http://127.0.0.1:" + FreePort();
+			listener.Prefixes.Add(Url + "/");
+			listener.Start();
+			new Thread(() => {
+				try {
+					while (true)
+					{
+						HttpListenerContext c = listener.GetContext();
+						using (var r = new StreamReader(c.Request.InputStream)) Bodies.Add(r.ReadToEnd());
+						Requests.Add(c.Request);
+						byte[] b = Encoding.UTF8.GetBytes(body);
+						c.Response.OutputStream.Write(b, 0, b.Length);
+						c.Response.Close();
+					}
+				} catch (Exception) { }
+			}) { IsBackground = true }.Start();
+		}
+
+		public void Dispose() { listener.Close(); }
+	}
+}
