@@ -22,9 +22,9 @@ namespace Maingame
 		private const string SAVE_KEY_SKILL_TURN = "now_skill_turn";
 		private const string SAVE_KEY_TEAM_HP = "team_now_hp";
 
-		// スキル強度（エフェクト用）
-		private const float SKILL_RATE_MIDDLE = 2f;
-		private const float SKILL_RATE_LARGE = 5f;
+		// スキルダメージの強さ（エフェクト用）
+		private const int SKILL_DAMAGE_MIDDLE = 500;
+		private const int SKILL_DAMAGE_LARGE = 2000;
 
 		[SerializeField] private GameObject objPlayer;			// Player プレハブ
 		[SerializeField] private GameObject objEnemy;			// Enemy プレハブ
@@ -67,8 +67,8 @@ namespace Maingame
 		private float turnStarAttackRate;
 		private float dropVanishRecoverRate;
 		private float turnDropVanishRecoverRate;
-		private int reduceDamagePercent;
-		private int turnReduceDamagePercent;
+		private float reduceDamageRate;
+		private float turnReduceDamageRate;
 
 		private void Awake()
 		{
@@ -352,11 +352,12 @@ namespace Maingame
 		}
 
 		/// <summary>
-		/// Damage to one enemy: element rate, then its defence; at least 1.
+		/// Damage to one enemy: element rate, its defence, then its damage cut; at least 1.
 		/// </summary>
 		private static int CalcDamage(int attack, int element, Enemy enemy)
 		{
-			return Mathf.Max(1, (int)(attack * GetElementRate(element, enemy.Element)) - enemy.Defence);
+			int damage = (int)(attack * GetElementRate(element, enemy.Element)) - enemy.Defence;
+			return Mathf.Max(1, (int)(damage * (1f - enemy.ReduceDamageRate)));
 		}
 
 		private int TotalHp()
@@ -607,8 +608,9 @@ namespace Maingame
 		}
 
 		/// <summary>
-		/// Defense skills, then each enemy whose countdown ran out uses its skill (if a skill action
-		/// passes its condition) or attacks, and starts its countdown again.
+		/// Defense skills, then each enemy whose countdown ran out tries its skills in order (each
+		/// with its skill_exec_per percent; one that runs an action is the turn's action) or attacks,
+		/// and starts its countdown again.
 		/// </summary>
 		private IEnumerator EnemyAttackExec()
 		{
@@ -619,14 +621,17 @@ namespace Maingame
 					continue;
 				}
 				enemySkillInvoked = false;
-				if (enemy.Skill != null) {
-					actingEnemy = enemy;
-					yield return StartCoroutine(skillManager.EnemySkillExecute(enemy.Skill));
-					actingEnemy = null;
-					if (enemySkillInvoked) {
-						yield return new WaitForSeconds(GameCommonConf.ENEMY_SKILL_WAIT);
+				actingEnemy = enemy;
+				foreach (Dictionary<string, object> skill in enemy.Skills) {
+					if (UnityEngine.Random.Range(0, 100) < Convert.ToInt32(skill[DefsJson_Gacha.JSON_KEY_MAINGAME_ENEMY_SKILL_EXEC_PER])) {
+						yield return StartCoroutine(skillManager.EnemySkillExecute(skill));
+						if (enemySkillInvoked) {
+							yield return new WaitForSeconds(GameCommonConf.ENEMY_SKILL_WAIT);
+							break;
+						}
 					}
 				}
+				actingEnemy = null;
 				if (!enemySkillInvoked) {
 					enemy.AttackAction();
 					yield return new WaitForSeconds(GameCommonConf.ENEMY_ATTACK_ACTION_TIME);
@@ -640,14 +645,13 @@ namespace Maingame
 				}
 			}
 
-			turnReduceDamagePercent = 0;
+			turnReduceDamageRate = 0f;
 			enemyAttackEnd = true;
 		}
 
 		private void DamagePlayer(int attack)
 		{
-			int reduce = Mathf.Min(100, reduceDamagePercent + turnReduceDamagePercent);
-			int damage = attack * (100 - reduce) / 100;
+			int damage = (int)(attack * Math.Max(0f, 1f - reduceDamageRate - turnReduceDamageRate));
 			PlayerHp = Mathf.Max(0, PlayerHp - damage);
 			playerHpGauge.SetHp(PlayerHp);
 			AreaManager.ViewShakeByPlayerEnemy(0.1f, 0.3f);
@@ -655,22 +659,28 @@ namespace Maingame
 		#endregion
 
 		#region スキル
-		// アクションの値: "rate", "percent", "turn", "damage", "element" (0 or 999 = every element),
-		// "target" ("all" for every enemy), "condition_value" (for the conditions)
-		private static float GetActionFloat(Dictionary<string, object> action, string key)
+		// アクションの値: "rate" (multiplier, or the fraction for recovery and damage cut), "value"
+		// (damage, turns), "element" (0 or 999 = every element); a condition's threshold is under
+		// the condition's own name ("probability", "star_count", "vanish_count").
+		private static float GetRate(Dictionary<string, object> action)
 		{
-			return Convert.ToSingle(action[key]);
+			return Convert.ToSingle(action["rate"]);
 		}
 
-		private static int GetActionInt(Dictionary<string, object> action, string key)
+		private static int GetValue(Dictionary<string, object> action, string key)
 		{
 			return Convert.ToInt32(action[key]);
 		}
 
-		private static bool IsElementTarget(Dictionary<string, object> action, int element)
+		private static int GetElement(Dictionary<string, object> action)
 		{
 			object value;
-			int target = action.TryGetValue("element", out value) ? Convert.ToInt32(value) : 0;
+			return action.TryGetValue("element", out value) ? Convert.ToInt32(value) : 0;
+		}
+
+		private static bool IsElementTarget(Dictionary<string, object> action, int element)
+		{
+			int target = GetElement(action);
 			return target == 0 || target == GameCommonConf.PANEL_SKILL_ALL || target == element;
 		}
 
@@ -693,17 +703,17 @@ namespace Maingame
 
 		public bool SkillCheckProbability(Dictionary<string, object> action)
 		{
-			return UnityEngine.Random.Range(0, 100) < GetActionInt(action, "condition_value");
+			return UnityEngine.Random.Range(0, 100) < GetValue(action, "probability");
 		}
 
 		public bool SkillCheckStarCount(Dictionary<string, object> action)
 		{
-			return starCount >= GetActionInt(action, "condition_value");
+			return starCount >= GetValue(action, "star_count");
 		}
 
 		public bool SkillCheckVanishCount(Dictionary<string, object> action)
 		{
-			return vanishCount >= GetActionInt(action, "condition_value");
+			return vanishCount >= GetValue(action, "vanish_count");
 		}
 
 		/// <summary>
@@ -711,7 +721,7 @@ namespace Maingame
 		/// </summary>
 		public IEnumerator SkillAttackParamUp(Dictionary<string, object> action)
 		{
-			float rate = GetActionFloat(action, "rate");
+			float rate = GetRate(action);
 			if (actingEnemy != null) {
 				actingEnemy.Attack = (int)(actingEnemy.Attack * rate);
 			} else if (IsPermanent(action)) {
@@ -735,7 +745,7 @@ namespace Maingame
 		/// </summary>
 		public IEnumerator SkillHpParamUp(Dictionary<string, object> action)
 		{
-			float rate = GetActionFloat(action, "rate");
+			float rate = GetRate(action);
 			foreach (Player player in players.Values) {
 				if (IsElementTarget(action, player.ElementMain)) {
 					player.Hp = (int)(player.Hp * rate);
@@ -752,7 +762,7 @@ namespace Maingame
 
 		public IEnumerator SkillRecoverParamUp(Dictionary<string, object> action)
 		{
-			float rate = GetActionFloat(action, "rate");
+			float rate = GetRate(action);
 			if (IsPermanent(action)) {
 				foreach (Player player in players.Values) {
 					if (IsElementTarget(action, player.ElementMain)) {
@@ -766,25 +776,28 @@ namespace Maingame
 		}
 
 		/// <summary>
-		/// 被ダメージ軽減 (percent); a non-permanent one lasts until the end of the next enemy turn.
+		/// 被ダメージ軽減 by the fraction "rate"; a non-permanent one lasts until the end of the next
+		/// enemy turn (an acting enemy: its own damage cut).
 		/// </summary>
 		public IEnumerator SkillReduceDamagePercent(Dictionary<string, object> action)
 		{
-			int percent = GetActionInt(action, "percent");
-			if (IsPermanent(action)) {
-				reduceDamagePercent = Mathf.Max(reduceDamagePercent, percent);
+			float rate = GetRate(action);
+			if (actingEnemy != null) {
+				actingEnemy.ReduceDamageRate = Math.Max(actingEnemy.ReduceDamageRate, rate);
+			} else if (IsPermanent(action)) {
+				reduceDamageRate = Math.Max(reduceDamageRate, rate);
 			} else {
-				turnReduceDamagePercent = Mathf.Max(turnReduceDamagePercent, percent);
+				turnReduceDamageRate = Math.Max(turnReduceDamageRate, rate);
 			}
 			yield return null;
 		}
 
 		/// <summary>
-		/// スター攻撃アップ: each star panel vanished adds rate to the attack multiplier.
+		/// スター攻撃アップ: each star panel vanished adds rate - 1 to the attack multiplier.
 		/// </summary>
 		public IEnumerator SkillStarAttackParamUp(Dictionary<string, object> action)
 		{
-			float rate = GetActionFloat(action, "rate");
+			float rate = GetRate(action) - 1f;
 			if (IsPermanent(action)) {
 				starAttackRate = Math.Max(starAttackRate, rate);
 			} else {
@@ -798,7 +811,7 @@ namespace Maingame
 		/// </summary>
 		public IEnumerator SkillDropVanishRecover(Dictionary<string, object> action)
 		{
-			float rate = GetActionFloat(action, "rate");
+			float rate = GetRate(action);
 			if (IsPermanent(action)) {
 				dropVanishRecoverRate = Math.Max(dropVanishRecoverRate, rate);
 			} else {
@@ -813,17 +826,17 @@ namespace Maingame
 		}
 
 		/// <summary>
-		/// Skill damage: the player's attack times rate in its main element, on the locked-on (or
-		/// first) enemy, or on every enemy with "target" "all". An acting enemy hits the party with
-		/// its attack times rate.
+		/// Skill damage "value" in "element" (else the player's main element) on the locked-on (or
+		/// first) enemy, or on every enemy with "target" "all". An acting enemy deals "value" to the
+		/// party.
 		/// </summary>
 		public IEnumerator SkillSimpleDamage(Player player, Dictionary<string, object> action)
 		{
-			float rate = GetActionFloat(action, "rate");
+			int value = GetValue(action, "value");
 			if (actingEnemy != null) {
 				actingEnemy.AttackAction();
 				yield return new WaitForSeconds(GameCommonConf.ENEMY_ATTACK_ACTION_TIME);
-				DamagePlayer((int)(actingEnemy.Attack * rate));
+				DamagePlayer(value);
 				yield break;
 			}
 
@@ -834,24 +847,23 @@ namespace Maingame
 			if (targets.Count == 0) {
 				yield break;
 			}
-			object value;
-			bool whole = action.TryGetValue("target", out value) && (string)value == "all";
+			object target;
+			bool whole = action.TryGetValue("target", out target) && (string)target == "all";
 			if (!whole) {
-				Enemy target = targets.Contains(lockOnEnemy) ? lockOnEnemy : targets[0];
+				Enemy enemy = targets.Contains(lockOnEnemy) ? lockOnEnemy : targets[0];
 				targets = new List<Enemy>();
-				targets.Add(target);
+				targets.Add(enemy);
 			}
 
-			int element = player.ElementMain;
-			string strength = rate >= SKILL_RATE_LARGE ? "large" : (rate >= SKILL_RATE_MIDDLE ? "middle" : "small");
+			int element = GetElement(action) > 0 ? GetElement(action) : player.ElementMain;
+			string strength = value >= SKILL_DAMAGE_LARGE ? "large" : (value >= SKILL_DAMAGE_MIDDLE ? "middle" : "small");
 			if (whole) {
 				yield return StartCoroutine(effectManager.Play("SkillWholeDamage", false, new object[]{element, strength}));
 			} else {
 				yield return StartCoroutine(effectManager.Play("SkillSimpleDamage", false, new object[]{targets[0].transform.position, element, strength}));
 			}
-			int attack = (int)(player.Attack * rate);
 			foreach (Enemy enemy in targets) {
-				enemy.Damage(CalcDamage(attack, element, enemy), element);
+				enemy.Damage(CalcDamage(value, element, enemy), element);
 			}
 		}
 
@@ -861,15 +873,15 @@ namespace Maingame
 		}
 
 		/// <summary>
-		/// 回復: percent of the party's max HP (an acting enemy: of its own).
+		/// 回復: the fraction "rate" of the party's max HP (an acting enemy: of its own).
 		/// </summary>
 		public IEnumerator SkillRecoverHp(Dictionary<string, object> action)
 		{
-			int percent = GetActionInt(action, "percent");
+			float rate = GetRate(action);
 			if (actingEnemy != null) {
-				actingEnemy.Heal(actingEnemy.MaxHp * percent / 100);
+				actingEnemy.Heal((int)(actingEnemy.MaxHp * rate));
 			} else {
-				Heal(maxHp * percent / 100);
+				Heal((int)(maxHp * rate));
 			}
 			yield return new WaitForSeconds(GameCommonConf.PLAYER_ATTACK_WAIT);
 		}
@@ -880,15 +892,25 @@ namespace Maingame
 		}
 
 		/// <summary>
-		/// 行動遅延: every living enemy waits "turn" more turns.
+		/// 行動遅延: every living enemy waits "value" more turns (an acting enemy: the party's skills
+		/// wait "value" more turns).
 		/// </summary>
 		public IEnumerator SkillTurnDelay(Dictionary<string, object> action)
 		{
-			int turn = GetActionInt(action, "turn");
-			foreach (Enemy enemy in AliveEnemies()) {
-				enemy.NowTurn += turn;
-				enemy.UpdateTurnText();
-				StartCoroutine(effectManager.Play("SkillDelayTurn", false, new object[]{enemy.transform.position}));
+			int turn = GetValue(action, "value");
+			if (actingEnemy != null) {
+				foreach (Player player in players.Values) {
+					if (HasActiveSkill(player)) {
+						player.NowSkillTurn += turn;
+						skillManager.DispPlayerSkillIcons(false, player);
+					}
+				}
+			} else {
+				foreach (Enemy enemy in AliveEnemies()) {
+					enemy.NowTurn += turn;
+					enemy.UpdateTurnText();
+					StartCoroutine(effectManager.Play("SkillDelayTurn", false, new object[]{enemy.transform.position}));
+				}
 			}
 			yield return new WaitForSeconds(GameCommonConf.PLAYER_ATTACK_WAIT);
 		}
@@ -904,15 +926,15 @@ namespace Maingame
 		}
 
 		/// <summary>
-		/// 毒: every living enemy takes "damage" at the end of each of the next "turn" player
+		/// 毒: every living enemy takes "value" at the end of each of the next enable_turn player
 		/// attacks.
 		/// </summary>
 		public IEnumerator SkillConditionPoison(Dictionary<string, object> action)
 		{
 			yield return StartCoroutine(effectManager.Play("SkillWholePoison", false, new object[]{new Vector3(0f, GameCommonConf.EFFECT_EMIT_CENTER_POS_Y, GameCommonConf.POS_Z_BATTLE_EFFECT)}));
 			foreach (Enemy enemy in AliveEnemies()) {
-				enemy.PoisonDamage = GetActionInt(action, "damage");
-				enemy.PoisonTurn = GetActionInt(action, "turn");
+				enemy.PoisonDamage = GetValue(action, "value");
+				enemy.PoisonTurn = GetValue(action, "enable_turn");
 			}
 		}
 		#endregion

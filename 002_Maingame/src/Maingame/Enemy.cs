@@ -22,7 +22,8 @@ namespace Maingame
 		public int DropItem;
 		public int PoisonDamage;
 		public int PoisonTurn;
-		public Dictionary<string, object> Skill;
+		public float ReduceDamageRate;
+		public List<Dictionary<string, object>> Skills = new List<Dictionary<string, object>>();
 		public Dictionary<string, object> Data;
 
 		private BattleManager battleManager;
@@ -40,8 +41,9 @@ namespace Maingame
 		/// <summary>
 		/// Reads enemy_hp, enemy_attack, enemy_defence, element, attack_turn, start_turn (turns
 		/// before the first action), drop_money, drop_type (above 0 drops an item), m_unit_id and
-		/// the optional skill (skill_id, skill_name, skill_action_list). A resumed game also carries
-		/// now_hp, turn_count, poison_damage and poison_turn, written by WriteSaveData.
+		/// the optional skill1 to skill3 (skill_id, skill_name, skill_exec_per, skill_action_list).
+		/// A resumed game also carries now_hp, turn_count, poison_damage, poison_turn and
+		/// reduce_damage_rate, written by WriteSaveData.
 		/// </summary>
 		public void Init(BattleManager manager, GameObject numberText, Dictionary<string, object> data){
 			object value;
@@ -59,9 +61,12 @@ namespace Maingame
 			DropItem = Convert.ToInt32(data["drop_type"]);
 			PoisonDamage = Convert.ToInt32(data.TryGetValue("poison_damage", out value) ? value : 0);
 			PoisonTurn = Convert.ToInt32(data.TryGetValue("poison_turn", out value) ? value : 0);
-			Skill = data.TryGetValue("skill", out value) ? value as Dictionary<string, object> : null;
-			if(Skill != null && Convert.ToInt32(Skill["skill_id"]) <= 0){
-				Skill = null;
+			ReduceDamageRate = Convert.ToSingle(data.TryGetValue("reduce_damage_rate", out value) ? value : 0);
+			foreach(string key in new string[]{DefsJson_Gacha.JSON_KEY_MAINGAME_ENEMY_SKILL1, DefsJson_Gacha.JSON_KEY_MAINGAME_ENEMY_SKILL2, DefsJson_Gacha.JSON_KEY_MAINGAME_ENEMY_SKILL3}){
+				Dictionary<string, object> skill = data.TryGetValue(key, out value) ? value as Dictionary<string, object> : null;
+				if(skill != null && Convert.ToInt32(skill[DefsJson_Gacha.JSON_KEY_MAINGAME_ENEMY_SKILL_ID]) > 0){
+					Skills.Add(skill);
+				}
 			}
 
 			SetHpGauge();
@@ -79,6 +84,7 @@ namespace Maingame
 			Data["turn_count"] = NowTurn;
 			Data["poison_damage"] = PoisonDamage;
 			Data["poison_turn"] = PoisonTurn;
+			Data["reduce_damage_rate"] = ReduceDamageRate;
 		}
 
 		public void UpdateTurnText(){

@@ -76,7 +76,7 @@ namespace Maingame
 
 		/// <summary>
 		/// Reads stage_timer (seconds per turn) and conf_1 to conf_6, the weight of panel colours 1
-		/// to 6 (6 = recovery) among new panels; a missing conf_n counts 1, 0 leaves the colour out.
+		/// to 6 (6 = recovery) among new panels (0 leaves the colour out).
 		/// </summary>
 		public bool setPuzzleInit(Dictionary<string, object> questGamesConfData)
 		{
@@ -84,8 +84,7 @@ namespace Maingame
 				return false;
 			}
 			for (int color = 1; color <= GameCommonConf.RECOVERY_NUM; color++) {
-				object weight;
-				int num = questGamesConfData.TryGetValue("conf_" + color, out weight) ? Convert.ToInt32(weight) : 1;
+				int num = Convert.ToInt32(questGamesConfData["conf_" + color]);
 				for (int i = 0; i < num; i++) {
 					panelBase.setRandColorPanel(color);
 				}
@@ -105,6 +104,7 @@ namespace Maingame
 							nextList.Add(MakeNext());
 						}
 						FillEmpty();
+						DealBoard(false);
 						status = PuzzleStatus.STOP;
 					}
 					break;
@@ -178,6 +178,7 @@ namespace Maingame
 			timer.StopTimer();
 			EndTurnEffect();
 			FillEmpty();
+			DealBoard(false);
 			status = PuzzleStatus.STOP;
 		}
 
@@ -266,10 +267,49 @@ namespace Maingame
 			timer.EndSkillExecute();
 		}
 
+		/// <summary>
+		/// Deals the whole board again (all = false: only while no merge is possible), until a merge
+		/// is possible.
+		/// </summary>
+		private void DealBoard(bool all)
+		{
+			while (all || !HasMerge()) {
+				all = false;
+				for (int y = 0; y < BOARD_SIZE; y++) {
+					for (int x = 0; x < BOARD_SIZE; x++) {
+						if (panels[x, y] != null) {
+							Destroy(panels[x, y].gameObject);
+						}
+						SetBoardPanel(x, y, panelBase.getRandColorPanel(), 1);
+					}
+				}
+			}
+		}
+
+		// 隣り合う同じ色（妨害以外）があるか
+		private bool HasMerge()
+		{
+			for (int y = 0; y < BOARD_SIZE; y++) {
+				for (int x = 0; x < BOARD_SIZE; x++) {
+					int color = panels[x, y].GetPanelColorNum();
+					if (color != GameCommonConf.ELEMENT_HINDER
+					    && ((x + 1 < BOARD_SIZE && panels[x + 1, y].GetPanelColorNum() == color) || (y + 1 < BOARD_SIZE && panels[x, y + 1].GetPanelColorNum() == color))) {
+						return true;
+					}
+				}
+			}
+			return false;
+		}
+
 		private static int ToPanelColor(object element)
 		{
 			int value = Convert.ToInt32(element);
 			return GameCommonConf.ELEMENT_TO_PANEL_COLOR.ContainsKey(value) ? GameCommonConf.ELEMENT_TO_PANEL_COLOR[value] : value;
+		}
+
+		private Vector3 BoardCenter()
+		{
+			return transform.position + panelBase.GetPositionToCoordinates(BOARD_SIZE / 2, BOARD_SIZE / 2);
 		}
 
 		private bool ExistPanel(int color)
@@ -418,6 +458,11 @@ namespace Maingame
 			}
 			EndTurnEffect();
 			FillEmpty();
+			// 動かせる組がなければ配り直す
+			if (!HasMerge()) {
+				DealBoard(false);
+				StartCoroutine(effectManager.Play("SkillPanelReset", false, new object[]{BoardCenter()}));
+			}
 			yield return new WaitForSeconds(wait);
 			status = PuzzleStatus.END;
 		}
@@ -518,21 +563,21 @@ namespace Maingame
 		#endregion
 
 		#region スキル
-		// アクションの値: "from_element" / "to_element" / "element" (panel colour, 7 = hinder,
-		// 999 = every colour), "point", "time" (seconds)
+		// アクションの値: "from" / "to" / "element" (panel colour, 7 = hinder, 999 = every colour),
+		// "value" (points, seconds)
 
 		public bool PanelChangeCheck(Dictionary<string, object> action)
 		{
-			return ToPanelColor(action["from_element"]) != ToPanelColor(action["to_element"]) && ExistPanel(ToPanelColor(action["from_element"]));
+			return ToPanelColor(action["from"]) != ToPanelColor(action["to"]) && ExistPanel(ToPanelColor(action["from"]));
 		}
 
 		/// <summary>
-		/// パネル変化: panels of from_element become to_element.
+		/// パネル変化: panels of the colour "from" become "to".
 		/// </summary>
 		public IEnumerator PanelChange(Dictionary<string, object> action)
 		{
-			int from = ToPanelColor(action["from_element"]);
-			int to = ToPanelColor(action["to_element"]);
+			int from = ToPanelColor(action["from"]);
+			int to = ToPanelColor(action["to"]);
 			foreach (Panel panel in panels) {
 				if (panel != null && (from == GameCommonConf.PANEL_SKILL_ALL || panel.GetPanelColorNum() == from)) {
 					panel.SetPanelColorNum(to);
@@ -549,12 +594,12 @@ namespace Maingame
 		}
 
 		/// <summary>
-		/// パネル成長: panels of the colour gain "point".
+		/// パネル成長: panels of the colour "element" gain "value" points.
 		/// </summary>
 		public IEnumerator ChangePanelPointByColor(Dictionary<string, object> action)
 		{
 			int color = ToPanelColor(action["element"]);
-			int point = Convert.ToInt32(action["point"]);
+			int point = Convert.ToInt32(action["value"]);
 			foreach (Panel panel in panels) {
 				if (panel != null && (color == GameCommonConf.PANEL_SKILL_ALL || panel.GetPanelColorNum() == color)) {
 					panel.SetCompNumber(panel.GetPanelPoint(), point);
@@ -574,22 +619,22 @@ namespace Maingame
 		}
 
 		/// <summary>
-		/// 時間延長: this turn's limit gains "time" seconds (a negative value shortens it).
+		/// 時間延長: this turn's limit gains "value" seconds (a negative value shortens it).
 		/// </summary>
 		public IEnumerator TimeUpdate(Dictionary<string, object> action)
 		{
 			timer.StartSkillExecute();
-			timer.SetTimeRemaining(timer.timeLimit + Convert.ToSingle(action["time"]));
+			timer.SetTimeRemaining(timer.timeLimit + Convert.ToSingle(action["value"]));
 			yield return null;
 		}
 
 		/// <summary>
-		/// 時間固定: this turn's limit becomes "time" seconds.
+		/// 時間固定: this turn's limit becomes "value" seconds.
 		/// </summary>
 		public IEnumerator TimeUpdateFix(Dictionary<string, object> action)
 		{
 			timer.StartSkillExecute();
-			timer.SetTimeRemaining(Convert.ToSingle(action["time"]));
+			timer.SetTimeRemaining(Convert.ToSingle(action["value"]));
 			yield return null;
 		}
 
@@ -610,15 +655,15 @@ namespace Maingame
 
 		public bool panelNextNumControlCheck(Dictionary<string, object> action)
 		{
-			return nextPointAdd < Convert.ToInt32(action["point"]);
+			return nextPointAdd < Convert.ToInt32(action["value"]);
 		}
 
 		/// <summary>
-		/// ネクスト点数アップ: this turn's new panels start with "point" more.
+		/// ネクスト点数アップ: this turn's new panels start with "value" more points.
 		/// </summary>
 		public IEnumerator panelNextNumControl(Dictionary<string, object> action)
 		{
-			nextPointAdd = Convert.ToInt32(action["point"]);
+			nextPointAdd = Convert.ToInt32(action["value"]);
 			RemakeNext();
 			yield return null;
 		}
@@ -633,16 +678,8 @@ namespace Maingame
 		/// </summary>
 		public IEnumerator PuzzleReset(Dictionary<string, object> action)
 		{
-			for (int y = 0; y < BOARD_SIZE; y++) {
-				for (int x = 0; x < BOARD_SIZE; x++) {
-					if (panels[x, y] != null) {
-						Destroy(panels[x, y].gameObject);
-					}
-					SetBoardPanel(x, y, panelBase.getRandColorPanel(), 1);
-				}
-			}
-			Vector3 center = transform.position + panelBase.GetPositionToCoordinates(BOARD_SIZE / 2, BOARD_SIZE / 2);
-			yield return StartCoroutine(effectManager.Play("SkillPanelReset", false, new object[]{center}));
+			DealBoard(true);
+			yield return StartCoroutine(effectManager.Play("SkillPanelReset", false, new object[]{BoardCenter()}));
 			yield return new WaitForSeconds(panelBase.GetWaitTime());
 		}
 		#endregion
