@@ -31,7 +31,7 @@ public static partial class Scenes
 		StandIn.Scenes["Home"] = () => {
 			Common();
 			MenuRoot();
-			Screen("Home").AddComponent<HomeView>();
+			HomeScreen(Screen("Home"));
 		};
 	}
 
