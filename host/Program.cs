@@ -11,6 +11,7 @@ using UnityEngine;
 /// reads one tap a line from standard input:
 ///   &lt;GameObject path&gt; &lt;method&gt; [argument]   sends that message, as an NGUI button wired to it does
 ///   touch began|moved|ended &lt;x&gt; &lt;y&gt;       a touch at world position x, y
+///   mouse down|move|up &lt;x&gt; &lt;y&gt;            mouse button 0 at world position x, y
 ///   wait &lt;seconds&gt;                        runs that much game time
 ///   quit                                   (or end of input) stops after the frames in flight
 /// After each line it runs frames until the game is quiet (no request or scene load in flight for a second).
@@ -65,6 +66,8 @@ public static class Program
 		Defs.API_MAINTENACE_INFO = domain + "?jb=api-get_maintenance_info";
 		Defs.API_U_DUNGEONS = domain + "?jb=api-get_u_dungeons";
 		Api.Url.SERVER = domain + "/index.php?jb=";
+		// The resource server (images, asset bundles) is the game server too.
+		StandIn.Redirects[Defs.RESOURCE_DOMAIN] = domain;
 	}
 
 	/// Runs frames until nothing has been in flight for a second of game time (at most a minute).
@@ -93,6 +96,13 @@ public static class Program
 			string[] xy = words[2].Split(' ');
 			var phase = (TouchPhase)Enum.Parse(typeof(TouchPhase), words[1], true);
 			StandIn.Touch(phase, new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture)));
+			return;
+		}
+		if (words[0] == "mouse")
+		{
+			string[] xy = words[2].Split(' ');
+			var at = new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), 0);
+			StandIn.SetMouse(0, words[1] != "up", at);
 			return;
 		}
 		GameObject target = GameObject.Find(words[0]);

@@ -107,7 +107,7 @@ public class DebugUserView : MonoBehaviour
 	public void ClickBootButton()
 	{
 		//ローディング画面へ移動
-		Application.LoadLevel("boot");
+		Application.LoadLevel("Boot");
 	}
 
 }

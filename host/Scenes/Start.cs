@@ -11,6 +11,7 @@ public static partial class Scenes
 			Audio();
 			Obj<Title>("Title");
 			Obj<TitleFlick>("TitleFlick");
+			TitleTakeOver();
 		};
 		StandIn.Scenes["Boot"] = () => {
 			Common();

@@ -1,4 +1,4 @@
-// A stand-in for the Unity engine: the Android JNI classes, with no Java VM (calls do nothing and answer default values).
+// A stand-in for the Unity engine: the Android JNI classes, with no Java VM (calls do nothing; a Java object asked for is a blank one, other answers are default values).
 namespace UnityEngine
 {
 	public delegate void AndroidJavaRunnable();
@@ -7,14 +7,15 @@ namespace UnityEngine
 	{
 		public AndroidJavaObject(string className, params object[] args) { }
 		public void Call(string methodName, params object[] args) { }
-		public T Call<T>(string methodName, params object[] args) { return default(T); }
-		public T GetStatic<T>(string fieldName) { return default(T); }
+		public T Call<T>(string methodName, params object[] args) { return Blank<T>(); }
+		public T GetStatic<T>(string fieldName) { return Blank<T>(); }
+		protected static T Blank<T>() { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject("") : default(T); }
 		public void Dispose() { }
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject
 	{
 		public AndroidJavaClass(string className) : base(className) { }
-		public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
+		public T CallStatic<T>(string methodName, params object[] args) { return Blank<T>(); }
 	}
 }

@@ -14,6 +14,8 @@
 //   string StandIn.PlayerPrefsFile                 file that PlayerPrefs.Save writes and the first PlayerPrefs access reads (null: memory only).
 //   string StandIn.PersistentDataPath              Application.persistentDataPath (null: a folder under the temp folder).
 //   bool StandIn.QuitRequested                     set by Application.Quit.
+//   Dictionary<string, string> StandIn.Redirects   URL prefix -> replacement that WWW requests use (as a device's host entries would),
+//                                                  so that the game's fixed servers point at this machine.
 //   bool StandIn.Busy                              true while a WWW is in flight or a scene load is pending.
 //   void StandIn.Frame()                           one frame: WWW answers that arrived, pending scene loads, Start, Update, coroutines, invokes,
 //                                                  LateUpdate, end-of-frame destroys, one-frame input cleared; waits (real time, up to FrameTime) for
@@ -40,6 +42,7 @@ namespace UnityEngine
 		public static Dictionary<string, Action<GameObject>> Prefabs = new Dictionary<string, Action<GameObject>>();
 		public static event Action<string, bool> SceneLoaded;
 		public static float FrameTime = 1f / 30f;
+		public static Dictionary<string, string> Redirects = new Dictionary<string, string>();
 		public static string PlayerPrefsFile;
 		public static string PersistentDataPath;
 		public static bool QuitRequested;

@@ -27,6 +27,8 @@ namespace UnityEngine
 		public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
+			foreach (KeyValuePair<string, string> r in StandIn.Redirects)
+				if (url.StartsWith(r.Key)) { url = r.Value + url.Substring(r.Key.Length); break; }
 			this.url = url;
 			lock (gate) inFlight.Add(this);
 			ThreadPool.QueueUserWorkItem(_ => Fetch(postData, headers));
