@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -32,41 +31,11 @@ public class StartTests : IDisposable
 		StandIn.Reset();
 	}
 
-	/// Starts the game server stand-in, with the data files of overrides (action -> JSON) searched first.
 	string Server(Dictionary<string, string> overrides = null)
 	{
-		int port = FreePort();
-		string dir = Path.Combine(Path.GetTempPath(), "start-tests-" + port);
-		Directory.CreateDirectory(dir);
-		if (overrides != null)
-			foreach (var o in overrides) File.WriteAllText(Path.Combine(dir, o.Key + ".json"), o.Value);
-		var info = new ProcessStartInfo("mono", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GameServer.exe") + " " + port) {
-			UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardInput = true,
-		};
-		info.EnvironmentVariables["GAME_SERVER_DATA"] = dir;
-		var p = Process.Start(info);
-		servers.Add(new Killer(p));
-		string line;
-		while ((line = p.StandardOutput.ReadLine()) != null && !line.StartsWith("listening")) { }
-		string url = "http://127.0.0.1:" + port;
-		Program.Configure(url);
-		return url;
-	}
-
-	class Killer : IDisposable
-	{
-		readonly Process p;
-		public Killer(Process p) { this.p = p; }
-		public void Dispose() { try { p.Kill(); } catch (InvalidOperationException) { } p.Dispose(); }
-	}
-
-	static int FreePort()
-	{
-		var l = new TcpListener(IPAddress.Loopback, 0);
-		l.Start();
-		int port = ((IPEndPoint)l.LocalEndpoint).Port;
-		l.Stop();
-		return port;
+		var server = new TestServer(overrides);
+		servers.Add(server);
+		return server.Url;
 	}
 
 	static void Load(string scene)
@@ -116,7 +85,7 @@ public class StartTests : IDisposable
 		ReachScene("MainGameBoot");
 
 		Server(new Dictionary<string, string> {
-			{ "user-get_user_info", File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../stubs/GameServer/data/variants/tutorial/user-get_user_info.json")) },
+			{ "user-get_user_info", TestServer.Data("variants/tutorial/user-get_user_info.json") },
 		});
 		Load("Boot");
 		ReachScene("TutoRule");
@@ -125,7 +94,7 @@ public class StartTests : IDisposable
 	[Fact]
 	public void BootOpensTheFatalDialogWhenRegistrationFails()
 	{
-		Program.Configure("http://127.0.0.1:" + FreePort());
+		Program.Configure("http://127.0.0.1:" + TestServer.FreePort());
 		Load("Boot");
 		StandIn.RunUntil(() => DialogText() != null, 600);
 		Assert.Equal("", User.GetUserId());
@@ -162,7 +131,7 @@ public class StartTests : IDisposable
 		}
 
 		// No server: RETRY, and requestWithRetry opens the retry dialog.
-		Program.Configure("http://127.0.0.1:" + FreePort());
+		Program.Configure("http://127.0.0.1:" + TestServer.FreePort());
 		Load("Home");
 		APIResult retried = null;
 		APIManager.Instance.StartCoroutine(APIManager.Instance.GetMyUserInfo(r => retried = r));
@@ -229,7 +198,7 @@ public class StartTests : IDisposable
 
 		public Answer(string body)
 		{
-			Url = "http://127.0.0.1:" + FreePort();
+			Url = "http://127.0.0.1:" + TestServer.FreePort();
 			listener.Prefixes.Add(Url + "/");
 			listener.Start();
 			new Thread(() => {

@@ -1,0 +1,53 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+
+/// The game server stand-in run for a test on a free loopback port, with the data files of overrides
+/// (action -> JSON) searched first; the game is pointed at it as the start does.
+public sealed class TestServer : IDisposable
+{
+	readonly Process process;
+	public readonly string Url;
+
+	public TestServer(Dictionary<string, string> overrides = null)
+	{
+		int port = FreePort();
+		string dir = Path.Combine(Path.GetTempPath(), "game-server-test-" + port);
+		Directory.CreateDirectory(dir);
+		if (overrides != null)
+			foreach (var o in overrides) File.WriteAllText(Path.Combine(dir, o.Key + ".json"), o.Value);
+		var info = new ProcessStartInfo("mono", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GameServer.exe") + " " + port) {
+			UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardInput = true,
+		};
+		info.EnvironmentVariables["GAME_SERVER_DATA"] = dir;
+		process = Process.Start(info);
+		string line;
+		while ((line = process.StandardOutput.ReadLine()) != null && !line.StartsWith("listening")) { }
+		Url = "http://127.0.0.1:" + port;
+		Program.Configure(Url);
+	}
+
+	/// A data file of the server's own data folder.
+	public static string Data(string relativePath)
+	{
+		return File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../stubs/GameServer/data", relativePath));
+	}
+
+	public static int FreePort()
+	{
+		var l = new TcpListener(IPAddress.Loopback, 0);
+		l.Start();
+		int port = ((IPEndPoint)l.LocalEndpoint).Port;
+		l.Stop();
+		return port;
+	}
+
+	public void Dispose()
+	{
+		try { process.Kill(); } catch (InvalidOperationException) { }
+		process.Dispose();
+	}
+}
