@@ -76,4 +76,12 @@ public class CoreTests
 		StandIn.Frames(30);
 		Assert.Equal(1f, go.renderer.material.color.a);
 	}
+
+	[Fact]
+	public void TheIosBridgeDoesNothingOffIos()
+	{
+		Binding.ArtLtvInit();
+		Binding.SendLtv(1162);
+		Binding.SendLtvWithPrice(1162, 500);
+	}
 }
