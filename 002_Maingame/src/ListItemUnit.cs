@@ -24,6 +24,7 @@ public class ListItemUnit : MaterialButton
 	{
 		this.parent = parent;
 		UnitData = unitData;
+		unit = unitData;	// MaterialButton clears the record of the "to unit box" card (m_unit_id -1); the team frame reads it
 		sortValue.text = UnitCollection.UnitStringForSortType(unitData, parent.SortType);
 		object selected;
 		selectedNumber.text = unitData.TryGetValue(UnitListView.LOCAL_KEY_UNIT_SELECTED, out selected) ? Convert.ToString(selected) : string.Empty;

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 using static Scene;
@@ -19,11 +20,29 @@ public static partial class Scenes
 			Set(list, "ObjArrow", Obj<SlideAnimation>("Arrow", root).gameObject);
 			Set(list, "ObjGoToShop", Obj<SlideAnimation>("GoToShop", root).gameObject);
 		};
+		StandIn.Scenes["GachaRecommend"] = () => {
+			var root = Screen("GachaRecommend");
+			var view = Obj<GachaRecommendScrollView>("RecommendList", root);
+			view.gameObject.AddComponent<UIPanel>();
+			view.gameObject.AddComponent<UIScrollView>();
+			view.prefabFrame = Prefab("GachaRecommendFrame", go => {
+				go.AddComponent<UISprite>();
+				var frame = go.AddComponent<GachaRecommendFrame>();
+				Set(frame, "_CharaImg", Obj<UITexture>("CharaImg", go).gameObject);
+				Set(frame, "_ElementImg", Obj<UISprite>("ElementImg", go).gameObject);
+			});
+			view.ObjScrollViewRoot = Obj<SlideAnimation>("ScrollViewRoot", root).gameObject;
+			view.ObjTopLevelWidget = Obj<SlideAnimation>("TopLevelWidget", root).gameObject;
+			var pointer = Obj<ScrollPointer>("ScrollPointer", root);
+			pointer._ObjPointer = Prefab("Pointer", go => go.AddComponent<UISprite>());
+			view.ObjScrollPointer = pointer.gameObject;
+		};
 		StandIn.Scenes["GachaAnim"] = () => {
 			Common();
 			Audio();
 			var anim = Obj<GachaAnim>("GachaAnim");
-			anim.gameObject.AddComponent<Animator>();
+			anim.gameObject.AddComponent<Animator>().enabled = false;
+			anim.gameObject.AddComponent<FriendClipEnd>();
 			var flick = Obj<FlickDetector>("Flick", anim.gameObject);
 			flick.gameObject.AddComponent<Animator>();
 			Set(flick, "mainAnime", anim);
@@ -39,6 +58,10 @@ public static partial class Scenes
 			Common();
 			Audio();
 			var anim = Obj<GachaAnime2>("GachaAnim2");
+			Obj<DetailUnitView>("DetailUnitView", anim.gameObject).gameObject.AddComponent<MeshRenderer>();
+			anim.unitInfoFrame = Obj<UnitInfoFrame>("UnitInfoFrame", anim.gameObject);
+			anim.unitInfoFrame.gameObject.AddComponent<TweenAlpha>();
+			anim.textList = new GameObject[] { Obj("Text0", anim.gameObject, false), Obj("Text1", anim.gameObject, false), Obj("Text2", anim.gameObject, false), Obj("Text3", anim.gameObject, false) };
 			anim.menumainPrefab = Prefab("MenuMain", go => {
 				var menu = go.AddComponent<MenuMain>();
 				menu.framePrefab = (GameObject)Resources.Load("host-prefabs/MenuFrame");
@@ -55,8 +78,18 @@ public static partial class Scenes
 			for (int i = 0; i < items.Length; i++)
 			{
 				items[i] = Obj<GachaResultItem>("Item" + i, list.gameObject);
-				Set(items[i], "bookAtlasNameList", new string[] { "book1", "book2", "book3" });
-				Obj<UISprite>("Icon", Obj<MaterialButton>("unitThumbnail", items[i].gameObject).gameObject);
+				Set(items[i], "bookAtlasNameList", new string[] { "book0", "book1", "book2", "book3", "book4", "book5", "book6" });
+				var thumb = Obj<MaterialButton>("unitThumbnail", items[i].gameObject);
+				thumb.gameObject.AddComponent<UISprite>();
+				Set(thumb, "sprite", Obj<UISprite>("Icon", thumb.gameObject));
+				string[] elements = { "flame", "water", "tree", "light", "dark" };
+				Set(thumb, "frameName", Array.ConvertAll(elements, e => "frame_" + e));
+				Set(thumb, "lameName", Array.ConvertAll(elements, e => "lame_" + e));
+				Set(items[i], "unitThumbnail", thumb);
+				// The book's tweens wait, disabled, until OpenAnimation starts one.
+				Set(items[i], "bookScale", Tween<TweenScale>("BookScale", items[i].gameObject));
+				Set(items[i], "bookPopup", Tween<TweenPosition>("BookPopup", items[i].gameObject));
+				Set(items[i], "unitThumbnailTweenAlpha", Tween<TweenAlpha>("ThumbnailAlpha", items[i].gameObject));
 			}
 			Set(list, "gachaResultItemList", items);
 		};
@@ -75,6 +108,13 @@ public static partial class Scenes
 		});
 	}
 
+	static T Tween<T>(string name, GameObject parent) where T : UITweener
+	{
+		var tween = Obj<T>(name, parent);
+		tween.enabled = false;
+		return tween;
+	}
+
 	static Sprite Book(int rank)
 	{
 		return (Sprite)Resources.Load("gacha/book" + rank, typeof(Sprite));
@@ -91,5 +131,21 @@ public static partial class Scenes
 			books[i] = Obj<SpriteRenderer>("Sprite", book.gameObject);
 		}
 		return books;
+	}
+}
+
+/// <summary>Scene data of GachaAnim: the friend draw's clip (no flick) ends with an event calling nextScene, about 12 s after its Animator starts.</summary>
+public class FriendClipEnd : MonoBehaviour
+{
+	float started = -1f;
+
+	void Update()
+	{
+		if (started < 0f && GetComponent<Animator>().enabled && !GetComponent<GachaAnim>().isRare) started = Time.time;
+		if (started >= 0f && Time.time > started + 12f)
+		{
+			started = float.MaxValue;
+			GetComponent<GachaAnim>().nextScene();
+		}
 	}
 }

@@ -48,7 +48,10 @@ public static partial class Scenes
 			frame.telop = Obj<Telop>("Telop", go);
 			frame.telop.marqueeText = Obj<Marquee>("Marquee", frame.telop.gameObject);
 			EventDelegate.Set(frame.telop.marqueeText.gameObject.AddComponent<TweenPosition>().onFinished, frame.telop.marqueeText.nextAnimation);
-			frame.loadingIndicator = new System.Collections.Generic.List<GameObject> { Obj("Loading0", go, false), Obj("Loading1", go, false) };
+			// One indicator per Defs.LOADING_INDICATOR_TYPE: STANDARD, JERRY, BALLS, JERRY_WITH_TIPS.
+			frame.loadingIndicator = new System.Collections.Generic.List<GameObject> {
+				Obj("Loading0", go, false), Obj("Loading1", go, false), Obj("Loading2", go, false), TipsFrame(go).gameObject,
+			};
 		});
 		menu.particlePrefab = Prefab("Particle", go => { });
 	}

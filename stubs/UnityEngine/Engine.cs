@@ -365,6 +365,8 @@ namespace UnityEngine
 		static void DestroyObject(GameObject go)
 		{
 			List<GameObject> tree = Subtree(go);
+			// As in Unity, a hierarchy being destroyed is inactive (Find no longer sees it) when OnDisable/OnDestroy run.
+			foreach (GameObject g in tree) g.selfActive = false;
 			foreach (GameObject g in tree)
 				foreach (Component c in g.comps.ToArray()) {
 					MonoBehaviour mb = c as MonoBehaviour;

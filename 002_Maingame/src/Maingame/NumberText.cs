@@ -10,6 +10,7 @@ namespace Maingame
 	public class NumberText : MonoBehaviour {
 		UILabel label;
 		
+		public enum NumberTextType { WHITE = 0, RED = 1, GREEN = 3 }
 		public NumberText () {
 		}
 		void Awake(){

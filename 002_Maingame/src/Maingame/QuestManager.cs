@@ -82,6 +82,7 @@ namespace Maingame
         public int resultWinFlg { get; set; }
         public bool resultCheckContinue { get; set; }
         public int _totalTurn;
+        public int tutorial_id;
 
         [SerializeField]
         private GameObject _loadingPanel;

@@ -1,6 +1,10 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using BattleManager = Maingame.BattleManager;
+using EffectAttackText = Maingame.EffectAttackText;
+using Enemy = Maingame.Enemy;
+using Player = Maingame.Player;
 
 namespace TutorialMaingame {
 

@@ -3,6 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using MiniJSON;
+using BattleManager = Maingame.BattleManager;
+using QuestManager = Maingame.QuestManager;
 
 namespace TutorialMaingame
 {
@@ -269,7 +271,7 @@ namespace TutorialMaingame
 			yield return StartCoroutine(SingletonMonoBehaviour<APIManager>.Instance.ExeQuestGameContinue(quest_key, (result) => {
 				resultContinue = result;
 			}));
-			if(resultContinue.apiStatus == APIResult.API_STATUS.SUCCESS) {
+			if(resultContinue.apiStatus == APIResult.STATUS.OK) {
 				Dictionary<string, object> continueResult = (Dictionary<string, object>)resultContinue.data["result"];
 				// On success the local balance is replaced by the server's after-payment value
 				// rather than reduced here.

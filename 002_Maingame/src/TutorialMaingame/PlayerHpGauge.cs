@@ -1,4 +1,5 @@
 using UnityEngine;
+using NumberText = Maingame.NumberText;
 
 namespace TutorialMaingame
 {
@@ -142,7 +143,7 @@ namespace TutorialMaingame
 				if( this.transform.localScale.x < setScaleX )
 				{
 					// エフェクト再生
-					this.StartCoroutine( this.efManager.Play("GaugeHeal", false, this.transform.localScale.x, setScaleX, this.transform.position) );
+					this.StartCoroutine( this.efManager.Play("GaugeHeal", false, new object[]{ this.transform.localScale.x, setScaleX, this.transform.position }) );
 					
 					// ゲージが増加した場合は、緑色で増加分を表示する
 					scriptNumberText.SetColor( (int)NumberText.NumberTextType.GREEN );
@@ -155,7 +156,7 @@ namespace TutorialMaingame
 				else if ( this.transform.localScale.x > setScaleX )
 				{
 					// エフェクト再生
-					this.StartCoroutine( this.efManager.Play("GaugeDamage", false, this.transform.localScale.x, this.transform.position) );
+					this.StartCoroutine( this.efManager.Play("GaugeDamage", false, new object[]{ this.transform.localScale.x, this.transform.position }) );
 					
 					// ゲージが減少した場合は、赤色で減少分を表示する
 					scriptNumberText.SetColor( (int)NumberText.NumberTextType.RED );

@@ -3,6 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using Object = System.Object;
+using BattleManager = Maingame.BattleManager;
+using EnemySkillPopUp = Maingame.EnemySkillPopUp;
+using Player = Maingame.Player;
 
 namespace TutorialMaingame
 {

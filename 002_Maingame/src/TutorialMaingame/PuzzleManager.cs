@@ -1,0 +1,65 @@
+using UnityEngine;
+using System.Collections.Generic;
+using QuestManager = Maingame.QuestManager;
+
+namespace TutorialMaingame
+{
+	/// <summary>
+	/// The tutorial's puzzle: the battle's puzzle whose board at the start of player turn n holds the
+	/// scripted panels of GameDataAPI.getTutoPanel(n); the other cells are filled from the next panels.
+	/// Turns without a script are played on the board as it is.
+	/// </summary>
+	public class PuzzleManager : Maingame.PuzzleManager
+	{
+		[SerializeField] protected GameDataAPI tutoDataApi;				// getTutoPanel
+		[SerializeField] protected Maingame.GameDataAPI gameDataApi;	// startPuzzlePanel: laid on the board before each player turn
+		[SerializeField] protected QuestManager questManager;
+
+		private const int SIZE = 5;	// the battle's board is 5 x 5
+		private int scriptedTurn;
+		private bool resumed;
+
+		private void Start()
+		{
+			// A resumed battle restores its saved board, which already holds that turn's script.
+			resumed = gameDataApi.startPuzzlePanel != null;
+		}
+
+		private void LateUpdate()
+		{
+			int turn = questManager._totalTurn;
+			if (turn == 0 && !resumed && GetPuzzleInitCheck()) {
+				Script(1);
+			} else if (GetPuzzleEnd()) {
+				Script(turn + 1);
+			}
+		}
+
+		private void Script(int turn)
+		{
+			if (scriptedTurn >= turn) {
+				return;
+			}
+			scriptedTurn = turn;
+			List<object> cells = tutoDataApi.getTutoPanel(turn);
+			if (cells.Count == 0) {
+				return;
+			}
+			List<object> colors = new List<object>();
+			List<object> points = new List<object>();
+			for (int i = 0; i < SIZE * SIZE; i++) {
+				colors.Add(0);
+				points.Add(0);
+			}
+			foreach (Dictionary<string, object> cell in cells) {
+				int index = System.Convert.ToInt32(cell["y"]) * SIZE + System.Convert.ToInt32(cell["x"]);
+				colors[index] = cell["color"];
+				points[index] = cell["point"];
+			}
+			Dictionary<string, object> board = GetNowPanelData();
+			board["panel_color"] = colors;
+			board["panel_point"] = points;
+			gameDataApi.startPuzzlePanel = board;
+		}
+	}
+}

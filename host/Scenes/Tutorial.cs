@@ -1,0 +1,120 @@
+using System;
+using UnityEngine;
+using static Scene;
+
+/// <summary>
+/// The tutorial: each TutoMenuMain.Scenes screen under a root named after it with TORRENIA.TutoScene; loaded whole (Boot resumes
+/// at the saved screen, the battle returns to TutoCharaSelect or TutoMainGameResult) it brings the common objects and TutoMenuMain.
+/// The tutorial battle TutoMainGame is the battle scene with the tutorial's MainGameManager, GameDataAPI and scripted PuzzleManager.
+/// Screens with no view of their own carry a "Next" button (TutoOnClickSceneChange) to the following one.
+/// </summary>
+public static partial class Scenes
+{
+	static void RegisterTutorial()
+	{
+		Next("TutoRule", TutoMenuMain.Scenes.TutoMainGameBoot, TutoMenuMain.Scenes.None);
+		StandIn.Scenes["TutoMainGameBoot"] = () => {
+			var root = Tuto("TutoMainGameBoot");
+			EventDelegate.Set(root.GetComponent<TORRENIA.TutoScene>().onStart, root.AddComponent<TutoMainGameApi>().Boot);
+		};
+		StandIn.Scenes["TutoMainGame"] = TutoMainGame;
+		StandIn.Scenes["TutoCharaSelect"] = () => {
+			var view = Tuto("TutoCharaSelect").AddComponent<TutoCharaSelectView>();
+			view.resumeScene = view.nextScene = TutoMenuMain.Scenes.TutoStage1;
+			view.ObjSelectList = Obj<SlideAnimation>("SelectList", view.gameObject).gameObject;
+			for (int i = 1; i <= 3; i++)
+			{
+				Set(view, "ObjCharaDetail" + i, Obj<SlideAnimation>("CharaDetail" + i, view.gameObject).gameObject);
+				Obj<TutoCharaSelectList>("Chara" + i, view.ObjSelectList).ListPos = i;
+			}
+			Obj("HideSide").AddComponent<HideSide>();
+		};
+		Next("TutoStage1", TutoMenuMain.Scenes.TutoSupporter1, TutoMenuMain.Scenes.None);
+		Next("TutoSupporter1", TutoMenuMain.Scenes.TutoTeamConfirm1, TutoMenuMain.Scenes.None);
+		Next("TutoTeamConfirm1", TutoMenuMain.Scenes.TutoMainGameBoot, TutoMenuMain.Scenes.None);
+		StandIn.Scenes["TutoMainGameResult"] = () => {
+			var root = Next("TutoMainGameResult", TutoMenuMain.Scenes.TutoUnitPowerupBase, TutoMenuMain.Scenes.TutoUnitPowerupBase)();
+			EventDelegate.Set(root.GetComponent<TORRENIA.TutoScene>().onStart, root.AddComponent<TutoMainGameApi>().SendResult);
+		};
+		Next("TutoUnitPowerupBase", TutoMenuMain.Scenes.TutoUnitPowerupMaterial, TutoMenuMain.Scenes.None);
+		StandIn.Scenes["TutoUnitPowerupMaterial"] = () => {
+			var root = Next("TutoUnitPowerupMaterial", TutoMenuMain.Scenes.TutoUnitPowerupResult, TutoMenuMain.Scenes.TutoGachaTop)();
+			Obj<TutoUnitPowerupMaterialView>("TutoUnitPowerupMaterialView", root);
+			Obj<TutoCharaPushSend>("Chara", root);
+		};
+		Next("TutoUnitPowerupResult", TutoMenuMain.Scenes.TutoGachaTop, TutoMenuMain.Scenes.TutoGachaTop);
+		StandIn.Scenes["TutoGachaTop"] = () => {
+			Next("TutoGachaTop", TutoMenuMain.Scenes.TutoFinish, TutoMenuMain.Scenes.TutoFinish)();
+			Obj<TutoFakeWallet>("TutoFakeWallet");
+		};
+		Next("TutoFinish", TutoMenuMain.Scenes.Home, TutoMenuMain.Scenes.None);
+	}
+
+	/// A screen whose "Next" button goes on to next (and saves resume as the resume point); registered under its name, and returned for builders that add to it.
+	static Func<GameObject> Next(string name, TutoMenuMain.Scenes next, TutoMenuMain.Scenes resume)
+	{
+		Func<GameObject> build = () => {
+			var root = Tuto(name);
+			var button = Obj<TutoOnClickSceneChange>("Next", root);
+			Set(button, "scene", next);
+			Set(button, "resumeScene", resume);
+			return root;
+		};
+		StandIn.Scenes[name] = () => build();
+		return build;
+	}
+
+	/// A tutorial screen's root; loaded as a whole scene it also brings the common objects and TutoMenuMain with its frame.
+	static GameObject Tuto(string name)
+	{
+		if (GameObject.Find("APIManager") == null)
+		{
+			Common();
+			Audio();
+			var menu = Obj<TutoMenuMain>("TutoMenuMain");
+			MenuRoot();
+			var main = GameObject.Find("MenuMain");
+			menu.framePrefab = main.GetComponent<MenuMain>().framePrefab;
+			menu.particlePrefab = main.GetComponent<MenuMain>().particlePrefab;
+			main.SetActive(false);
+			UnityEngine.Object.Destroy(main);
+		}
+		var root = Obj(name);
+		root.AddComponent<TORRENIA.TutoScene>();
+		return root;
+	}
+
+	/// The tutorial battle: the battle scene, whose quest is run by the tutorial's MainGameManager (the battle's own one only
+	/// loads the game data) with the tutorial's GameDataAPI, and whose puzzle is the tutorial's scripted one.
+	static void TutoMainGame()
+	{
+		MainGame();
+		var main = GameObject.Find("_MainGameManager");
+		main.GetComponent<Maingame.MainGameManager>().enabled = false;
+		var quest = main.GetComponent<Maingame.QuestManager>();
+		var api = main.GetComponent<Maingame.GameDataAPI>();
+		var tutoApi = main.AddComponent<TutorialMaingame.GameDataAPI>();
+		var tuto = main.AddComponent<TutorialMaingame.MainGameManager>();
+		Set(tutoApi, "questManagerCs", quest);
+		Set(tuto, "questManagerCs", quest);
+
+		var old = GameObject.Find("_PuzzleManager");
+		var oldPuzzle = old.GetComponent<Maingame.PuzzleManager>();
+		var puzzleObj = Obj("_PuzzleManager");
+		puzzleObj.transform.position = old.transform.position;
+		puzzleObj.AddComponent<Maingame.PanelBase>();
+		var puzzle = puzzleObj.AddComponent<TutorialMaingame.PuzzleManager>();
+		foreach (string field in new[] { "objPanel", "objNextPanelRoot", "objPuzzleStopEffect", "objEffectManager", "objTimer" })
+			Set(puzzle, field, Get(oldPuzzle, field));
+		old.SetActive(false);
+		UnityEngine.Object.Destroy(old);
+		Set(puzzle, "tutoDataApi", tutoApi);
+		Set(puzzle, "gameDataApi", api);
+		Set(puzzle, "questManager", quest);
+		Set(tuto, "puzzleManager", puzzle);
+		Set(main.GetComponent<Maingame.MainGameManager>(), "puzzleManager", puzzle);
+		Set(quest, "puzzleManager", puzzle);
+		Set(api, "_puzzleManager", puzzle);
+		Set(GameObject.Find("_SkillManager").GetComponent<Maingame.SkillManager>(), "objPuzzleManager", puzzleObj);
+	}
+}

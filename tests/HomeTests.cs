@@ -1,0 +1,299 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+/// Home and units (jobs 8–13), friends, presents and the login bonus (19, 21, 22): each from a boot against the
+/// game server stand-in, through the menu screens of the scene table, tapped as the start taps them.
+public class HomeTests : IDisposable
+{
+	readonly List<IDisposable> servers = new List<IDisposable>();
+
+	public HomeTests()
+	{
+		StandIn.PlayerPrefsFile = null;
+		StandIn.Reset();
+		User.ResetUserId();
+		User.ResetUserKey();
+		Cache.getInstance().clear();
+		CacheExp.getInstance().clear();
+		if (StandIn.Scenes.Count == 0) Scenes.Register();
+	}
+
+	public void Dispose()
+	{
+		foreach (IDisposable s in servers) s.Dispose();
+		StandIn.Reset();
+	}
+
+	/// Boots against a fresh server with these data files changed, up to the login bonus on Home.
+	void Boot(Dictionary<string, string> overrides = null)
+	{
+		StandIn.Reset();
+		Cache.getInstance().clear();
+		CacheExp.getInstance().clear();
+		servers.Add(new TestServer(overrides));
+		Application.LoadLevel("Title");	// whose sound manager lives on
+		StandIn.Frames(2);
+		Application.LoadLevel("Boot");
+		StandIn.RunUntil(() => GameObject.Find("LoginBonus") != null, 3000);
+		Settle();
+	}
+
+	static void Settle()
+	{
+		for (int quiet = 0, i = 0; quiet < 40 && i < 3000; i++)
+		{
+			StandIn.Frame();
+			quiet = StandIn.Busy ? 0 : quiet + 1;
+		}
+	}
+
+	static void Push(MenuMain.Scenes scene)
+	{
+		MenuMain.Instance.pushScene(scene);
+		Settle();
+	}
+
+	static void Tap(string path, string method, object arg = null)
+	{
+		GameObject go = GameObject.Find(path);
+		Assert.True(go != null, "no " + path);
+		if (arg == null) go.SendMessage(method); else go.SendMessage(method, arg);
+		Settle();
+	}
+
+	static string Text(string path)
+	{
+		return GameObject.Find(path).GetComponent<UILabel>().text;
+	}
+
+	static string Dialog()
+	{
+		var dialog = UnityEngine.Object.FindObjectOfType<CommonDialog>();
+		string text = dialog != null && dialog.gameObject.activeInHierarchy ? ((UILabel)Scene.Get(dialog, "textOnlyContent")).text : null;
+		return string.IsNullOrEmpty(text) ? null : text;
+	}
+
+	static string Data(string file, string from, string to)
+	{
+		string text = TestServer.Data(file);
+		Assert.Contains(from, text);
+		return text.Replace(from, to);
+	}
+
+	static UserInfoManager Info { get { return UserInfoManager.Instance; } }
+
+	[Fact]
+	public void LoginBonusShowsTheBonusesAndTodayThenHomeFillsBadgesAndTheBannersInTheirWindow()
+	{
+		Boot();
+		Assert.Equal("3日目", Text("LoginBonus/Day"));
+		Assert.Equal("星水晶x1", Text("LoginBonus/BonusIcon0/BonusLabel0"));
+		Assert.Equal("200フレンドpt", Text("LoginBonus/BonusIcon2/BonusLabel2"));
+		Assert.False(((GameObject[])Scene.Get(GameObject.Find("LoginBonus").GetComponent<LoginBonusView>(), "bonusIcon"))[3].activeSelf);
+
+		Tap("LoginBonus/HomeButton", "OnClick");	// Home again, which shows the information (EventDetail) first
+		Assert.Equal(MenuMain.Scenes.EventDetail, MenuMain.Instance.GetCurrentScene());
+		Push(MenuMain.Scenes.Home);
+		Assert.Contains("リナさん", Dialog());	// the supporter notice
+		var home = GameObject.Find("Home").GetComponent<HomeView>();
+		Assert.True(home.ObjPresentBadgeS.activeSelf);
+		Assert.Equal("4", home.ObjPresentBadgeSText.text);
+		Assert.True(home.ObjFriendBadgeS.activeSelf);
+		Assert.Equal("1", home.ObjFriendBadgeSText.text);
+		// The banner that ended in 2021 is left out.
+		Assert.Equal(2, GameObject.Find("Home/BannerRoot/ScrollView").transform.childCount);
+	}
+
+	[Fact]
+	public void UnitListsSortByTheToggleAndTheBookOpensTheDetailOfAKnownUnitOnly()
+	{
+		Boot();
+		Push(MenuMain.Scenes.Book);
+		var book = GameObject.Find("Book/Frame/UnitListView").GetComponent<UnitListView>();
+		Tap("Book/Frame/SortButton", "OnClick");
+		Assert.Equal(Defs.SortType.Price, book.SortType);
+		Assert.Equal(10, Convert.ToInt32(((Dictionary<string, object>)book.UnitList[0])["m_unit_id"]));
+		Tap("Book/Frame/UnitListView", "Pick", "2");	// seen, not owned
+		Assert.Equal(MenuMain.Scenes.Book, MenuMain.Instance.GetCurrentScene());
+		Tap("Book/Frame/UnitListView", "Pick", "5");
+		Assert.Equal(MenuMain.Scenes.SupporterDetail, MenuMain.Instance.GetCurrentScene());
+	}
+
+	[Fact]
+	public void PowerUpShowsCostExpAndLevelSendsTheCompositionAndShowsTheResult()
+	{
+		Boot();
+		Push(MenuMain.Scenes.UnitPowerupBase);
+		Tap("UnitPowerupBase/Frame/UnitListView", "Pick", "1002");
+		Assert.False(GameObject.Find("UnitPowerup/UnitPowerupView/applyButton").GetComponent<UIButton>().isEnabled);
+		Tap("UnitPowerup/MaterialButton", "OnClick");
+		Tap("UnitPowerupMaterial/Frame/UnitListView", "Pick", "1005");	// fire egg: other element, 500 exp
+		Tap("UnitPowerupMaterial/Frame/UnitListView", "Pick", "1006");	// water egg: same element, x1.5
+		Assert.Equal("[FFFF00]3000", Text("UnitPowerupMaterial/InformationFrame/text1"));
+		Assert.Equal("[FFFF00]1250", Text("UnitPowerupMaterial/InformationFrame/text2"));
+		Assert.Equal("15▶[FFFF00]16", Text("UnitPowerupMaterial/InformationFrame/text3"));
+		Tap("UnitPowerupMaterial/OkButton", "OnClick");
+		Assert.True(GameObject.Find("UnitPowerup/UnitPowerupView/applyButton").GetComponent<UIButton>().isEnabled);
+		Assert.Equal("1250", Text("UnitPowerup/MaterialFrame/gainExp"));
+
+		Tap("UnitPowerup/UnitPowerupView", "CheckComposition");
+		Assert.Equal(MenuMain.Scenes.UnitPowerupAnim, MenuMain.Instance.GetCurrentScene());
+		Assert.Equal(47000, Info.UserMoney);
+		StandIn.RunUntil(() => MenuMain.Instance.GetCurrentScene() == MenuMain.Scenes.UnitPowerupResult, 600);
+		StandIn.Frames(450);
+		Assert.Equal("12250", Text("UnitPowerupResult/ResultUnitFrame/currentExp"));
+		Assert.StartsWith("[FFFF00]16", Text("UnitPowerupResult/ResultUnitFrame/prediction"));
+	}
+
+	[Fact]
+	public void PowerUpWarnsOfAMaxLevelBaseAndBlocksWhatTheMoneyDoesNotCover()
+	{
+		Boot();
+		Push(MenuMain.Scenes.UnitPowerupBase);
+		Tap("UnitPowerupBase/Frame/UnitListView", "Pick", "1001");	// level 30 of 30
+		Tap("UnitPowerup/MaterialButton", "OnClick");
+		Tap("UnitPowerupMaterial/Frame/UnitListView", "Pick", "1005");
+		Tap("UnitPowerupMaterial/OkButton", "OnClick");
+		Tap("UnitPowerup/UnitPowerupView", "CheckComposition");
+		Assert.True(GameObject.Find("UnitPowerup/PowerupCautionDialog").activeSelf);
+		Assert.Equal(MenuMain.Scenes.UnitPowerup, MenuMain.Instance.GetCurrentScene());
+		Assert.Equal(50000, Info.UserMoney);
+
+		Boot(new Dictionary<string, string> { { "user-get_user_info", Data("user-get_user_info.json", "\"money\":50000", "\"money\":2000") } });
+		Push(MenuMain.Scenes.UnitPowerupBase);
+		Tap("UnitPowerupBase/Frame/UnitListView", "Pick", "1002");
+		Tap("UnitPowerup/MaterialButton", "OnClick");
+		Tap("UnitPowerupMaterial/Frame/UnitListView", "Pick", "1005");
+		Tap("UnitPowerupMaterial/Frame/UnitListView", "Pick", "1006");
+		Assert.Equal("[FF0000]3000", Text("UnitPowerupMaterial/InformationFrame/text1"));
+		Tap("UnitPowerupMaterial/OkButton", "OnClick");
+		Assert.False(GameObject.Find("UnitPowerup/UnitPowerupView/applyButton").GetComponent<UIButton>().isEnabled);
+	}
+
+	void Evolve(string expectCaution, bool enabled)
+	{
+		Push(MenuMain.Scenes.UnitEvolvBase);
+		Tap("UnitEvolvBase/Frame/UnitListView", "Pick", "1001");
+		Assert.Equal(expectCaution, Text("UnitEvolv/EvolvMaterialFrame/cautionLabel"));
+		Assert.Equal(enabled, GameObject.Find("UnitEvolv/EvolvMaterialFrame/applyButton").GetComponent<UIButton>().isEnabled);
+	}
+
+	[Fact]
+	public void EvolveChecksTeamCostMoneyAndMaterialsThenEvolvesIntoTheDetail()
+	{
+		Boot();
+		Evolve("※コストオーバーです", false);	// 1001 is in team 2, already over cost
+		Boot(new Dictionary<string, string> { { "user-get_user_info", Data("user-get_user_info.json", "\"money\":50000", "\"money\":4000") } });
+		Evolve("※ゴールドが不足しています", false);
+		string outOfTeam = Data("unit-get_team_list.json", "\"1003\",\"1001\"]", "\"1003\",\"0\"]");
+		Boot(new Dictionary<string, string> { { "unit-get_team_list", outOfTeam }, { "unit-get_unit_list", Data("unit-get_unit_list.json", "\"2024-04-07 10:00:00\",\"is_new\":0,\"is_team\":0,\"is_lock\":0", "\"2024-04-07 10:00:00\",\"is_new\":0,\"is_team\":0,\"is_lock\":1") } });
+		Evolve("※必要素材が不足しています", false);	// the only fire stone is locked
+
+		Boot(new Dictionary<string, string> { { "unit-get_team_list", outOfTeam } });
+		Evolve("※進化させるとLvは1に戻ります", true);
+		Tap("UnitEvolv/EvolvMaterialFrame", "Evolve");
+		Assert.Equal(45000, Info.UserMoney);
+		Assert.Equal(MenuMain.Scenes.UnitEvolvAnim, MenuMain.Instance.GetCurrentScene());
+		StandIn.RunUntil(() => MenuMain.Instance.GetCurrentScene() == MenuMain.Scenes.SupporterDetail, 900);
+		Assert.Equal(MenuMain.Scenes.SupporterDetail, MenuMain.Instance.GetCurrentScene());
+		Assert.Equal(MenuMain.Scenes.Unit, MenuMain.Instance.GetPreviousScene());
+	}
+
+	[Fact]
+	public void SellTotalsThePicksAddsTheMoneyAndShowsTheServersRefusalOfATeamUnit()
+	{
+		Boot();
+		Push(MenuMain.Scenes.UnitSell);
+		const string list = "UnitSell/Frame/UnitListView";
+		Tap(list, "onInformationFrameOk");	// nothing picked: no dialog
+		Assert.Equal("合計{0}ゴールドで売却します", Text("UnitSell/UnitSellCautionDialog/SellCautionDialog/Label"));
+		Tap(list, "Pick", "1005");
+		Tap(list, "Pick", "1007");
+		Tap(list, "Pick", "1006");
+		Tap(list, "Pick", "1005");	// picked again: dropped, the others renumbered
+		Assert.Equal("300", Text("UnitSell/InformationFrame/text1"));
+		Assert.Equal("2/10", Text("UnitSell/InformationFrame/text2"));
+		Tap(list, "onInformationFrameOk");
+		Assert.Equal("合計300ゴールドで売却します", Text("UnitSell/UnitSellCautionDialog/SellCautionDialog/Label"));
+		Tap("UnitSell/UnitSellCautionDialog", "OnOkSellCautionDialog");
+		Assert.Equal(50300, Info.UserMoney);
+		Assert.Equal(6, UnitDataManager.Instance.UserUnitCount);
+
+		Tap(list, "Pick", "1002");	// rarity 3, in a team: the rarity caution, then the server refuses
+		Tap(list, "onInformationFrameOk");
+		Tap("UnitSell/UnitSellCautionDialog", "OnOkSellCautionDialog");
+		Assert.Null(Dialog());
+		Tap("UnitSell/UnitSellCautionDialog", "OnOkRarityCautionDialog");
+		Assert.Equal("編成中のユニットは売却できません", Dialog());
+		Assert.Equal(50300, Info.UserMoney);
+	}
+
+	[Fact]
+	public void TeamBuildTotalsEachTeamEmptiesASlotAndSendsTheTeamsOnLeaving()
+	{
+		// The server answers team 2 as expected after the change with MAINTENANCE, which shows that it was sent.
+		Boot(new Dictionary<string, string> {
+			{ "unit-set_team.team2=1008,1004,1002,1003,0",
+			  "{\"api_status\":\"MAINTENANCE\",\"api_message\":\"teams\"}" },
+		});
+		Push(MenuMain.Scenes.TeamBuild);
+		const string teams = "TeamBuild/TeamFrame/TeamBuildScrollView";
+		Assert.Equal("14/30", Text(teams + "/TeamBuildFrame1/sumCost"));
+		Assert.Equal("2353", Text(teams + "/TeamBuildFrame1/sumHP"));
+		Assert.Equal("炎の加護", Text(teams + "/TeamBuildFrame1/leaderSkillName"));
+		Assert.Equal("39/30", Text(teams + "/TeamBuildFrame2/sumCost"));
+
+		Tap(teams + "/TeamBuildFrame1", "Select", 3);
+		Tap("TeamBuild/Frame/UnitListView", "Pick", "1006");
+		StandIn.Frames(90);	// the picked unit flies into the slot
+		Assert.Equal("15/30", Text(teams + "/TeamBuildFrame1/sumCost"));
+		Tap(teams, "Flick", 1);
+		Tap(teams + "/TeamBuildFrame2", "Select", 0);
+		Tap("TeamBuild/Frame/UnitListView", "Pick", "-1");	// the leader slot is never emptied
+		Tap(teams + "/TeamBuildFrame2", "Select", 4);
+		Tap("TeamBuild/Frame/UnitListView", "Pick", "-1");
+		Assert.Equal("34/30", Text(teams + "/TeamBuildFrame2/sumCost"));
+
+		MenuMain.Instance.pushScene(MenuMain.Scenes.Unit);
+		StandIn.RunUntil(() => Application.loadedLevelName == "Maintenance", 300);
+		Assert.Equal("Maintenance", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void FriendApplyShowsTheAnswerForASentAndAnAlreadyFriendRequest()
+	{
+		Boot();
+		Push(MenuMain.Scenes.FriendApply);
+		Tap("FriendApply", "pushYes");
+		Assert.Equal("フレンド登録申請を送りました", Text("FriendApply/HeadTextObject"));
+
+		Boot(new Dictionary<string, string> { { "user-apply_user_friend", "{\"api_status\":\"FRIEND_ALREADY\"}" } });
+		Push(MenuMain.Scenes.FriendApply);
+		Tap("FriendApply", "pushYes");
+		Assert.Equal("フレンド登録済み", Text("FriendApply/HeadTextObject"));
+	}
+
+	[Fact]
+	public void PresentsAddEachTypeOnReceiptAndAllAtOnceReloadsTheUser()
+	{
+		Boot();
+		Push(MenuMain.Scenes.Present);
+		const string view = "Present/ObjFrame/PresentListView";
+		int wallet = Info.UserWallet, free = Info.UserWalletFree, points = Info.FriendPoint;
+		Tap(view, "PushReceive", 1);	// 5 crystals
+		Assert.Equal(wallet + 5, Info.UserWallet);
+		Assert.Equal(free + 5, Info.UserWalletFree);
+		Tap(view, "PushReceiveOk");
+		Tap(view, "PushReceive", 2);	// 500 friend points
+		Assert.Equal(points + 500, Info.FriendPoint);
+		Tap(view, "PushReceiveOk");
+		Tap(view, "PushReceive", 3);	// 3000 gold
+		Assert.Equal(53000, Info.UserMoney);
+		Tap(view, "PushReceiveOk");
+
+		Tap(view, "PushAllReceive");
+		Assert.Equal(50000, Info.UserMoney);	// the user as the server has it
+	}
+}
