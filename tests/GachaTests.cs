@@ -36,6 +36,8 @@ public class GachaTests : IDisposable
 
 	internal static void Push(string screen)
 	{
+		// A push while another screen loads is dropped, as a tap would be.
+		StandIn.RunUntil(() => !MenuMain.Instance.isSceneLoading, 600);
 		MenuMain.Instance.pushScene((MenuMain.Scenes)Enum.Parse(typeof(MenuMain.Scenes), screen));
 		Assert.True(StandIn.RunUntil(() => GameObject.Find("/" + screen) != null, 600));
 		StandIn.Frames(60);

@@ -16,6 +16,7 @@ public sealed class TestServer : IDisposable
 	{
 		int port = FreePort();
 		string dir = Path.Combine(Path.GetTempPath(), "game-server-test-" + port);
+		if (Directory.Exists(dir)) Directory.Delete(dir, true);	// a port used before left its files there
 		Directory.CreateDirectory(dir);
 		if (overrides != null)
 			foreach (var o in overrides) File.WriteAllText(Path.Combine(dir, o.Key + ".json"), o.Value);

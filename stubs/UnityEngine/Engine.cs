@@ -592,7 +592,7 @@ namespace UnityEngine
 				if (mb.live && mb.started && !mb.destroyed) Call(mb, "LateUpdate");
 			RunDestroys();
 			Input.EndFrame();
-			WWW.WaitForAny((int)(StandIn.FrameTime * 1000f));
+			WWW.WaitForAll(5000);
 			now += StandIn.FrameTime;
 		}
 

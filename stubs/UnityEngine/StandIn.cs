@@ -18,8 +18,8 @@
 //                                                  so that the game's fixed servers point at this machine.
 //   bool StandIn.Busy                              true while a WWW is in flight or a scene load is pending.
 //   void StandIn.Frame()                           one frame: WWW answers that arrived, pending scene loads, Start, Update, coroutines, invokes,
-//                                                  LateUpdate, end-of-frame destroys, one-frame input cleared; waits (real time, up to FrameTime) for
-//                                                  a WWW in flight; then time advances by FrameTime.
+//                                                  LateUpdate, end-of-frame destroys, one-frame input cleared; waits (real time, up to 5 s) until the WWWs
+//                                                  in flight have their answers; then time advances by FrameTime.
 //   void StandIn.Frames(int n)
 //   bool StandIn.RunUntil(Func<bool> done, int maxFrames)   runs frames until done() is true (checked before each frame); true if it became true.
 //   void StandIn.Reset()                           destroys every object at once (no messages), clears coroutines, invokes, loads, PlayerPrefs in

@@ -110,13 +110,17 @@ namespace UnityEngine
 
 		internal static bool AnyInFlight { get { lock (gate) return inFlight.Count > 0; } }
 
-		/// At a frame end: waits up to ms (real time) while requests are in flight and none has finished yet.
-		internal static void WaitForAny(int ms)
+		/// At a frame end: waits (real time, up to ms) until every request in flight has its answer, so that
+		/// game time does not run past network answers.
+		internal static void WaitForAll(int ms)
 		{
+			DateTime until = DateTime.UtcNow.AddMilliseconds(ms);
 			lock (gate) {
-				if (inFlight.Count == 0) return;
-				foreach (WWW w in inFlight) if (w.finished) return;
-				Monitor.Wait(gate, ms);
+				while (inFlight.Exists(w => !w.finished)) {
+					int left = (int)(until - DateTime.UtcNow).TotalMilliseconds;
+					if (left <= 0) return;
+					Monitor.Wait(gate, left);
+				}
 			}
 		}
 
