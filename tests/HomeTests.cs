@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -259,6 +260,71 @@ public class HomeTests : IDisposable
 		MenuMain.Instance.pushScene(MenuMain.Scenes.Unit);
 		StandIn.RunUntil(() => Application.loadedLevelName == "Maintenance", 300);
 		Assert.Equal("Maintenance", Application.loadedLevelName);
+	}
+
+	/// The friend list's filled rows top down: name, favourite mark, sort label and last play.
+	static List<string> Friends()
+	{
+		var rows = new List<ListItemFriend>(GameObject.Find("FriendList/Panel/FriendListView").GetComponentsInChildren<ListItemFriend>());
+		rows.RemoveAll(r => string.IsNullOrEmpty(r.lblFriendName.text));
+		rows.Sort((a, b) => b.transform.localPosition.y.CompareTo(a.transform.localPosition.y));
+		return rows.ConvertAll(r => r.lblFriendName.text + (r.transform.FindChild("FavIcon").gameObject.activeSelf ? "★" : "") + "|" + r.lblStatus.text + "|" + r.lblPlayTime.text);
+	}
+
+	/// The friend list with the friend mid last played this long ago (server time, UTC+9).
+	static string LastPlayed(string list, string mid, TimeSpan ago)
+	{
+		string time = (DateTime.UtcNow.AddHours(9) - ago).ToString("yyyy-MM-dd HH:mm:ss");
+		return Regex.Replace(list, "(\"mid\":\"" + mid + "\",[^{]*\"last_update\":\")[^\"]*", "${1}" + time);
+	}
+
+	[Fact]
+	public void FriendListSortsByTheToggleShowsTheLastPlayAndTheDetailSendsFavouriteAndDelete()
+	{
+		string list = TestServer.Data("user-get_friend_list.json");
+		list = LastPlayed(list, "200001", new TimeSpan(3, 1, 0, 0));
+		list = LastPlayed(list, "200002", new TimeSpan(5, 30, 0));
+		list = LastPlayed(list, "200003", new TimeSpan(0, 10, 30));
+		// Only the expected favourite and delete requests are answered OK: any other favourite request
+		// brings the Maintenance scene, any other delete an NG dialog.
+		Boot(new Dictionary<string, string> {
+			{ "user-get_friend_list", list },
+			{ "user-fav_user_friend", "{\"api_status\":\"MAINTENANCE\"}" },
+			{ "user-fav_user_friend.mid=200003.fav=0", "{}" },
+			{ "user-del_user_friend", "{\"api_status\":\"NG\",\"api_message\":\"wrong friend\"}" },
+			{ "user-del_user_friend.mid=200002", "{}" },
+		});
+		Push(MenuMain.Scenes.FriendList);	// in the server's order, labelled with the rarity
+		Assert.Equal(new[] { "リナ|5|最終プレイ：3日前", "カイト|4|最終プレイ：5時間前", "ソラ★|3|最終プレイ：10分前" }, Friends());
+		Tap("FriendList/Panel/SortButton", "OnClick");	// element
+		Tap("FriendList/Panel/SortButton", "OnClick");	// type
+		Assert.Equal(new[] { "カイト|精霊|最終プレイ：5時間前", "ソラ★|魔導物|最終プレイ：10分前", "リナ|竜|最終プレイ：3日前" }, Friends());
+
+		const string detail = "FriendList/Panel/ObjDetail/";
+		Tap("FriendList/Panel/FriendListView", "PushDetail", 1);	// a row of the sorted list
+		Assert.Equal("ソラ", Text(detail + "ObjFriendNameText"));
+		Assert.Equal("ID：200.003.567", Text(detail + "ObjFriendIdText"));
+		Assert.Equal("お気に入り解除", Text(detail + "ObjFavoliteButtonText"));
+		Tap("FriendList/Panel/FriendListView", "PushFavorite");
+		Assert.Equal("お気に入り解除完了", Text(detail + "ObjDialogHeadText"));
+
+		Tap("FriendList/Panel/FriendListView", "PushDetail", 0);
+		Assert.Equal("お気に入り登録", Text(detail + "ObjFavoliteButtonText"));
+		Tap("FriendList/Panel/FriendListView", "PushDelete");
+		Assert.Equal("フレンド削除確認", Text(detail + "ObjDialogHeadText"));
+		Tap(detail.TrimEnd('/'), "PushDeleteYes");
+		Assert.Equal("フレンドを削除しました", Text(detail + "ObjDialogText"));
+	}
+
+	[Fact]
+	public void AnEmptyFriendListExplainsHowToFindFriendsAndHidesTheSort()
+	{
+		Boot(new Dictionary<string, string> { { "user-get_friend_list", "{\"friends\":[],\"apply_users\":[]}" } });
+		Push(MenuMain.Scenes.FriendList);
+		Assert.Equal("フレンド", Text("FriendList/Panel/ObjDialog/ObjTitle"));
+		Assert.StartsWith("フレンドがいません", Text("FriendList/Panel/ObjDialog/ObjText"));
+		Assert.False(GameObject.Find("FriendList/Panel/FriendListView").GetComponent<FriendListView>().ObjSortButton.activeSelf);
+		Assert.Empty(Friends());
 	}
 
 	[Fact]

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// The tutorial (job 18): the resume point and the starter pick; the tutorial battle's scripted board.
+/// The tutorial (job 18): the resume point and the starter pick; the first tutorial battle's scripted boards, won by tracing them.
 public class TutorialTests : IDisposable
 {
 	readonly TestServer server;
@@ -50,23 +50,51 @@ public class TutorialTests : IDisposable
 		Assert.Null(GameObject.Find("TutoCharaSelect"));
 	}
 
+	/// Drags the held panel through the cells (x, y) of the board at (-1.93, -4.2), 0.965 by 0.96 apart.
+	static void Trace(params int[] cells)
+	{
+		for (int i = 0; i < cells.Length; i += 2)
+		{
+			StandIn.SetMouse(0, true, new Vector3(-1.93f + 0.965f * cells[i], -4.2f + 0.96f * cells[i + 1], 0f));
+			StandIn.Frames(2);
+		}
+		StandIn.SetMouse(0, false, new Vector3(0f, 0f, 0f));
+		StandIn.Frames(2);
+	}
+
 	[Fact]
-	public void TheTutorialBattleDealsItsScriptedBoard()
+	public void TheFirstTutorialBattleDealsItsScriptedBoardsAndIsWonByTracingThem()
 	{
 		Application.LoadLevel("Boot");
 		Reach("TutoRule");
 		GameObject.Find("TutoRule/Next").SendMessage("OnClick");
 		StandIn.RunUntil(() => Application.loadedLevelName == "TutoMainGame", 3000);
-		Assert.Equal("0", PlayerPrefs.GetString(Defs.TUTO_PLAYER_PREFS_KEY.TUTORIAL_MAINGAME_ID.ToString()));
 		var puzzle = GameObject.Find("_PuzzleManager").GetComponent<TutorialMaingame.PuzzleManager>();
-		Assert.True(StandIn.RunUntil(() => puzzle.GetIsPuzzleStop(), 3000));
-
 		var board = (Maingame.Panel[,])Scene.Get(puzzle, "panels");
-		foreach (Dictionary<string, object> cell in new TutorialMaingame.GameDataAPI().getTutoPanel(1))
+		var boards = new TutorialMaingame.GameDataAPI();
+		// turn 1: board 1 alone, blanks elsewhere; blue and red merge through the blanks (2 points: nothing vanishes)
+		Assert.True(StandIn.RunUntil(() => puzzle.GetIsPuzzleStop(), 3000));
+		int laid = 0;
+		foreach (Dictionary<string, object> cell in boards.getTutoPanel(1))
 		{
 			Maingame.Panel panel = board[Convert.ToInt32(cell["x"]), Convert.ToInt32(cell["y"])];
 			Assert.Equal(Convert.ToInt32(cell["color"]), panel.GetPanelColorNum());
 			Assert.Equal(Convert.ToInt32(cell["point"]), panel.GetPanelPoint());
+			laid++;
 		}
+		int panels = 0;
+		foreach (Maingame.Panel panel in board) if (panel != null) panels++;
+		Assert.Equal(laid, panels);
+		Trace(0, 1, 0, 2, 0, 3);
+		Assert.Equal(2, board[0, 3].GetPanelPoint());
+		Assert.Null(board[0, 1]);
+		// turn 2: the green top row slays the first enemy; turn 3: three pairs slay the boss
+		Assert.True(StandIn.RunUntil(() => puzzle.GetIsPuzzleStop() && board[2, 4] != null && board[2, 4].GetPanelColorNum() == 3, 3000));
+		Trace(0, 4, 1, 4, 2, 4, 3, 4, 4, 4);
+		Assert.True(StandIn.RunUntil(() => puzzle.GetIsPuzzleStop() && board[2, 3] != null && board[2, 3].GetPanelPoint() == 2, 3000));
+		Trace(1, 3, 2, 3);
+		Trace(1, 2, 2, 2);
+		Trace(1, 1, 2, 1);
+		Assert.True(StandIn.RunUntil(() => Application.loadedLevelName == "TutoCharaSelect", 3000));
 	}
 }

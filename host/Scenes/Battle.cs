@@ -69,9 +69,12 @@ public static partial class Scenes
 			{
 				items[i] = Obj<GachaResultItem>("Item" + i, view.gameObject);
 				Set(items[i], "bookAtlasNameList", new string[] { "book1", "book2", "book3" });
-				var thumbnail = Obj<MaterialButton>("unitThumbnail", items[i].gameObject).gameObject;
-				thumbnail.AddComponent<UISprite>();
-				Obj<UISprite>("Icon", thumbnail);
+				var thumbnail = UnitThumbnail<MaterialButton>("unitThumbnail", items[i].gameObject);
+				Set(thumbnail, "sprite", Obj<UISprite>("Icon", thumbnail.gameObject));
+				Set(items[i], "unitThumbnail", thumbnail);
+				Set(items[i], "bookScale", Tween<TweenScale>("BookScale", items[i].gameObject));
+				Set(items[i], "bookPopup", Tween<TweenPosition>("BookPopup", items[i].gameObject));
+				Set(items[i], "unitThumbnailTweenAlpha", Tween<TweenAlpha>("ThumbnailAlpha", items[i].gameObject));
 			}
 			Set(view, "gachaResultItemList", items);
 		};
@@ -79,7 +82,7 @@ public static partial class Scenes
 			var view = Screen("MainGameResultScore").AddComponent<MainGameResultScoreView>();
 			view.gameObject.AddComponent<SlideAnimation>();
 			var list = Obj<ScoreItemList>("ScoreItemList", view.gameObject);
-			Set(list, "prefabItem", Prefab("ScoreItem", go => go.AddComponent<ScoreItemFrame>()));
+			Set(list, "prefabItem", Prefab("ScoreItem", go => { go.AddComponent<ScoreItemFrame>(); go.AddComponent<SlideAnimation>(); }));
 			Set(view, "_scoreItemList", list);
 			var stars = Obj<StarFrame>("StarFrame", view.gameObject);
 			var starList = new UISprite[3];
@@ -310,11 +313,12 @@ public class AreaClipEvents : MonoBehaviour
 
 /// <summary>
 /// The host's picture of the board (there is no drawing): when the board waits for a trace, prints each panel's colour and
-/// point with its world position, a row a line from the top: "[board] colour:point@x,y ...", and the party's and enemies' HP.
+/// point with its world position, a row a line from the top: "[board] colour:point@x,y ...", and the party's and enemies' HP;
+/// when the continue popup opens, "[battle] defeated: continue? wallet N".
 /// </summary>
 public class BoardPrint : MonoBehaviour
 {
-	bool shown;
+	bool shown, defeated;
 
 	void Update()
 	{
@@ -339,6 +343,9 @@ public class BoardPrint : MonoBehaviour
 			}
 		}
 		shown = waiting;
+		var popUp = (ContinuePopUp)FindObjectOfType(typeof(ContinuePopUp));
+		if (popUp.OpenFlag && !defeated) System.Console.WriteLine("[battle] defeated: continue? wallet " + popUp.transform.FindChild("WalletText").GetComponent<UILabel>().text);
+		defeated = popUp.OpenFlag;
 	}
 }
 

@@ -80,6 +80,14 @@ public static partial class Scenes
 			Labels(detail, "ObjFavoliteButtonText", "ObjDialogHeadText", "ObjDialogText", "ObjAtkText", "ObjHpText", "ObjLvText", "ObjCharaNameText", "ObjRecoverText", "ObjSkillLvText", "ObjFriendIdText", "ObjFriendNameText");
 			detail.ObjUnitIcon = Obj<ThumbnailButton>("ObjUnitIcon", detail.gameObject).gameObject;
 			view.ObjDetail = detail.gameObject;
+			var sort = Obj<ToggleFriendSortType>("SortButton", panel);
+			sort.updateListener = view.gameObject;
+			foreach (Defs.SortType t in System.Enum.GetValues(typeof(Defs.SortType)))
+			{
+				sort.sortList.Add(t);
+				sort.labelList.Add(t.ToString());
+			}
+			view.ObjSortButton = sort.gameObject;
 			view.ListItemPrefab = Prefab("ListItemFriend", go => {
 				go.AddComponent<ListItemFriend>().texThumbnail = Obj<ThumbnailButton>("UnitThumbnail", go);
 				Obj("FavIcon", go);

@@ -104,6 +104,7 @@ public static partial class Scenes
 		puzzleObj.transform.position = old.transform.position;
 		puzzleObj.AddComponent<Maingame.PanelBase>();
 		var puzzle = puzzleObj.AddComponent<TutorialMaingame.PuzzleManager>();
+		puzzleObj.AddComponent<BoardPrint>();
 		foreach (string field in new[] { "objPanel", "objNextPanelRoot", "objPuzzleStopEffect", "objEffectManager", "objTimer" })
 			Set(puzzle, field, Get(oldPuzzle, field));
 		old.SetActive(false);

@@ -17,7 +17,7 @@ namespace Maingame
 	/// </summary>
 	public class PuzzleManager : MonoBehaviour
 	{
-		private enum PuzzleStatus
+		protected enum PuzzleStatus
 		{
 			INIT,		// 盤面なし
 			STOP,		// プレイヤーターン外
@@ -50,7 +50,7 @@ namespace Maingame
 		private EffectManager effectManager;
 		private Timer timer;
 
-		private PuzzleStatus status = PuzzleStatus.INIT;
+		protected PuzzleStatus status = PuzzleStatus.INIT;
 		private bool hasConf = false;
 		private Panel[,] panels = new Panel[BOARD_SIZE, BOARD_SIZE];
 		private List<int[]> nextList = new List<int[]>();			// {色, 点数}
@@ -216,7 +216,7 @@ namespace Maingame
 		/// <summary>
 		/// 空きマスにネクストパネルを入れる.
 		/// </summary>
-		private void FillEmpty()
+		protected virtual void FillEmpty()
 		{
 			for (int y = 0; y < BOARD_SIZE; y++) {
 				for (int x = 0; x < BOARD_SIZE; x++) {
@@ -291,9 +291,9 @@ namespace Maingame
 		{
 			for (int y = 0; y < BOARD_SIZE; y++) {
 				for (int x = 0; x < BOARD_SIZE; x++) {
-					int color = panels[x, y].GetPanelColorNum();
-					if (color != GameCommonConf.ELEMENT_HINDER
-					    && ((x + 1 < BOARD_SIZE && panels[x + 1, y].GetPanelColorNum() == color) || (y + 1 < BOARD_SIZE && panels[x, y + 1].GetPanelColorNum() == color))) {
+					int color = panels[x, y] != null ? panels[x, y].GetPanelColorNum() : 0;
+					if (color != 0 && color != GameCommonConf.ELEMENT_HINDER
+					    && ((x + 1 < BOARD_SIZE && panels[x + 1, y] != null && panels[x + 1, y].GetPanelColorNum() == color) || (y + 1 < BOARD_SIZE && panels[x, y + 1] != null && panels[x, y + 1].GetPanelColorNum() == color))) {
 						return true;
 					}
 				}
@@ -362,13 +362,22 @@ namespace Maingame
 		}
 
 		/// <summary>
-		/// 持っているパネルを隣の同じ色のパネルに合わせる.
+		/// 持っているパネルを隣の同じ色のパネルに合わせる; onto an empty cell it moves there.
 		/// </summary>
 		private void MergePanel(int x, int y)
 		{
 			Panel hold = panels[holdX, holdY];
 			Panel target = panels[x, y];
-			if (target == null || target.GetPanelColorNum() != hold.GetPanelColorNum()) {
+			if (target == null) {
+				hold.transform.localPosition = panelBase.GetPositionToCoordinates(x, y);
+				hold.SetXY(x, y);
+				panels[x, y] = hold;
+				panels[holdX, holdY] = null;
+				holdX = x;
+				holdY = y;
+				return;
+			}
+			if (target.GetPanelColorNum() != hold.GetPanelColorNum()) {
 				return;
 			}
 			int beforePoint = target.GetPanelPoint();

@@ -5,9 +5,10 @@ using QuestManager = Maingame.QuestManager;
 namespace TutorialMaingame
 {
 	/// <summary>
-	/// The tutorial's puzzle: the battle's puzzle whose board at the start of player turn n holds the
-	/// scripted panels of GameDataAPI.getTutoPanel(n); the other cells are filled from the next panels.
-	/// Turns without a script are played on the board as it is.
+	/// The tutorial's puzzle: the battle's puzzle whose board at the start of player turn n of tutorial battle t holds
+	/// the scripted panels of GameDataAPI.getTutoPanel(n + 3t); the other cells stay empty for the turn's traces (a held panel
+	/// moves through them) and take the next panels once the turn's panels vanish. Turns without a script are played
+	/// on the board as it is.
 	/// </summary>
 	public class PuzzleManager : Maingame.PuzzleManager
 	{
@@ -18,6 +19,7 @@ namespace TutorialMaingame
 		private const int SIZE = 5;	// the battle's board is 5 x 5
 		private int scriptedTurn;
 		private bool resumed;
+		private bool keepBlanks;
 
 		private void Start()
 		{
@@ -41,7 +43,8 @@ namespace TutorialMaingame
 				return;
 			}
 			scriptedTurn = turn;
-			List<object> cells = tutoDataApi.getTutoPanel(turn);
+			// Battle 0 (TUTORIAL_MAINGAME_START) plays boards 1 to 3, battle 1 boards 4 to 6.
+			List<object> cells = tutoDataApi.getTutoPanel(turn + 3 * questManager.tutorial_id);
 			if (cells.Count == 0) {
 				return;
 			}
@@ -60,6 +63,16 @@ namespace TutorialMaingame
 			board["panel_color"] = colors;
 			board["panel_point"] = points;
 			gameDataApi.startPuzzlePanel = board;
+			keepBlanks = true;
+		}
+
+		protected override void FillEmpty()
+		{
+			if (keepBlanks && status != PuzzleStatus.VANISH) {
+				return;
+			}
+			keepBlanks = false;
+			base.FillEmpty();
 		}
 	}
 }
