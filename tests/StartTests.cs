@@ -119,7 +119,7 @@ public class StartTests : IDisposable
 		using (var answer = new Answer("<html>busy</html>"))
 		{
 			Program.Configure(answer.Url);
-			Load("Home");
+			Load("Title");
 			APIResult got = null;
 			var api = APIManager.Instance;
 			api.StartCoroutine(api.GetMaintenanceStatus(r => got = r));
@@ -132,9 +132,9 @@ public class StartTests : IDisposable
 
 		// No server: RETRY, and requestWithRetry opens the retry dialog.
 		Program.Configure("http://127.0.0.1:" + TestServer.FreePort());
-		Load("Home");
+		Load("Title");
 		APIResult retried = null;
-		APIManager.Instance.StartCoroutine(APIManager.Instance.GetMyUserInfo(r => retried = r));
+		APIManager.Instance.StartCoroutine(APIManager.Instance.GetBootInfo(r => retried = r));
 		StandIn.RunUntil(() => DialogText() != null, 600);
 		Assert.Null(retried);
 		Assert.Contains("電波の良い所で再度お試しください", DialogText());
