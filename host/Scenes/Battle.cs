@@ -179,6 +179,7 @@ public static partial class Scenes
 		var api = main.AddComponent<GameDataAPI>();
 		var mgm = main.AddComponent<MainGameManager>();
 		var quest = main.AddComponent<QuestManager>();
+		main.AddComponent<TouchManager>();
 		var puzzleObj = Obj("_PuzzleManager");
 		puzzleObj.transform.position = new Vector3(-1.93f, -4.2f, 0f);
 		puzzleObj.AddComponent<PanelBase>();

@@ -31,6 +31,7 @@ public static partial class Scenes
 		};
 		StandIn.Scenes["Home"] = () => {
 			Common();
+			Audio();	// a second one (the title's lives on) removes itself; after a battle it is the one
 			MenuRoot();
 			HomeScreen(Screen("Home"));
 		};
