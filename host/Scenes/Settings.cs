@@ -85,7 +85,7 @@ public class Typing : MonoBehaviour
 	{
 		GetComponent<UIInput>().value = text;
 		label.text = GetComponent<UIInput>().value;
-		if (receiver != null) receiver.SendMessage(onChange);
+		if (!string.IsNullOrEmpty(onChange)) receiver.SendMessage(onChange);
 		label.text = GetComponent<UIInput>().value;
 	}
 }
