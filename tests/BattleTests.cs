@@ -7,27 +7,8 @@ using Xunit;
 /// Quests and battle (jobs 14–16, 20): from a boot against the game server stand-in through the quest, stage, supporter and
 /// team screens into the battle, traces drawn with the mouse from the board's own state, the result screens; then the rules
 /// of the battle: chains and combos, damage, enemy turns, skills, the per-turn save, defeat and the result string.
-public class BattleTests : IDisposable
+public class BattleTests : GameTest
 {
-	readonly List<IDisposable> servers = new List<IDisposable>();
-
-	public BattleTests()
-	{
-		StandIn.PlayerPrefsFile = null;
-		StandIn.Reset();
-		User.ResetUserId();
-		User.ResetUserKey();
-		Cache.getInstance().clear();
-		CacheExp.getInstance().clear();
-		if (StandIn.Scenes.Count == 0) Scenes.Register();
-	}
-
-	public void Dispose()
-	{
-		foreach (IDisposable s in servers) s.Dispose();
-		StandIn.Reset();
-	}
-
 	void Boot(Dictionary<string, string> overrides = null)
 	{
 		servers.Add(new TestServer(overrides));

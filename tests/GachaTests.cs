@@ -4,26 +4,10 @@ using UnityEngine;
 using Xunit;
 
 /// The gacha (job 17) through GachaView and the draw scenes, and the shop (job 23) with the unpaid billing stand-in.
-public class GachaTests : IDisposable
+public class GachaTests : GameTest
 {
-	TestServer server;
-
-	public GachaTests()
-	{
-		StandIn.PlayerPrefsFile = null;
-		StandIn.Reset();
-		User.ResetUserId();
-		User.ResetUserKey();
-		Cache.getInstance().clear();
-		CacheExp.getInstance().clear();
-		if (StandIn.Scenes.Count == 0) Scenes.Register();
-	}
-
-	public void Dispose()
-	{
-		if (server != null) server.Dispose();
-		StandIn.Reset();
-	}
+	/// A game server for this test, stopped when it ends.
+	TestServer server { set { servers.Add(value); } }
 
 	/// Boots to Home against the game server, then shows the menu screen.
 	internal static void Open(string screen)
@@ -170,7 +154,6 @@ public class GachaTests : IDisposable
 		manager.Init();
 		StandIn.Frames(60);
 		Assert.Null(UnityEngine.Object.FindObjectOfType(typeof(ItemData)));
-		server.Dispose();
 
 		// A user at the limit: the limit panel.
 		server = new TestServer(new Dictionary<string, string> { { "api-get_product_list", "{\"is_purchase\":0,\"product_list\":{}}" } });

@@ -6,27 +6,8 @@ using Xunit;
 
 /// Home and units (jobs 8–13), friends, presents and the login bonus (19, 21, 22): each from a boot against the
 /// game server stand-in, through the menu screens of the scene table, tapped as the start taps them.
-public class HomeTests : IDisposable
+public class HomeTests : GameTest
 {
-	readonly List<IDisposable> servers = new List<IDisposable>();
-
-	public HomeTests()
-	{
-		StandIn.PlayerPrefsFile = null;
-		StandIn.Reset();
-		User.ResetUserId();
-		User.ResetUserKey();
-		Cache.getInstance().clear();
-		CacheExp.getInstance().clear();
-		if (StandIn.Scenes.Count == 0) Scenes.Register();
-	}
-
-	public void Dispose()
-	{
-		foreach (IDisposable s in servers) s.Dispose();
-		StandIn.Reset();
-	}
-
 	/// Boots against a fresh server with these data files changed, up to the login bonus on Home.
 	void Boot(Dictionary<string, string> overrides = null)
 	{

@@ -6,26 +6,10 @@ using static GachaTests;
 
 /// Settings and pages: change name (24), options (25), change device and take-over (6), event details,
 /// serial and invite (27), the help and CSV pages (26).
-public class SettingsTests : IDisposable
+public class SettingsTests : GameTest
 {
-	TestServer server;
-
-	public SettingsTests()
-	{
-		StandIn.PlayerPrefsFile = null;
-		StandIn.Reset();
-		User.ResetUserId();
-		User.ResetUserKey();
-		Cache.getInstance().clear();
-		CacheExp.getInstance().clear();
-		if (StandIn.Scenes.Count == 0) Scenes.Register();
-	}
-
-	public void Dispose()
-	{
-		if (server != null) server.Dispose();
-		StandIn.Reset();
-	}
+	/// A game server for this test, stopped when it ends.
+	TestServer server { set { servers.Add(value); } }
 
 	static T Find<T>(string path) where T : Component
 	{

@@ -10,27 +10,8 @@ using Xunit;
 
 /// The start (jobs 1–5): boot and login against the game server stand-in, the next-scene choice,
 /// APIManager's answers to errors, ExtWWW's signing and retry ids, Title and Maintenance.
-public class StartTests : IDisposable
+public class StartTests : GameTest
 {
-	readonly List<IDisposable> servers = new List<IDisposable>();
-
-	public StartTests()
-	{
-		StandIn.PlayerPrefsFile = null;
-		StandIn.Reset();
-		User.ResetUserId();
-		User.ResetUserKey();
-		Cache.getInstance().clear();
-		CacheExp.getInstance().clear();
-		if (StandIn.Scenes.Count == 0) Scenes.Register();
-	}
-
-	public void Dispose()
-	{
-		foreach (IDisposable s in servers) s.Dispose();
-		StandIn.Reset();
-	}
-
 	string Server(Dictionary<string, string> overrides = null)
 	{
 		var server = new TestServer(overrides);

@@ -52,3 +52,27 @@ public sealed class TestServer : IDisposable
 		process.Dispose();
 	}
 }
+
+/// Each test starts from a fresh game: no objects, prefs, user or caches; the start's scene table; and stops
+/// the game servers it started.
+public abstract class GameTest : IDisposable
+{
+	protected readonly List<IDisposable> servers = new List<IDisposable>();
+
+	protected GameTest()
+	{
+		UnityEngine.StandIn.PlayerPrefsFile = null;
+		UnityEngine.StandIn.Reset();
+		User.ResetUserId();
+		User.ResetUserKey();
+		Cache.getInstance().clear();
+		CacheExp.getInstance().clear();
+		if (UnityEngine.StandIn.Scenes.Count == 0) Scenes.Register();
+	}
+
+	public void Dispose()
+	{
+		foreach (IDisposable s in servers) s.Dispose();
+		UnityEngine.StandIn.Reset();
+	}
+}
