@@ -9,25 +9,6 @@ using Xunit;
 /// of the battle: chains and combos, damage, enemy turns, skills, the per-turn save, defeat and the result string.
 public class BattleTests : GameTest
 {
-	void Boot(Dictionary<string, string> overrides = null)
-	{
-		servers.Add(new TestServer(overrides));
-		Application.LoadLevel("Title");	// whose sound manager lives on
-		StandIn.Frames(2);
-		Application.LoadLevel("Boot");
-		StandIn.RunUntil(() => GameObject.Find("LoginBonus") != null, 3000);
-		Settle();
-	}
-
-	static void Settle()
-	{
-		for (int quiet = 0, i = 0; quiet < 40 && i < 3000; i++)
-		{
-			StandIn.Frame();
-			quiet = StandIn.Busy ? 0 : quiet + 1;
-		}
-	}
-
 	static void Tap(string path, string method, object arg = null)
 	{
 		GameObject go = GameObject.Find(path);

@@ -8,27 +8,13 @@ using Xunit;
 /// game server stand-in, through the menu screens of the scene table, tapped as the start taps them.
 public class HomeTests : GameTest
 {
-	/// Boots against a fresh server with these data files changed, up to the login bonus on Home.
-	void Boot(Dictionary<string, string> overrides = null)
+	/// Boots from a fresh game (a test may boot more than once) against a new server with these data files changed.
+	new void Boot(Dictionary<string, string> overrides = null)
 	{
 		StandIn.Reset();
 		Cache.getInstance().clear();
 		CacheExp.getInstance().clear();
-		servers.Add(new TestServer(overrides));
-		Application.LoadLevel("Title");	// whose sound manager lives on
-		StandIn.Frames(2);
-		Application.LoadLevel("Boot");
-		StandIn.RunUntil(() => GameObject.Find("LoginBonus") != null, 3000);
-		Settle();
-	}
-
-	static void Settle()
-	{
-		for (int quiet = 0, i = 0; quiet < 40 && i < 3000; i++)
-		{
-			StandIn.Frame();
-			quiet = StandIn.Busy ? 0 : quiet + 1;
-		}
+		base.Boot(overrides);
 	}
 
 	static void Push(MenuMain.Scenes scene)

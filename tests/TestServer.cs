@@ -75,4 +75,25 @@ public abstract class GameTest : IDisposable
 		foreach (IDisposable s in servers) s.Dispose();
 		UnityEngine.StandIn.Reset();
 	}
+
+	/// Boots against a new game server with these data files changed, up to the login bonus on Home.
+	protected void Boot(Dictionary<string, string> overrides = null)
+	{
+		servers.Add(new TestServer(overrides));
+		UnityEngine.Application.LoadLevel("Title");	// whose sound manager lives on
+		UnityEngine.StandIn.Frames(2);
+		UnityEngine.Application.LoadLevel("Boot");
+		UnityEngine.StandIn.RunUntil(() => UnityEngine.GameObject.Find("LoginBonus") != null, 3000);
+		Settle();
+	}
+
+	/// Runs frames until nothing has been in flight for 40 of them.
+	protected static void Settle()
+	{
+		for (int quiet = 0, i = 0; quiet < 40 && i < 3000; i++)
+		{
+			UnityEngine.StandIn.Frame();
+			quiet = UnityEngine.StandIn.Busy ? 0 : quiet + 1;
+		}
+	}
 }
