@@ -113,6 +113,30 @@ public class BattleTests : GameTest
 		Assert.NotNull(Cache.getInstance().get(Defs.CACHE_KEY.MAINGAME_DATA));
 	}
 
+	/// Job 20: a supporter who is not yet a friend is asked for, the request is sent, and a full friend list is told.
+	[Fact]
+	public void SupporterApplyAsksANewSupporterSendsTheRequestAndGoesBackToQuest()
+	{
+		Boot(new Dictionary<string, string> { { "user-apply_user_friend", "{\"api_status\":\"FRIEND_FULL\"}" } });
+		MenuMain.Instance.pushScene(MenuMain.Scenes.Quest);
+		Settle();
+		Tap("Quest/QuestList/ListItemQuest(Clone)", "OnClick");
+		Tap("Stage/StageList", "changeScene", 0);
+		foreach (ListItemSupporter item in GameObject.Find("Supporter/SupporterList").GetComponentsInChildren<ListItemSupporter>())
+			if (item.lblSupporterName.text == "旅人アオイ") { item.gameObject.SendMessage("OnClick"); Settle(); }
+		Tap("TeamConfirm/SupporterApplyButton", "OnClick");
+		var view = Find<SupporterApplyView>();
+		var text = (TextBoxSupporterApply)Scene.Get(view, "text_box_comp");
+		Assert.Equal("フレンドpt 5ゲット！", text.lblNowPointText.text);
+		Assert.Equal("フレンド申請を行いますか？", text.lblText.text);
+		Assert.False(view.OkButtonObject.activeSelf);
+		Tap("SupporterApply", "pushApplyYes");
+		Assert.StartsWith("あなたのフレンド枠がいっぱいのため", text.lblText.text);
+		Assert.True(view.OkButtonObject.activeSelf && !view.ApplyYesButtonObject.activeSelf);
+		Tap("SupporterApply", "pushOk");
+		Assert.Equal(MenuMain.Scenes.Quest, MenuMain.Instance.GetCurrentScene());
+	}
+
 	[Fact]
 	public void ABattleDrawnFromTheBoardClearsTheQuestAndTheResultScreensShowGoldExpScoreAndStars()
 	{

@@ -39,11 +39,16 @@ public static partial class Scenes
 			var view = Screen("TeamConfirm").AddComponent<TeamConfirmView>();
 			view.QuestNameObject = Obj<UILabel>("QuestName", view.gameObject).gameObject;
 			view.StageNameObject = Obj<UILabel>("StageName", view.gameObject).gameObject;
+			Obj<OnClickSceneChange>("SupporterApplyButton", view.gameObject).SetScene(global::MenuMain.Scenes.SupporterApply);
 		};
 		StandIn.Scenes["SupporterApply"] = () => {
 			var view = Screen("SupporterApply").AddComponent<SupporterApplyView>();
+			view.gameObject.AddComponent<ScreenText>();
 			view.SupporterBoxObject = Obj<SupporterBoxSupporterApply>("SupporterBox", view.gameObject).gameObject;
 			view.TextBoxObject = Obj<TextBoxSupporterApply>("TextBox", view.gameObject).gameObject;
+			view.ApplyYesButtonObject = Obj("ApplyYesButton", view.gameObject);
+			view.ApplyNoButtonObject = Obj("ApplyNoButton", view.gameObject);
+			view.OkButtonObject = Obj("OkButton", view.gameObject);
 		};
 		StandIn.Scenes["MainGameBoot"] = () => {
 			Common();
