@@ -9,14 +9,6 @@ using Xunit;
 /// of the battle: chains and combos, damage, enemy turns, skills, the per-turn save, defeat and the result string.
 public class BattleTests : GameTest
 {
-	static void Tap(string path, string method, object arg = null)
-	{
-		GameObject go = GameObject.Find(path);
-		Assert.True(go != null, "no " + path);
-		if (arg == null) go.SendMessage(method); else go.SendMessage(method, arg);
-		Settle();
-	}
-
 	/// From Home through the first quest, its first stage and the first supporter into the battle, up to the first trace.
 	static void ToBattle()
 	{

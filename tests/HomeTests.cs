@@ -23,14 +23,6 @@ public class HomeTests : GameTest
 		Settle();
 	}
 
-	static void Tap(string path, string method, object arg = null)
-	{
-		GameObject go = GameObject.Find(path);
-		Assert.True(go != null, "no " + path);
-		if (arg == null) go.SendMessage(method); else go.SendMessage(method, arg);
-		Settle();
-	}
-
 	static string Text(string path)
 	{
 		return GameObject.Find(path).GetComponent<UILabel>().text;

@@ -87,6 +87,15 @@ public abstract class GameTest : IDisposable
 		Settle();
 	}
 
+	/// Sends the message to the active object at path, as an NGUI button wired to it would, and settles.
+	protected static void Tap(string path, string method, object arg = null)
+	{
+		UnityEngine.GameObject go = UnityEngine.GameObject.Find(path);
+		Xunit.Assert.True(go != null, "no " + path);
+		if (arg == null) go.SendMessage(method); else go.SendMessage(method, arg);
+		Settle();
+	}
+
 	/// Runs frames until nothing has been in flight for 40 of them.
 	protected static void Settle()
 	{

@@ -3,27 +3,14 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// The tutorial (job 18): the resume point and the starter pick; the first tutorial battle's scripted boards, won by tracing them.
-public class TutorialTests : IDisposable
+/// The tutorial (job 18): the resume point and the starter pick; the first tutorial battle's scripted boards, won by tracing them;
+/// the power-up and the free gacha on their tutorial routes up to the finish.
+public class TutorialTests : GameTest
 {
-	readonly TestServer server;
-
 	public TutorialTests()
 	{
-		StandIn.PlayerPrefsFile = null;
-		StandIn.Reset();
-		User.ResetUserId();
-		User.ResetUserKey();
-		Cache.getInstance().clear();
-		CacheExp.getInstance().clear();
-		if (StandIn.Scenes.Count == 0) Scenes.Register();
-		server = new TestServer(new Dictionary<string, string> { { "user-get_user_info", TestServer.Data("variants/tutorial/user-get_user_info.json") } });
-	}
-
-	public void Dispose()
-	{
-		server.Dispose();
-		StandIn.Reset();
+		servers.Add(new TestServer(new Dictionary<string, string> { { "user-get_user_info", TestServer.Data("variants/tutorial/user-get_user_info.json") },
+			{ "unit-exe_comp", TestServer.Data("variants/tutorial/unit-exe_comp.json") } }));
 	}
 
 	static void Reach(string root)
@@ -96,5 +83,45 @@ public class TutorialTests : IDisposable
 		Trace(1, 2, 2, 2);
 		Trace(1, 1, 2, 1);
 		Assert.True(StandIn.RunUntil(() => Application.loadedLevelName == "TutoCharaSelect", 3000));
+	}
+
+	[Fact]
+	public void TheTutorialPowersUpItsUnitAndDrawsItsFreeGachaUpToTheFinish()
+	{
+		PlayerPrefs.SetString(Defs.TUTO_PLAYER_PREFS_KEY.RESUME_SCENE.ToString(), "TutoUnitPowerupBase");
+		Application.LoadLevel("Boot");
+		Reach("TutoUnitPowerupBase");
+		Settle();
+		Tap("TutoUnitPowerupBase/Frame/UnitListView", "Pick", "1008");
+		Tap("TutoUnitPowerup1/MaterialButton", "OnClick");
+		Tap("TutoUnitPowerupMaterial/Frame/UnitListView", "Pick", "1005");
+		Tap("TutoUnitPowerupMaterial/Frame/UnitListView", "Pick", "1006");
+		Tap("TutoUnitPowerupMaterial/OkButton", "OnClick");
+		Tap("TutoUnitPowerup2/UnitPowerupView", "CheckComposition");
+		Assert.Equal(800, UserInfoManager.Instance.UserMoney);
+		Assert.Equal("TutoStage2", PlayerPrefs.GetString(Defs.TUTO_PLAYER_PREFS_KEY.RESUME_SCENE.ToString()));
+		Reach("TutoUnitPowerupResult");
+		Tap("TutoUnitPowerupResult/ResultUnitFrame", "PushSkip");
+		Tap("TutoUnitPowerupResult/OkButton", "OnClick");
+		Tap("TutoStage2/Next", "OnClick");
+		Tap("TutoGachaTop/Next", "OnClick");
+
+		Assert.Equal(50, UserInfoManager.Instance.UserWallet);	// the fake wallet
+		Tap("TutoGacha/Frame/GachaList/TutoRareGacha(Clone)", "OnClickSingleGacha");
+		Assert.True(StandIn.RunUntil(() => Application.loadedLevelName == "GachaAnim", 900));
+		Assert.Equal("TutoFinish", PlayerPrefs.GetString(Defs.TUTO_PLAYER_PREFS_KEY.RESUME_SCENE.ToString()));
+		StandIn.SetMouse(0, true, new Vector3(0f, 0f, 0f));	// the flick up
+		StandIn.Frames(3);
+		StandIn.SetMouse(0, false, new Vector3(0f, 400f, 0f));
+		StandIn.Frames(800);
+		StandIn.SetMouse(0, true, Vector3.zero);
+		StandIn.SetMouse(0, false, Vector3.zero);
+		Assert.True(StandIn.RunUntil(() => Application.loadedLevelName == "GachaAnim2", 900));
+		Assert.True(StandIn.RunUntil(() => GameObject.Find("/GachaAnim2/UnitInfoFrame/unitName").GetComponent<UILabel>().text == "ライトドラゴン", 300));
+		StandIn.SetMouse(0, true, Vector3.zero);
+		Reach("TutoSupporterDetail");
+		Tap("TutoSupporterDetail/Next", "OnClick");
+		Tap("TutoFinish/Next", "OnClick");
+		Assert.True(StandIn.RunUntil(() => GameObject.Find("LoginBonus") != null, 900));	// Home, which opens the login bonus
 	}
 }

@@ -8,18 +8,7 @@ public static partial class Scenes
 {
 	static void RegisterGacha()
 	{
-		StandIn.Scenes["Gacha"] = () => {
-			var root = Screen("Gacha");
-			Obj<TapBlocker>("TapBlocker", root).gameObject.AddComponent<TweenAlpha>();
-			var list = Obj<GachaListScrollView>("GachaList", Obj<SlideAnimation>("Frame", root).gameObject);
-			list.gameObject.AddComponent<UIPanel>();
-			list.gameObject.AddComponent<UIScrollView>();
-			list.gameObject.AddComponent<UICenterOnChild>();
-			Set(list, "normalGachaPrefab", GachaPage("NormalGacha", false));
-			Set(list, "rareGachaPrefab", GachaPage("RareGacha", true));
-			Set(list, "ObjArrow", Obj<SlideAnimation>("Arrow", root).gameObject);
-			Set(list, "ObjGoToShop", Obj<SlideAnimation>("GoToShop", root).gameObject);
-		};
+		StandIn.Scenes["Gacha"] = () => GachaList(Screen("Gacha"), GachaPage("RareGacha", true));
 		StandIn.Scenes["GachaRecommend"] = () => {
 			var root = Screen("GachaRecommend");
 			var view = Obj<GachaRecommendScrollView>("RecommendList", root);
@@ -62,6 +51,11 @@ public static partial class Scenes
 			anim.unitInfoFrame = Obj<UnitInfoFrame>("UnitInfoFrame", anim.gameObject);
 			anim.unitInfoFrame.gameObject.AddComponent<TweenAlpha>();
 			anim.textList = new GameObject[] { Obj("Text0", anim.gameObject, false), Obj("Text1", anim.gameObject, false), Obj("Text2", anim.gameObject, false), Obj("Text3", anim.gameObject, false) };
+			anim.tutorialPrefab = Prefab("TutoMenuMain", go => {
+				var menu = go.AddComponent<TutoMenuMain>();
+				menu.framePrefab = (GameObject)Resources.Load("host-prefabs/MenuFrame");
+				menu.particlePrefab = (GameObject)Resources.Load("host-prefabs/Particle");
+			});
 			anim.menumainPrefab = Prefab("MenuMain", go => {
 				var menu = go.AddComponent<MenuMain>();
 				menu.framePrefab = (GameObject)Resources.Load("host-prefabs/MenuFrame");
@@ -95,15 +89,31 @@ public static partial class Scenes
 		};
 	}
 
-	/// One draw page: the GachaView with the price text that it fills in (XXX price, YYY draws affordable).
-	static GameObject GachaPage(string name, bool rare)
+	/// The list of draws under root, its rare pages made from rarePage.
+	static GachaListScrollView GachaList(GameObject root, GameObject rarePage)
+	{
+		Obj<TapBlocker>("TapBlocker", root).gameObject.AddComponent<TweenAlpha>();
+		var list = Obj<GachaListScrollView>("GachaList", Obj<SlideAnimation>("Frame", root).gameObject);
+		list.gameObject.AddComponent<UIPanel>();
+		list.gameObject.AddComponent<UIScrollView>();
+		list.gameObject.AddComponent<UICenterOnChild>();
+		Set(list, "normalGachaPrefab", GachaPage("NormalGacha", false));
+		Set(list, "rareGachaPrefab", rarePage);
+		Set(list, "ObjArrow", Obj<SlideAnimation>("Arrow", root).gameObject);
+		Set(list, "ObjGoToShop", Obj<SlideAnimation>("GoToShop", root).gameObject);
+		return list;
+	}
+
+	/// One draw page: the GachaView with the price text that it fills in (XXX price, YYY draws affordable); the tutorial's rare page draws for free.
+	static GameObject GachaPage(string name, bool rare, bool tutorial = false)
 	{
 		return Prefab(name, go => {
 			go.AddComponent<UITexture>();
 			var view = go.AddComponent<GachaView>();
 			Set(view, "isRareGacha", rare);
+			Set(view, "isTutoRareGacha", tutorial);
 			var explain = Obj<UILabel>("explain", go);
-			explain.text = "1回XXX、あとYYY回まわせます";
+			explain.text = tutorial ? "" : "1回XXX、あとYYY回まわせます";
 			Set(view, "explain", explain);
 		});
 	}

@@ -36,17 +36,28 @@ public static partial class Scenes
 			var root = Next("TutoMainGameResult", TutoMenuMain.Scenes.TutoUnitPowerupBase, TutoMenuMain.Scenes.TutoUnitPowerupBase)();
 			EventDelegate.Set(root.GetComponent<TORRENIA.TutoScene>().onStart, root.AddComponent<TutoMainGameApi>().SendResult);
 		};
-		Next("TutoUnitPowerupBase", TutoMenuMain.Scenes.TutoUnitPowerupMaterial, TutoMenuMain.Scenes.None);
+		StandIn.Scenes["TutoUnitPowerupBase"] = () => UnitList(Tuto("TutoUnitPowerupBase"), UnitListView.TYPE.POWERUP_BASE).tutorialRoot = true;
+		StandIn.Scenes["TutoUnitPowerup1"] = () => TutoPowerup("TutoUnitPowerup1");
 		StandIn.Scenes["TutoUnitPowerupMaterial"] = () => {
-			var root = Next("TutoUnitPowerupMaterial", TutoMenuMain.Scenes.TutoUnitPowerupResult, TutoMenuMain.Scenes.TutoGachaTop)();
+			var root = Tuto("TutoUnitPowerupMaterial");
+			UnitList(root, UnitListView.TYPE.POWERUP_MATERIAL).informationFrame = Obj<InfrormationFrame>("InformationFrame", root);
+			TutoButton(root, "OkButton", TutoMenuMain.Scenes.TutoUnitPowerup2, TutoMenuMain.Scenes.None);
 			Obj<TutoUnitPowerupMaterialView>("TutoUnitPowerupMaterialView", root);
 			Obj<TutoCharaPushSend>("Chara", root);
 		};
-		Next("TutoUnitPowerupResult", TutoMenuMain.Scenes.TutoGachaTop, TutoMenuMain.Scenes.TutoGachaTop);
-		StandIn.Scenes["TutoGachaTop"] = () => {
-			Next("TutoGachaTop", TutoMenuMain.Scenes.TutoFinish, TutoMenuMain.Scenes.TutoFinish)();
-			Obj<TutoFakeWallet>("TutoFakeWallet");
+		StandIn.Scenes["TutoUnitPowerup2"] = () => TutoPowerup("TutoUnitPowerup2");
+		StandIn.Scenes["TutoUnitPowerupAnim"] = () => PowerupAnim(Tuto("TutoUnitPowerupAnim")).isTutorial = true;
+		StandIn.Scenes["TutoUnitPowerupResult"] = () => {
+			var root = Tuto("TutoUnitPowerupResult");
+			PowerupResult(root, TutoButton(root, "OkButton", TutoMenuMain.Scenes.TutoStage2, TutoMenuMain.Scenes.None)).TutorialRoute = true;
 		};
+		Next("TutoStage2", TutoMenuMain.Scenes.TutoGachaTop, TutoMenuMain.Scenes.TutoGachaTop);
+		Next("TutoGachaTop", TutoMenuMain.Scenes.TutoGacha, TutoMenuMain.Scenes.None);
+		StandIn.Scenes["TutoGacha"] = () => {
+			Set(GachaList(Tuto("TutoGacha"), GachaPage("TutoRareGacha", true, true)), "tutorialRoot", true);
+			Set(Obj<TutoFakeWallet>("TutoFakeWallet"), "fakeWallet", 50);
+		};
+		Next("TutoSupporterDetail", TutoMenuMain.Scenes.TutoFinish, TutoMenuMain.Scenes.None);
 		Next("TutoFinish", TutoMenuMain.Scenes.Home, TutoMenuMain.Scenes.None);
 	}
 
@@ -55,13 +66,28 @@ public static partial class Scenes
 	{
 		Func<GameObject> build = () => {
 			var root = Tuto(name);
-			var button = Obj<TutoOnClickSceneChange>("Next", root);
-			Set(button, "scene", next);
-			Set(button, "resumeScene", resume);
+			TutoButton(root, "Next", next, resume);
 			return root;
 		};
 		StandIn.Scenes[name] = () => build();
 		return build;
+	}
+
+	/// A button that pushes the tutorial screen next and saves resume as the resume point.
+	static GameObject TutoButton(GameObject parent, string name, TutoMenuMain.Scenes next, TutoMenuMain.Scenes resume)
+	{
+		var button = Obj<TutoOnClickSceneChange>(name, parent);
+		Set(button, "scene", next);
+		Set(button, "resumeScene", resume);
+		return button.gameObject;
+	}
+
+	/// A tutorial power-up screen: the power-up view on its tutorial route, its material button opening the material list.
+	static void TutoPowerup(string name)
+	{
+		var root = Tuto(name);
+		TutoButton(root, "MaterialButton", TutoMenuMain.Scenes.TutoUnitPowerupMaterial, TutoMenuMain.Scenes.None);
+		Set(Powerup(root), "tutorialRoute", true);
 	}
 
 	/// A tutorial screen's root; loaded as a whole scene it also brings the common objects and TutoMenuMain with its frame.
@@ -81,6 +107,7 @@ public static partial class Scenes
 		}
 		var root = Obj(name);
 		root.AddComponent<TORRENIA.TutoScene>();
+		root.AddComponent<ScreenText>();
 		return root;
 	}
 

@@ -47,36 +47,13 @@ public static partial class Scenes
 		};
 		StandIn.Scenes["UnitPowerup"] = () => {
 			var root = UnitScreen("UnitPowerup");
-			Obj<BaseUnitFrame>("BaseUnitFrame", root);
-			var materials = Obj<MaterialFrame>("MaterialFrame", root);
-			var slots = new List<MaterialButton>();
-			for (int i = 0; i < 5; i++) slots.Add(UnitThumbnail<MaterialButton>("Material" + i, materials.gameObject));
-			Set(materials, "materialList", slots);
 			SceneButton(root, "MaterialButton", MenuMain.Scenes.UnitPowerupMaterial);
-			var view = Obj<UnitPowerupView>("UnitPowerupView", root);
-			var caution = Obj<PowerupCautionDialog>("PowerupCautionDialog", root);
-			Set(caution, "thumbnails", Thumbnails(caution.gameObject, 5));
-			Set(caution, "unitPowerupView", view);
-			Set(view, "powerupCautionDialog", caution);
-			Set(view, "materialFrame", materials.gameObject);
+			Powerup(root);
 		};
-		StandIn.Scenes["UnitPowerupAnim"] = () => {
-			var anim = RevealRoot<UnitPowerupAnim>("UnitPowerupAnim", 2);
-			anim.layeredThumbnail = LayeredThumbnails(anim.gameObject, 5);
-			anim.materialParticle = Particles(anim.gameObject, 5);
-		};
+		StandIn.Scenes["UnitPowerupAnim"] = () => PowerupAnim(UnitScreen("UnitPowerupAnim"));
 		StandIn.Scenes["UnitPowerupResult"] = () => {
 			var root = UnitScreen("UnitPowerupResult");
-			var frame = Obj<ResultUnitFrame>("ResultUnitFrame", root);
-			Set(frame, "isResultScene", true);
-			var gauge = Obj<GaugeControll>("Gauge", frame.gameObject);
-			gauge.gameObject.AddComponent<UISprite>();
-			Set(gauge, "_ObjSendTarget", frame.gameObject);
-			Set(gauge, "_StartMethod", "updateExpVal");
-			Set(gauge, "_MaxMethod", "LevelUp");
-			Set(gauge, "_CompMethod", "GaugeAnimFinishRoutine");
-			Set(frame, "ObjGauge", gauge.gameObject);
-			Set(frame, "ObjOkButton", SceneButton(root, "OkButton", MenuMain.Scenes.UnitPowerup, Defs.CACHE_KEY.UNIT_SELECTED_LIST));
+			PowerupResult(root, SceneButton(root, "OkButton", MenuMain.Scenes.UnitPowerup, Defs.CACHE_KEY.UNIT_SELECTED_LIST));
 		};
 		StandIn.Scenes["UnitEvolv"] = () => {
 			var root = UnitScreen("UnitEvolv");
@@ -93,7 +70,7 @@ public static partial class Scenes
 			Set(frame, "materialList", slots);
 		};
 		StandIn.Scenes["UnitEvolvAnim"] = () => {
-			var anim = RevealRoot<UnitEvolvAnim>("UnitEvolvAnim", 4);
+			var anim = RevealRoot<UnitEvolvAnim>(UnitScreen("UnitEvolvAnim"), 4);
 			anim.layeredThumbnail = LayeredThumbnails(anim.gameObject, 5);
 			anim.materialParticle = Particles(anim.gameObject, 5);
 			anim.unitInfoFrame = Obj<UnitInfoFrame>("UnitInfoFrame", anim.gameObject);
@@ -138,6 +115,47 @@ public static partial class Scenes
 		};
 		// The unit detail that a list or a long press opens: no component of the code reads its message; a back button.
 		StandIn.Scenes["SupporterDetail"] = () => Obj<OnClickBack>("BackButton", UnitScreen("SupporterDetail"));
+	}
+
+	/// The power-up screen's parts under root: base and material frames, the view and its caution dialog.
+	static UnitPowerupView Powerup(GameObject root)
+	{
+		Obj<BaseUnitFrame>("BaseUnitFrame", root);
+		var materials = Obj<MaterialFrame>("MaterialFrame", root);
+		var slots = new List<MaterialButton>();
+		for (int i = 0; i < 5; i++) slots.Add(UnitThumbnail<MaterialButton>("Material" + i, materials.gameObject));
+		Set(materials, "materialList", slots);
+		var view = Obj<UnitPowerupView>("UnitPowerupView", root);
+		var caution = Obj<PowerupCautionDialog>("PowerupCautionDialog", root);
+		Set(caution, "thumbnails", Thumbnails(caution.gameObject, 5));
+		Set(caution, "unitPowerupView", view);
+		Set(view, "powerupCautionDialog", caution);
+		Set(view, "materialFrame", materials.gameObject);
+		return view;
+	}
+
+	static UnitPowerupAnim PowerupAnim(GameObject root)
+	{
+		var anim = RevealRoot<UnitPowerupAnim>(root, 2);
+		anim.layeredThumbnail = LayeredThumbnails(anim.gameObject, 5);
+		anim.materialParticle = Particles(anim.gameObject, 5);
+		return anim;
+	}
+
+	/// The power-up result under root: the unit frame with its exp gauge, and the OK button that it shows at the end.
+	static ResultUnitFrame PowerupResult(GameObject root, GameObject okButton)
+	{
+		var frame = Obj<ResultUnitFrame>("ResultUnitFrame", root);
+		Set(frame, "isResultScene", true);
+		var gauge = Obj<GaugeControll>("Gauge", frame.gameObject);
+		gauge.gameObject.AddComponent<UISprite>();
+		Set(gauge, "_ObjSendTarget", frame.gameObject);
+		Set(gauge, "_StartMethod", "updateExpVal");
+		Set(gauge, "_MaxMethod", "LevelUp");
+		Set(gauge, "_CompMethod", "GaugeAnimFinishRoutine");
+		Set(frame, "ObjGauge", gauge.gameObject);
+		Set(frame, "ObjOkButton", okButton);
+		return frame;
 	}
 
 	/// A menu screen root that can print its texts (host: `<screen> Print`).
@@ -211,9 +229,8 @@ public static partial class Scenes
 
 	/// A reveal animation root (power up, evolve): its Animator, off until the unit picture is ready, the unit
 	/// picture (DetailUnitView) as a direct child, and the result texts.
-	static T RevealRoot<T>(string name, int texts) where T : MonoBehaviour
+	static T RevealRoot<T>(GameObject root, int texts) where T : MonoBehaviour
 	{
-		var root = UnitScreen(name);
 		root.AddComponent<Animator>().enabled = false;
 		Obj<DetailUnitView>("DetailUnitView", root).gameObject.AddComponent<MeshRenderer>();
 		T anim = root.AddComponent<T>();
