@@ -109,7 +109,7 @@ public class BattleTests : GameTest
 	[Fact]
 	public void SupporterApplyAsksANewSupporterSendsTheRequestAndGoesBackToQuest()
 	{
-		Boot(new Dictionary<string, string> { { "user-apply_user_friend", "{\"api_status\":\"FRIEND_FULL\"}" } });
+		Boot(new Dictionary<string, string> { { "user-apply_user_friend.mid=300001", "{\"api_status\":\"FRIEND_FULL\"}" } });	// the supporter chosen
 		MenuMain.Instance.pushScene(MenuMain.Scenes.Quest);
 		Settle();
 		Tap("Quest/QuestList/ListItemQuest(Clone)", "OnClick");

@@ -133,7 +133,7 @@ public class SupporterApplyView : MonoBehaviour {
 	private IEnumerator applyFriend() {
 		APIResult ret = null;
 		yield return StartCoroutine(
-					SingletonMonoBehaviour<APIManager>.Instance.ApplyUserFriend(1111111,
+					SingletonMonoBehaviour<APIManager>.Instance.ApplyUserFriend(Convert.ToInt32(_supporter["mid"]),
 					delegate(APIResult result) {
 						ret = result;
 					}
