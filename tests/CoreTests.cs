@@ -5,14 +5,8 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// The first commit's building blocks: encryption of stored values, the caches, the JSON dump and a coroutine on the frame loop.
-public class CoreTests
+public class CoreTests : GameTest
 {
-	public CoreTests()
-	{
-		StandIn.PlayerPrefsFile = null;
-		StandIn.Reset();
-	}
-
 	[Fact]
 	public void EncryptPlayerPrefsStoresCipherTextAndReadsItBack()
 	{

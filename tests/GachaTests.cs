@@ -27,17 +27,6 @@ public class GachaTests : GameTest
 		StandIn.Frames(60);
 	}
 
-	internal static string DialogText()
-	{
-		var dialog = (CommonDialog)UnityEngine.Object.FindObjectOfType(typeof(CommonDialog));
-		return dialog.gameObject.activeInHierarchy ? ((UILabel)Scene.Get(dialog, "textOnlyContent")).text : null;
-	}
-
-	internal static void DialogOk()
-	{
-		((CommonDialogButtonFrame)UnityEngine.Object.FindObjectOfType(typeof(CommonDialogButtonFrame))).OnClick(0);
-	}
-
 	static GachaView Page(string name)
 	{
 		return GameObject.Find("/Gacha/Frame/GachaList/" + name + "(Clone)").GetComponent<GachaView>();

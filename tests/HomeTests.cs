@@ -28,13 +28,6 @@ public class HomeTests : GameTest
 		return GameObject.Find(path).GetComponent<UILabel>().text;
 	}
 
-	static string Dialog()
-	{
-		var dialog = UnityEngine.Object.FindObjectOfType<CommonDialog>();
-		string text = dialog != null && dialog.gameObject.activeInHierarchy ? ((UILabel)Scene.Get(dialog, "textOnlyContent")).text : null;
-		return string.IsNullOrEmpty(text) ? null : text;
-	}
-
 	static string Data(string file, string from, string to)
 	{
 		string text = TestServer.Data(file);
@@ -56,7 +49,7 @@ public class HomeTests : GameTest
 		Tap("LoginBonus/HomeButton", "OnClick");	// Home again, which shows the information (EventDetail) first
 		Assert.Equal(MenuMain.Scenes.EventDetail, MenuMain.Instance.GetCurrentScene());
 		Push(MenuMain.Scenes.Home);
-		Assert.Contains("リナさん", Dialog());	// the supporter notice
+		Assert.Contains("リナさん", DialogText());	// the supporter notice
 		var home = GameObject.Find("Home").GetComponent<HomeView>();
 		Assert.True(home.ObjPresentBadgeS.activeSelf);
 		Assert.Equal("4", home.ObjPresentBadgeSText.text);
@@ -184,9 +177,9 @@ public class HomeTests : GameTest
 		Tap(list, "Pick", "1002");	// rarity 3, in a team: the rarity caution, then the server refuses
 		Tap(list, "onInformationFrameOk");
 		Tap("UnitSell/UnitSellCautionDialog", "OnOkSellCautionDialog");
-		Assert.Null(Dialog());
+		Assert.Null(DialogText());
 		Tap("UnitSell/UnitSellCautionDialog", "OnOkRarityCautionDialog");
-		Assert.Equal("編成中のユニットは売却できません", Dialog());
+		Assert.Equal("編成中のユニットは売却できません", DialogText());
 		Assert.Equal(50300, Info.UserMoney);
 	}
 

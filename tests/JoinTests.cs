@@ -1,28 +1,13 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
 /// The joins of the first commit's code: APIManager's status checks, the unit-box check, UnitModel
 /// through UnitModelManager, the CSV grid and the unit list's sort.
-public class JoinTests
+public class JoinTests : GameTest
 {
-	public JoinTests()
-	{
-		StandIn.PlayerPrefsFile = null;
-		StandIn.Reset();
-		Cache.getInstance().clear();
-		CacheExp.getInstance().clear();
-		User.ResetUserId();
-		User.ResetUserKey();
-	}
-
 	static Dictionary<string, object> Json(string text)
 	{
 		return (Dictionary<string, object>)MiniJSON.Json.Deserialize(text);
@@ -43,8 +28,8 @@ public class JoinTests
 			userInfo = new GameObject("UserInfoManager").AddComponent<UserInfoManager>();
 			userInfo.enabled = false;
 		}
-		UiTests.Set(unitData, "unitList", units);
-		UiTests.Set(userInfo, "userInfo", Json("{\"unit_max\":" + unitMax + "}"));
+		Scene.Set(unitData, "unitList", units);
+		Scene.Set(userInfo, "userInfo", Json("{\"unit_max\":" + unitMax + "}"));
 	}
 
 	static APIResult Call(APIManager api, Func<Action<APIResult>, IEnumerator> call)
@@ -64,12 +49,13 @@ public class JoinTests
 		Units(3, 3);
 		PlayerPrefs.SetString("AUTH_CODE", CryptAES.getEncryptString("100001"));
 		PlayerPrefs.SetString("AUTH_KEY", CryptAES.getEncryptString("k7Q2m9X4p1Z8r5T3"));
-		using (new Server(
+		using (var server = new CannedServer(
 			"{\"api_status\":\"OK\",\"api_message\":\"\",\"accsess_time\":\"2024-01-01 09:00:00\",\"unit_list\":[]}",
 			"{\"api_status\":\"BAN\",\"api_message\":\"banned\",\"accsess_time\":\"\"}",
 			"{\"api_status\":\"TAKED_OVER\",\"api_message\":\"taken\",\"accsess_time\":\"\"}",
 			"{\"api_status\":\"OK\",\"api_message\":\"\",\"accsess_time\":\"\"}"))
 		{
+			Program.Configure(server.Url);
 			APIResult got = Call(api, api.GetUserUnitList);
 			Assert.Equal(APIResult.STATUS.OK, got.apiStatus);
 			Assert.Empty((List<object>)got.data["unit_list"]);
@@ -152,11 +138,11 @@ public class JoinTests
 		var go = new GameObject("Tips");
 		go.SetActive(false);
 		var tips = go.AddComponent<LoadingFrameWithTips>();
-		UiTests.Set(tips, "csvText", StandIn.MakeTextAsset("tips", csv));
-		var title = UiTests.Child<UILabel>(go, "title");
-		var description = UiTests.Child<UILabel>(go, "description");
-		UiTests.Set(tips, "tipsTitle", title);
-		UiTests.Set(tips, "tipsDescription", description);
+		Scene.Set(tips, "csvText", StandIn.MakeTextAsset("tips", csv));
+		var title = Scene.Obj<UILabel>("title", go);
+		var description = Scene.Obj<UILabel>("description", go);
+		Scene.Set(tips, "tipsTitle", title);
+		Scene.Set(tips, "tipsDescription", description);
 		go.SetActive(true);
 		Assert.Equal("Tip, one", title.text);
 		Assert.Equal("Say \"hi\"\nthen go", description.text);
@@ -192,43 +178,5 @@ public class JoinTests
 		Assert.Equal("3", last["u_unit_id"]);
 		Assert.Equal("[FFFF00]最大", UnitCollection.UnitStringForSortType(last, Defs.SortType.Level));
 		Assert.Equal("30", UnitCollection.UnitStringForSortType((Dictionary<string, object>)((Dictionary<string, object>)friends[0])["leader_unit"], Defs.SortType.Level));
-	}
-
-	/// A loopback HTTP server that answers each request with the next canned body; Api.Url.SERVER points at it meanwhile.
-	sealed class Server : IDisposable
-	{
-		readonly HttpListener listener = new HttpListener();
-		readonly Queue<string> bodies;
-		readonly string saved = Api.Url.SERVER;
-
-		public Server(params string[] answers)
-		{
-			bodies = new Queue<string>(answers);
-			var probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-			probe.Stop();
-			listener.Prefixes.Add(url);
-			listener.Start();
-			Api.Url.SERVER = url + "index.php?jb=";
-			new Thread(() => {
-				try {
-					while (true)
-					{
-						HttpListenerContext c = listener.GetContext();
-						c.Request.InputStream.CopyTo(Stream.Null);
-						byte[] b = Encoding.UTF8.GetBytes(bodies.Count > 0 ? bodies.Dequeue() : "{}");
-						c.Response.OutputStream.Write(b, 0, b.Length);
-						c.Response.Close();
-					}
-				} catch (Exception) { }
-			}) { IsBackground = true }.Start();
-		}
-
-		public void Dispose()
-		{
-			Api.Url.SERVER = saved;
-			listener.Close();
-		}
 	}
 }

@@ -1,10 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Net;
-using System.Net.Sockets;
-using System.Text;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -29,13 +25,6 @@ public class StartTests : GameTest
 	{
 		StandIn.RunUntil(() => Application.loadedLevelName == scene, 3000);
 		Assert.Equal(scene, Application.loadedLevelName);
-	}
-
-	static string DialogText()
-	{
-		var dialog = (CommonDialog)UnityEngine.Object.FindObjectOfType(typeof(CommonDialog));
-		string text = dialog == null || !dialog.gameObject.activeInHierarchy ? null : ((UILabel)Scene.Get(dialog, "textOnlyContent")).text;
-		return string.IsNullOrEmpty(text) ? null : text;
 	}
 
 	[Fact]
@@ -97,7 +86,7 @@ public class StartTests : GameTest
 		Assert.Equal("until 15:00", GameObject.Find("Maintenance").GetComponent<Maintenance>().LblTime.text);
 
 		// A body that is not JSON is FATAL: the fatal dialog.
-		using (var answer = new Answer("<html>busy</html>"))
+		using (var answer = new CannedServer("<html>busy</html>"))
 		{
 			Program.Configure(answer.Url);
 			Load("Title");
@@ -126,7 +115,7 @@ public class StartTests : GameTest
 	{
 		PlayerPrefs.SetString("AUTH_CODE", CryptAES.getEncryptString("100001"));
 		PlayerPrefs.SetString("AUTH_KEY", CryptAES.getEncryptString("k7Q2m9X4p1Z8r5T3"));
-		using (var answer = new Answer("{}"))
+		using (var answer = new CannedServer("{}"))
 		{
 			var host = new GameObject("host").AddComponent<EndEffect>();
 			var ext = new ExtWWW();
@@ -167,36 +156,5 @@ public class StartTests : GameTest
 		Load("Maintenance");
 		ReachScene("Title");
 		Assert.True(GameObject.Find("Title").GetComponent<Title>().ObjContactButton.activeSelf);
-	}
-
-	/// A one-answer HTTP server on loopback that records what it was sent.
-	sealed class Answer : IDisposable
-	{
-		readonly HttpListener listener = new HttpListener();
-		public readonly string Url;
-		public readonly List<HttpListenerRequest> Requests = new List<HttpListenerRequest>();
-		public readonly List<string> Bodies = new List<string>();
-
-		public Answer(string body)
-		{
-			Url = "http://127.0.0.1:" + TestServer.FreePort();
-			listener.Prefixes.Add(Url + "/");
-			listener.Start();
-			new Thread(() => {
-				try {
-					while (true)
-					{
-						HttpListenerContext c = listener.GetContext();
-						using (var r = new StreamReader(c.Request.InputStream)) Bodies.Add(r.ReadToEnd());
-						Requests.Add(c.Request);
-						byte[] b = Encoding.UTF8.GetBytes(body);
-						c.Response.OutputStream.Write(b, 0, b.Length);
-						c.Response.Close();
-					}
-				} catch (Exception) { }
-			}) { IsBackground = true }.Start();
-		}
-
-		public void Dispose() { listener.Close(); }
 	}
 }

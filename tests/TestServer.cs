@@ -53,6 +53,38 @@ public sealed class TestServer : IDisposable
 	}
 }
 
+/// A loopback HTTP server that answers each request with the next of its bodies (the last one over again) and keeps what it was sent.
+public sealed class CannedServer : IDisposable
+{
+	readonly HttpListener listener = new HttpListener();
+	public readonly string Url;
+	public readonly List<HttpListenerRequest> Requests = new List<HttpListenerRequest>();
+	public readonly List<string> Bodies = new List<string>();
+
+	public CannedServer(params string[] answers)
+	{
+		var queue = new Queue<string>(answers);
+		Url = "http://127.0.0.1:" + TestServer.FreePort();
+		listener.Prefixes.Add(Url + "/");
+		listener.Start();
+		new System.Threading.Thread(() => {
+			try {
+				while (true)
+				{
+					HttpListenerContext c = listener.GetContext();
+					using (var r = new StreamReader(c.Request.InputStream)) Bodies.Add(r.ReadToEnd());
+					Requests.Add(c.Request);
+					byte[] b = System.Text.Encoding.UTF8.GetBytes(queue.Count > 1 ? queue.Dequeue() : queue.Peek());
+					c.Response.OutputStream.Write(b, 0, b.Length);
+					c.Response.Close();
+				}
+			} catch (Exception) { }
+		}) { IsBackground = true }.Start();
+	}
+
+	public void Dispose() { listener.Close(); }
+}
+
 /// Each test starts from a fresh game: no objects, prefs, user or caches; the start's scene table; and stops
 /// the game servers it started.
 public abstract class GameTest : IDisposable
@@ -94,6 +126,20 @@ public abstract class GameTest : IDisposable
 		Xunit.Assert.True(go != null, "no " + path);
 		if (arg == null) go.SendMessage(method); else go.SendMessage(method, arg);
 		Settle();
+	}
+
+	/// The text of the common dialog while it is open, else null.
+	protected static string DialogText()
+	{
+		var dialog = (CommonDialog)UnityEngine.Object.FindObjectOfType(typeof(CommonDialog));
+		string text = dialog == null || !dialog.gameObject.activeInHierarchy ? null : ((UILabel)Scene.Get(dialog, "textOnlyContent")).text;
+		return string.IsNullOrEmpty(text) ? null : text;
+	}
+
+	/// Presses the common dialog's first button.
+	protected static void DialogOk()
+	{
+		((CommonDialogButtonFrame)UnityEngine.Object.FindObjectOfType(typeof(CommonDialogButtonFrame))).OnClick(0);
 	}
 
 	/// Runs frames until nothing has been in flight for 40 of them.

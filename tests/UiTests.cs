@@ -1,34 +1,15 @@
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static Scene;
 
 /// What the first commit's widgets do with the NGUI/iTween replacements: the marquee, the slide-in panel,
 /// the page dots and the common dialog's open and close.
-public class UiTests
+public class UiTests : GameTest
 {
-	public UiTests()
-	{
-		StandIn.PlayerPrefsFile = null;
-		StandIn.Reset();
-	}
-
-	/// Sets a field the scene data would fill.
-	internal static void Set(object target, string field, object value)
-	{
-		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
-	}
-
 	internal static T Get<T>(object target, string field)
 	{
-		return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
-	}
-
-	internal static T Child<T>(GameObject parent, string name) where T : Component
-	{
-		var go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		return go.AddComponent<T>();
+		return (T)Scene.Get(target, field);
 	}
 
 	/// The common dialog as its scene holds it: three buttons, a scroll view for the text and a fading cover.
@@ -39,29 +20,29 @@ public class UiTests
 		go.AddComponent<UISprite>();
 		go.AddComponent<SlideAnimation>();
 		var dialog = go.AddComponent<CommonDialog>();
-		var frame = Child<CommonDialogButtonFrame>(go, "buttonFrame");
-		var grid = Child<UIGrid>(frame.gameObject, "grid");
+		var frame = Obj<CommonDialogButtonFrame>("buttonFrame", go);
+		var grid = Obj<UIGrid>("grid", frame.gameObject);
 		var labels = new List<UILabel>();
 		var buttons = new List<UIButton>();
 		var sprites = new List<UISprite>();
 		for (int i = 0; i < 3; i++)
 		{
-			var button = Child<UIButton>(grid.gameObject, "button" + i);
+			var button = Obj<UIButton>("button" + i, grid.gameObject);
 			button.gameObject.AddComponent<TriggerSE>();
 			sprites.Add(button.gameObject.AddComponent<UISprite>());
 			buttons.Add(button);
-			labels.Add(Child<UILabel>(button.gameObject, "label"));
+			labels.Add(Obj<UILabel>("label", button.gameObject));
 		}
 		Set(frame, "buttonLabel", labels);
 		Set(frame, "button", buttons);
 		Set(frame, "buttonSprite", sprites);
 		Set(frame, "buttonGrid", grid);
-		var scroll = Child<UIScrollView>(go, "mainContainer");
+		var scroll = Obj<UIScrollView>("mainContainer", go);
 		scroll.gameObject.AddComponent<UIPanel>();
-		scroll.verticalScrollBar = Child<UIScrollBar>(scroll.gameObject, "scrollBar");
+		scroll.verticalScrollBar = Obj<UIScrollBar>("scrollBar", scroll.gameObject);
 		Set(dialog, "mainContainer", scroll);
-		Set(dialog, "title", Child<UILabel>(go, "title"));
-		Set(dialog, "textOnlyContent", Child<UILabel>(scroll.gameObject, "text"));
+		Set(dialog, "title", Obj<UILabel>("title", go));
+		Set(dialog, "textOnlyContent", Obj<UILabel>("text", scroll.gameObject));
 		Set(dialog, "buttonFrame", frame);
 		var cover = new GameObject("cover");
 		cover.AddComponent<UISprite>();
@@ -84,7 +65,7 @@ public class UiTests
 		var tween = go.AddComponent<TweenPosition>();
 		tween.enabled = false;
 		var marquee = go.AddComponent<Marquee>();
-		Set(marquee, "labels", new List<UILabel> { Child<UILabel>(go, "label") });
+		Set(marquee, "labels", new List<UILabel> { Obj<UILabel>("label", go) });
 		tween.onFinished.Add(new EventDelegate(marquee.nextAnimation));
 		go.SetActive(true);
 

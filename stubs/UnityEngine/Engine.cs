@@ -172,7 +172,7 @@ namespace UnityEngine
 			if (m != null && m.GetParameters().Length == 0) Invoke(mb, m, null);
 		}
 
-		internal static void SendMessage(GameObject go, string name, object value, bool hasValue, SendMessageOptions options)
+		internal static void SendMessage(GameObject go, string name, object value, bool hasValue)
 		{
 			Check(go);
 			bool received = false;
@@ -185,7 +185,7 @@ namespace UnityEngine
 				received = true;
 				Invoke(mb, m, args);
 			}
-			if (!received && options == SendMessageOptions.RequireReceiver)
+			if (!received)
 				Debug.LogError("SendMessage " + name + " has no receiver! (" + go.name + ")");
 		}
 
