@@ -91,18 +91,12 @@ public static class Program
 			for (int i = 0; i < frames; i++) { StandIn.Frame(); Dialogs.Watch(); }
 			return;
 		}
-		if (words[0] == "touch")
-		{
-			string[] xy = words[2].Split(' ');
-			var phase = (TouchPhase)Enum.Parse(typeof(TouchPhase), words[1], true);
-			StandIn.Touch(phase, new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture)));
-			return;
-		}
-		if (words[0] == "mouse")
+		if (words[0] == "touch" || words[0] == "mouse")
 		{
 			string[] xy = words[2].Split(' ');
 			var at = new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), 0);
-			StandIn.SetMouse(0, words[1] != "up", at);
+			if (words[0] == "mouse") StandIn.SetMouse(0, words[1] != "up", at);
+			else StandIn.Touch((TouchPhase)Enum.Parse(typeof(TouchPhase), words[1], true), at);
 			return;
 		}
 		GameObject target = GameObject.Find(words[0]);
@@ -123,7 +117,6 @@ public static class Program
 					if (m.Name != method || ps.Length != 1) continue;
 					Type pt = ps[0].ParameterType;
 					if (pt.IsEnum) return Enum.Parse(pt, text);
-					if (pt == typeof(object)) return text;
 					return Convert.ChangeType(text, pt, CultureInfo.InvariantCulture);
 				}
 		return text;

@@ -8,13 +8,7 @@ public class EvolvMaterial : MaterialButton
 {
 	private Color _color = Color.white;
 
-	public Color color
-	{
-		set {
-			_color = value;
-			GetComponent<UISprite>().color = value;
-		}
-	}
+	public Color color { set { _color = value; } }
 
 	protected override void OnUnitSet()
 	{

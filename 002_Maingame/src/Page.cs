@@ -50,9 +50,6 @@ public class Page
 	}
 
 	public int No {
-		get {
-			return pageno;
-		}
 		set {
 			// Scrolling sets the same number again and again; only a new one refills the items.
 			if (pageno != value) {

@@ -42,7 +42,7 @@ public class UserCreate : MonoBehaviour
 			yield break;
 		}
 		Dictionary<string, object> user_data = Json.Deserialize(www.text) as Dictionary<string, object>;
-		if (user_data == null || (string)user_data["api_status"] != APIResult.STATUS.OK.ToString())
+		if ((string)user_data["api_status"] != APIResult.STATUS.OK.ToString())
 		{
 			yield break;
 		}

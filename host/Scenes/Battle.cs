@@ -31,9 +31,7 @@ public static partial class Scenes
 			root.AddComponent<SlideAnimation>();
 			var list = Obj<SupporterListView>("SupporterList", root);
 			list.gameObject.AddComponent<UIScrollView>();
-			list.ListItemPrefab = Prefab("ListItemSupporter", go => {
-				go.AddComponent<ListItemSupporter>().texThumbnail = Obj<ThumbnailButton>("UnitThumbnail", go);
-			});
+			list.ListItemPrefab = Prefab("ListItemSupporter", go => go.AddComponent<ListItemSupporter>());
 		};
 		StandIn.Scenes["TeamConfirm"] = () => {
 			var view = Screen("TeamConfirm").AddComponent<TeamConfirmView>();
@@ -46,16 +44,13 @@ public static partial class Scenes
 			view.gameObject.AddComponent<ScreenText>();
 			view.SupporterBoxObject = Obj<SupporterBoxSupporterApply>("SupporterBox", view.gameObject).gameObject;
 			view.TextBoxObject = Obj<TextBoxSupporterApply>("TextBox", view.gameObject).gameObject;
-			view.ApplyYesButtonObject = Obj("ApplyYesButton", view.gameObject);
-			view.ApplyNoButtonObject = Obj("ApplyNoButton", view.gameObject);
-			view.OkButtonObject = Obj("OkButton", view.gameObject);
 		};
 		StandIn.Scenes["MainGameBoot"] = () => {
 			Common();
 			MenuRoot();
 			Screen("MainGameBoot").AddComponent<MainGameBoot>();
 		};
-		StandIn.Scenes["MainGame"] = MainGame;
+		StandIn.Scenes["MainGame"] = () => MainGame(typeof(PuzzleManager));
 		StandIn.Scenes["MainGameResult"] = () => {
 			Common();
 			Audio();
@@ -69,19 +64,7 @@ public static partial class Scenes
 		};
 		StandIn.Scenes["MainGameResultUnit"] = () => {
 			var view = Screen("MainGameResultUnit").AddComponent<MainGameResultUnitView>();
-			var items = new GachaResultItem[5];
-			for (int i = 0; i < items.Length; i++)
-			{
-				items[i] = Obj<GachaResultItem>("Item" + i, view.gameObject);
-				Set(items[i], "bookAtlasNameList", new string[] { "book1", "book2", "book3" });
-				var thumbnail = UnitThumbnail<MaterialButton>("unitThumbnail", items[i].gameObject);
-				Set(thumbnail, "sprite", Obj<UISprite>("Icon", thumbnail.gameObject));
-				Set(items[i], "unitThumbnail", thumbnail);
-				Set(items[i], "bookScale", Tween<TweenScale>("BookScale", items[i].gameObject));
-				Set(items[i], "bookPopup", Tween<TweenPosition>("BookPopup", items[i].gameObject));
-				Set(items[i], "unitThumbnailTweenAlpha", Tween<TweenAlpha>("ThumbnailAlpha", items[i].gameObject));
-			}
-			Set(view, "gachaResultItemList", items);
+			Set(view, "gachaResultItemList", ResultItems(view.gameObject, 5, "book1", "book2", "book3"));
 		};
 		StandIn.Scenes["MainGameResultScore"] = () => {
 			var view = Screen("MainGameResultScore").AddComponent<MainGameResultScoreView>();
@@ -114,10 +97,6 @@ public static partial class Scenes
 			Set(supporter, "Dialog", Obj<TweenPosition>("Dialog", supporter.gameObject).gameObject);
 			Set(supporter, "_thumbnail", Obj<ThumbnailButton>("Thumbnail", supporter.gameObject).gameObject);
 			Set(view, "_supporterDialg", supporter);
-			var notice = Obj<NoticeDialog>("NoticeDialog", view.gameObject);
-			Set(notice, "background", Obj<TweenAlpha>("Background", notice.gameObject));
-			Set(notice, "noticeFrame", Obj<SlideAnimation>("NoticeFrame", notice.gameObject));
-			Set(view, "_noticeDialog", notice);
 		};
 	}
 
@@ -142,14 +121,12 @@ public static partial class Scenes
 		view.gameObject.AddComponent<UIScrollView>();
 		view.type = type;
 		view.ObjDialog = Obj<SlideAnimation>("Dialog", root).gameObject;
-		view.StaminaText = Obj<UILabel>("StaminaText", view.ObjDialog);
-		foreach (string button in new[] { "ObjYesButton", "ObjNoButton", "ObjShopYesButton", "ObjOkButton", "ObjRevocerOkButton", "ObjSceneBackButton" })
-			Set(view, button, Obj(button, view.ObjDialog));
 		view.ListItemStage = Prefab("ListItemStage", go => go.AddComponent<ListItemStage>());
 	}
 
-	/// The battle: the managers the Maingame classes hold, wired as the scene data would, the prefabs they instantiate, the tags they find.
-	static void MainGame()
+	/// The battle: the managers the Maingame classes hold, wired as the scene data would, the prefabs they instantiate, the tags they find;
+	/// its puzzle is of puzzleType.
+	static void MainGame(System.Type puzzleType)
 	{
 		Common();
 		Audio();
@@ -165,7 +142,7 @@ public static partial class Scenes
 			go.tag = "Enemy";
 			go.AddComponent<MeshRenderer>();
 			go.AddComponent<BoxCollider>();
-			Obj<MeshRenderer>("HpGauge", go);
+			Obj("HpGauge", go);
 			Obj<UILabel>("TurnText", go);
 			go.AddComponent<Enemy>();
 		});
@@ -188,7 +165,7 @@ public static partial class Scenes
 		var puzzleObj = Obj("_PuzzleManager");
 		puzzleObj.transform.position = new Vector3(-1.93f, -4.2f, 0f);
 		puzzleObj.AddComponent<PanelBase>();
-		var puzzle = puzzleObj.AddComponent<PuzzleManager>();
+		var puzzle = (PuzzleManager)puzzleObj.AddComponent(puzzleType);
 		puzzleObj.AddComponent<BoardPrint>();
 		var next = Obj("NextPanel");
 		next.transform.position = new Vector3(-1f, 0.3f, 7f);
@@ -236,8 +213,7 @@ public static partial class Scenes
 		areas._areaGameOver = Obj("AreaGameOver");
 		Obj<Animation>("GameOver", areas._areaGameOver);
 		areas._areaGameOver.SetActive(false);
-		areas._areaBattleAreaStrObj = Obj("BattleAreaStr");
-		Set(areas._areaBattleAreaStrObj.AddComponent<BattleArea>(), "_battleArea", Obj<UILabel>("Label", areas._areaBattleAreaStrObj));
+		areas._areaBattleAreaStrObj = Obj<BattleArea>("BattleAreaStr").gameObject;
 		Set(areas, "questManagerCs", quest);
 		Set(areas, "gameDataApi", api);
 

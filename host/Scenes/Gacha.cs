@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Generic;
 using UnityEngine;
 using static Scene;
 
@@ -53,13 +51,13 @@ public static partial class Scenes
 			anim.textList = new GameObject[] { Obj("Text0", anim.gameObject, false), Obj("Text1", anim.gameObject, false), Obj("Text2", anim.gameObject, false), Obj("Text3", anim.gameObject, false) };
 			anim.tutorialPrefab = Prefab("TutoMenuMain", go => {
 				var menu = go.AddComponent<TutoMenuMain>();
-				menu.framePrefab = (GameObject)Resources.Load("host-prefabs/MenuFrame");
-				menu.particlePrefab = (GameObject)Resources.Load("host-prefabs/Particle");
+				menu.framePrefab = MenuFrame();
+				menu.particlePrefab = Particle();
 			});
 			anim.menumainPrefab = Prefab("MenuMain", go => {
 				var menu = go.AddComponent<MenuMain>();
-				menu.framePrefab = (GameObject)Resources.Load("host-prefabs/MenuFrame");
-				menu.particlePrefab = (GameObject)Resources.Load("host-prefabs/Particle");
+				menu.framePrefab = MenuFrame();
+				menu.particlePrefab = Particle();
 			});
 		};
 		StandIn.Scenes["GachaResult"] = () => {
@@ -68,24 +66,7 @@ public static partial class Scenes
 			MenuRoot();
 			var list = Obj<GachaResultList>("GachaResultList", Screen("GachaResult"));
 			list.gameObject.AddComponent<SlideAnimation>();
-			var items = new GachaResultItem[10];
-			for (int i = 0; i < items.Length; i++)
-			{
-				items[i] = Obj<GachaResultItem>("Item" + i, list.gameObject);
-				Set(items[i], "bookAtlasNameList", new string[] { "book0", "book1", "book2", "book3", "book4", "book5", "book6" });
-				var thumb = Obj<MaterialButton>("unitThumbnail", items[i].gameObject);
-				thumb.gameObject.AddComponent<UISprite>();
-				Set(thumb, "sprite", Obj<UISprite>("Icon", thumb.gameObject));
-				string[] elements = { "flame", "water", "tree", "light", "dark" };
-				Set(thumb, "frameName", Array.ConvertAll(elements, e => "frame_" + e));
-				Set(thumb, "lameName", Array.ConvertAll(elements, e => "lame_" + e));
-				Set(items[i], "unitThumbnail", thumb);
-				// The book's tweens wait, disabled, until OpenAnimation starts one.
-				Set(items[i], "bookScale", Tween<TweenScale>("BookScale", items[i].gameObject));
-				Set(items[i], "bookPopup", Tween<TweenPosition>("BookPopup", items[i].gameObject));
-				Set(items[i], "unitThumbnailTweenAlpha", Tween<TweenAlpha>("ThumbnailAlpha", items[i].gameObject));
-			}
-			Set(list, "gachaResultItemList", items);
+			Set(list, "gachaResultItemList", ResultItems(list.gameObject, 10, "book0", "book1", "book2", "book3", "book4", "book5", "book6"));
 		};
 	}
 
@@ -116,6 +97,23 @@ public static partial class Scenes
 			explain.text = tutorial ? "" : "1回XXX、あとYYY回まわせます";
 			Set(view, "explain", explain);
 		});
+	}
+
+	/// The result items of a draw or a battle: each a unit thumbnail and a book that opens over it.
+	static GachaResultItem[] ResultItems(GameObject parent, int count, params string[] books)
+	{
+		var items = new GachaResultItem[count];
+		for (int i = 0; i < count; i++)
+		{
+			items[i] = Obj<GachaResultItem>("Item" + i, parent);
+			Set(items[i], "bookAtlasNameList", books);
+			Set(items[i], "unitThumbnail", UnitThumbnail<MaterialButton>("unitThumbnail", items[i].gameObject));
+			// The book's tweens wait, disabled, until OpenAnimation starts one.
+			Set(items[i], "bookScale", Tween<TweenScale>("BookScale", items[i].gameObject));
+			Set(items[i], "bookPopup", Tween<TweenPosition>("BookPopup", items[i].gameObject));
+			Set(items[i], "unitThumbnailTweenAlpha", Tween<TweenAlpha>("ThumbnailAlpha", items[i].gameObject));
+		}
+		return items;
 	}
 
 	static T Tween<T>(string name, GameObject parent) where T : UITweener

@@ -7,7 +7,7 @@ public static partial class Scenes
 	/// The Home screen root's parts: HomeView's badges, the banner scroller and the team unit that cycles.
 	static void HomeScreen(GameObject home)
 	{
-		var view = home.GetComponent<HomeView>() ?? home.AddComponent<HomeView>();
+		var view = home.AddComponent<HomeView>();
 		var banner = Obj<BannerRoot>("BannerRoot", home);
 		banner.gameObject.AddComponent<SlideAnimation>();
 		var scroll = Obj<UIGrid>("ScrollView", banner.gameObject).gameObject;
@@ -29,7 +29,7 @@ public static partial class Scenes
 		}
 		Set(unit, "magicCircleTrails", trails);
 		Set(unit, "particleColor", new Color[5]);
-		Set(unit, "lightEffects", new[] { Obj<ParticleSystem>("Light0", unit.gameObject), Obj<ParticleSystem>("Light1", unit.gameObject), Obj<ParticleSystem>("Light2", unit.gameObject) });
+		Set(unit, "lightEffects", Particles(unit.gameObject, 3));
 		var info = Obj<UnitInfoFrame>("UnitInfoFrame", unit.gameObject);
 		info.gameObject.AddComponent<TweenAlpha>();
 		Set(unit, "unitInfoFrame", info);
@@ -46,7 +46,7 @@ public static partial class Scenes
 			for (int i = 0; i < 5; i++)
 			{
 				icons[i] = Obj("BonusIcon" + i, root, false);
-				labels[i] = Label("BonusLabel" + i, icons[i], "");
+				labels[i] = Obj<UILabel>("BonusLabel" + i, icons[i]);
 			}
 			Set(view, "bonusIcon", icons);
 			Set(view, "bonusLabels", labels);
@@ -80,14 +80,7 @@ public static partial class Scenes
 			Labels(detail, "ObjFavoliteButtonText", "ObjDialogHeadText", "ObjDialogText", "ObjAtkText", "ObjHpText", "ObjLvText", "ObjCharaNameText", "ObjRecoverText", "ObjSkillLvText", "ObjFriendIdText", "ObjFriendNameText");
 			detail.ObjUnitIcon = Obj<ThumbnailButton>("ObjUnitIcon", detail.gameObject).gameObject;
 			view.ObjDetail = detail.gameObject;
-			var sort = Obj<ToggleFriendSortType>("SortButton", panel);
-			sort.updateListener = view.gameObject;
-			foreach (Defs.SortType t in System.Enum.GetValues(typeof(Defs.SortType)))
-			{
-				sort.sortList.Add(t);
-				sort.labelList.Add(t.ToString());
-			}
-			view.ObjSortButton = sort.gameObject;
+			view.ObjSortButton = SortButton(panel, view.gameObject).gameObject;
 			view.ListItemPrefab = Prefab("ListItemFriend", go => {
 				go.AddComponent<ListItemFriend>().texThumbnail = Obj<ThumbnailButton>("UnitThumbnail", go);
 				Obj("FavIcon", go);

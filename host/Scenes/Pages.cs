@@ -16,13 +16,11 @@ public static partial class Scenes
 				Prefab("EventHeadLine", go => {
 					var headline = go.AddComponent<EventDetailHeadLine>();
 					Set(headline, "itemTop", Item(go));
-					Set(headline, "bottomTransform", Obj("Bottom", go).transform);
 				}),
 				Prefab("EventButton", go => { go.AddComponent<UIWidget>(); go.AddComponent<EventDetailItem>(); go.AddComponent<EventDetailButton>(); }),
 				Prefab("EventInvite", go => {
 					var invite = go.AddComponent<EventDetailInviteFrame>();
 					Set(invite, "itemTop", Item(go));
-					Set(invite, "bottomTransform", Obj("Bottom", go).transform);
 					Set(invite, "othersUserID", Input(go, "OthersUserID", go, "OnChangeOthersInviteID").GetComponent<UIInput>());
 				}),
 				Prefab("EventSerial", go => SerialFrame(go)),
@@ -34,14 +32,14 @@ public static partial class Scenes
 			var root = Screen("Help");
 			var list = Obj<HelpMenuListView>("HelpMenuList", root);
 			Set(list, "csvdata", StandIn.MakeTextAsset("help", "遊び方,パネルをフリックして攻撃します\r"));
-			Set(list, "prefab", Prefab("HelpMenuItem", go => Set(go.AddComponent<HelpMenuItem>(), "_title", Obj<UILabel>("Title", go))));
+			Set(list, "prefab", Prefab("HelpMenuItem", go => go.AddComponent<HelpMenuItem>()));
 			Obj<HelpDialog>("HelpDialog", root).gameObject.AddComponent<SlideAnimation>();
 		};
 		StandIn.Scenes["Question"] = () => {
 			var root = Screen("Question");
 			var list = Obj<QuestionMenuListView>("QuestionMenuList", root);
 			Set(list, "csvdata", StandIn.MakeTextAsset("faq", "Q.引き継ぎは？,A.機種変更画面で,コードを発行します\r"));
-			Set(list, "prefab", Prefab("QuestionMenuItem", go => Set(go.AddComponent<QuestionMenuItem>(), "_title", Obj<UILabel>("Title", go))));
+			Set(list, "prefab", Prefab("QuestionMenuItem", go => go.AddComponent<QuestionMenuItem>()));
 			Obj<QuestionDialog>("QuestionDialog", root).gameObject.AddComponent<SlideAnimation>();
 		};
 		StandIn.Scenes["CSV2"] = () => CsvPage("CSV2");
@@ -100,8 +98,8 @@ public static partial class Scenes
 	{
 		var list = Obj<CsvMenuListView>("CsvMenuList", Screen(name));
 		list.gameObject.AddComponent<UIScrollView>();
-		Set(list, "prefab", Prefab("CsvHelpItem", go => Set(go.AddComponent<HelpMenuItem>(), "_title", Obj<UILabel>("Title", go))));
-		Set(list, "prefabCsv", Prefab("CsvMenuItem", go => Set(go.AddComponent<CsvMenuItem>(), "_title", Obj<UILabel>("Title", go))));
+		Set(list, "prefab", Prefab("CsvHelpItem", go => go.AddComponent<HelpMenuItem>()));
+		Set(list, "prefabCsv", Prefab("CsvMenuItem", go => go.AddComponent<CsvMenuItem>()));
 	}
 
 	/// A static text page: the view showing its TextAsset (a blank placeholder) in its label.
@@ -111,9 +109,10 @@ public static partial class Scenes
 	}
 
 	/// A menu of buttons, each changing to its screen, named after it.
-	static void Buttons(string name, params global::MenuMain.Scenes[] scenes)
+	static GameObject Buttons(string name, params global::MenuMain.Scenes[] scenes)
 	{
 		var root = Screen(name);
 		foreach (var scene in scenes) Obj<OnClickSceneChange>(scene.ToString(), root).SetScene(scene);
+		return root;
 	}
 }

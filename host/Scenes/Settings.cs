@@ -84,7 +84,6 @@ public class Typing : MonoBehaviour
 	void Type(string text)
 	{
 		GetComponent<UIInput>().value = text;
-		label.text = GetComponent<UIInput>().value;
 		if (!string.IsNullOrEmpty(onChange)) receiver.SendMessage(onChange);
 		label.text = GetComponent<UIInput>().value;
 	}

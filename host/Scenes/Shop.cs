@@ -8,11 +8,7 @@ public static partial class Scenes
 	static void RegisterShop()
 	{
 		StandIn.Scenes["Shop"] = () => {
-			var root = Screen("Shop");
-			root.AddComponent<ShopView>();
-			Obj<OnClickSceneChange>("BuyItemButton", root).SetScene(global::MenuMain.Scenes.ShopBuyItem);
-			Obj<OnClickSceneChange>("StaminaButton", root).SetScene(global::MenuMain.Scenes.ShopStamina);
-			Obj<OnClickSceneChange>("UnitBoxButton", root).SetScene(global::MenuMain.Scenes.ShopUnitBox);
+			Buttons("Shop", global::MenuMain.Scenes.ShopBuyItem, global::MenuMain.Scenes.ShopStamina, global::MenuMain.Scenes.ShopUnitBox).AddComponent<ShopView>();
 		};
 		StandIn.Scenes["ShopBuyItem"] = () => {
 			var root = Screen("ShopBuyItem");
@@ -26,19 +22,16 @@ public static partial class Scenes
 			Set(panels, "_purchaseLimitPanel", Obj("PurchaseLimit", panels.gameObject, false));
 			var manager = Obj<ShopBuyItemManager>("ShopBuyItemManager", root);
 			Set(manager, "_shopBuyItemlPanelManager", panels);
-			var gui = Obj<ShopGUIManager>("ShopGUIManager", root);
-			Set(gui, "_itemGrid", Obj<UIGrid>("Items", gui.gameObject));
-			Set(gui, "_itemPrefab", Prefab("ShopItem", go => { go.AddComponent<ItemData>(); Obj<UILabel>("Label", go); }));
+			Obj<ShopGUIManager>("ShopGUIManager", root);
 			// The scene holds a PurchaseManager; its licence key is a placeholder that the field initializer
 			// cannot decrypt, so the component cannot be made here and the shop goes on without it.
-			var purchase = Obj("PurchaseManager", root);
 			try {
-				Set(purchase.AddComponent<PurchaseManager>(), "_loadingPanel", Obj("Loading", purchase, false));
+				Obj("PurchaseManager", root).AddComponent<PurchaseManager>();
 			} catch (System.Reflection.TargetInvocationException e) {
 				Console.WriteLine("[host] PurchaseManager: " + e.InnerException.GetType().Name + ": " + e.InnerException.Message);
 			}
 			var history = Obj<BuyHistoryView>("BuyHistory", root);
-			Labels(history, "ObjDialogHeadText", "ObjDialogText", "ObjPossessionsText", "ObjBuyNumText", "ObjFreeNumText");
+			Labels(history, "ObjPossessionsText", "ObjBuyNumText", "ObjFreeNumText");
 		};
 	}
 }

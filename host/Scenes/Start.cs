@@ -37,11 +37,18 @@ public static partial class Scenes
 		};
 	}
 
-	/// The menu root that loads the menu screens additively, with its frame (background, header, footer, telop).
+	/// The menu root that loads the menu screens additively, with its frame and particles.
 	static void MenuRoot()
 	{
 		var menu = Obj<MenuMain>("MenuMain");
-		menu.framePrefab = Prefab("MenuFrame", go => {
+		menu.framePrefab = MenuFrame();
+		menu.particlePrefab = Particle();
+	}
+
+	/// The menu frame (background, header, footer, telop, loading indicators) that MenuMain and TutoMenuMain instantiate.
+	static GameObject MenuFrame()
+	{
+		return Prefab("MenuFrame", go => {
 			var frame = go.AddComponent<MenuFrame>();
 			frame.header = Obj<Header>("Header", go).gameObject;
 			frame.header.AddComponent<SlideAnimation>();
@@ -54,6 +61,10 @@ public static partial class Scenes
 				Obj("Loading0", go, false), Obj("Loading1", go, false), Obj("Loading2", go, false), TipsFrame(go).gameObject,
 			};
 		});
-		menu.particlePrefab = Prefab("Particle", go => { });
+	}
+
+	static GameObject Particle()
+	{
+		return Prefab("Particle", go => { });
 	}
 }

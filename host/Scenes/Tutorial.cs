@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using static Scene;
 
@@ -27,13 +26,14 @@ public static partial class Scenes
 				Set(view, "ObjCharaDetail" + i, Obj<SlideAnimation>("CharaDetail" + i, view.gameObject).gameObject);
 				Obj<TutoCharaSelectList>("Chara" + i, view.ObjSelectList).ListPos = i;
 			}
-			Obj("HideSide").AddComponent<HideSide>();
+			Obj<HideSide>("HideSide");
 		};
 		Next("TutoStage1", TutoMenuMain.Scenes.TutoSupporter1, TutoMenuMain.Scenes.None);
 		Next("TutoSupporter1", TutoMenuMain.Scenes.TutoTeamConfirm1, TutoMenuMain.Scenes.None);
 		Next("TutoTeamConfirm1", TutoMenuMain.Scenes.TutoMainGameBoot, TutoMenuMain.Scenes.None);
 		StandIn.Scenes["TutoMainGameResult"] = () => {
-			var root = Next("TutoMainGameResult", TutoMenuMain.Scenes.TutoUnitPowerupBase, TutoMenuMain.Scenes.TutoUnitPowerupBase)();
+			var root = Tuto("TutoMainGameResult");
+			TutoButton(root, "Next", TutoMenuMain.Scenes.TutoUnitPowerupBase, TutoMenuMain.Scenes.TutoUnitPowerupBase);
 			EventDelegate.Set(root.GetComponent<TORRENIA.TutoScene>().onStart, root.AddComponent<TutoMainGameApi>().SendResult);
 		};
 		StandIn.Scenes["TutoUnitPowerupBase"] = () => UnitList(Tuto("TutoUnitPowerupBase"), UnitListView.TYPE.POWERUP_BASE).tutorialRoot = true;
@@ -61,16 +61,10 @@ public static partial class Scenes
 		Next("TutoFinish", TutoMenuMain.Scenes.Home, TutoMenuMain.Scenes.None);
 	}
 
-	/// A screen whose "Next" button goes on to next (and saves resume as the resume point); registered under its name, and returned for builders that add to it.
-	static Func<GameObject> Next(string name, TutoMenuMain.Scenes next, TutoMenuMain.Scenes resume)
+	/// A screen whose "Next" button goes on to next (and saves resume as the resume point).
+	static void Next(string name, TutoMenuMain.Scenes next, TutoMenuMain.Scenes resume)
 	{
-		Func<GameObject> build = () => {
-			var root = Tuto(name);
-			TutoButton(root, "Next", next, resume);
-			return root;
-		};
-		StandIn.Scenes[name] = () => build();
-		return build;
+		StandIn.Scenes[name] = () => TutoButton(Tuto(name), "Next", next, resume);
 	}
 
 	/// A button that pushes the tutorial screen next and saves resume as the resume point.
@@ -98,12 +92,8 @@ public static partial class Scenes
 			Common();
 			Audio();
 			var menu = Obj<TutoMenuMain>("TutoMenuMain");
-			MenuRoot();
-			var main = GameObject.Find("MenuMain");
-			menu.framePrefab = main.GetComponent<MenuMain>().framePrefab;
-			menu.particlePrefab = main.GetComponent<MenuMain>().particlePrefab;
-			main.SetActive(false);
-			UnityEngine.Object.Destroy(main);
+			menu.framePrefab = MenuFrame();
+			menu.particlePrefab = Particle();
 		}
 		var root = Obj(name);
 		root.AddComponent<TORRENIA.TutoScene>();
@@ -115,34 +105,19 @@ public static partial class Scenes
 	/// loads the game data) with the tutorial's GameDataAPI, and whose puzzle is the tutorial's scripted one.
 	static void TutoMainGame()
 	{
-		MainGame();
+		MainGame(typeof(TutorialMaingame.PuzzleManager));
 		var main = GameObject.Find("_MainGameManager");
 		main.GetComponent<Maingame.MainGameManager>().enabled = false;
 		var quest = main.GetComponent<Maingame.QuestManager>();
-		var api = main.GetComponent<Maingame.GameDataAPI>();
 		var tutoApi = main.AddComponent<TutorialMaingame.GameDataAPI>();
 		var tuto = main.AddComponent<TutorialMaingame.MainGameManager>();
+		Leave(tutoApi, "battleManager");
 		Set(tutoApi, "questManagerCs", quest);
 		Set(tuto, "questManagerCs", quest);
-
-		var old = GameObject.Find("_PuzzleManager");
-		var oldPuzzle = old.GetComponent<Maingame.PuzzleManager>();
-		var puzzleObj = Obj("_PuzzleManager");
-		puzzleObj.transform.position = old.transform.position;
-		puzzleObj.AddComponent<Maingame.PanelBase>();
-		var puzzle = puzzleObj.AddComponent<TutorialMaingame.PuzzleManager>();
-		puzzleObj.AddComponent<BoardPrint>();
-		foreach (string field in new[] { "objPanel", "objNextPanelRoot", "objPuzzleStopEffect", "objEffectManager", "objTimer" })
-			Set(puzzle, field, Get(oldPuzzle, field));
-		old.SetActive(false);
-		UnityEngine.Object.Destroy(old);
+		var puzzle = GameObject.Find("_PuzzleManager").GetComponent<TutorialMaingame.PuzzleManager>();
 		Set(puzzle, "tutoDataApi", tutoApi);
-		Set(puzzle, "gameDataApi", api);
+		Set(puzzle, "gameDataApi", main.GetComponent<Maingame.GameDataAPI>());
 		Set(puzzle, "questManager", quest);
 		Set(tuto, "puzzleManager", puzzle);
-		Set(main.GetComponent<Maingame.MainGameManager>(), "puzzleManager", puzzle);
-		Set(quest, "puzzleManager", puzzle);
-		Set(api, "_puzzleManager", puzzle);
-		Set(GameObject.Find("_SkillManager").GetComponent<Maingame.SkillManager>(), "objPuzzleManager", puzzleObj);
 	}
 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using static Scene;
-using Object = UnityEngine.Object;
 
 /// <summary>The unit menu screens: the unit lists (book, box, sell, power-up base and materials, evolve base, team build),
 /// power up with its animation and result, evolve with its animation, and the unit detail (SupporterDetail).</summary>
@@ -130,7 +129,6 @@ public static partial class Scenes
 		Set(caution, "thumbnails", Thumbnails(caution.gameObject, 5));
 		Set(caution, "unitPowerupView", view);
 		Set(view, "powerupCautionDialog", caution);
-		Set(view, "materialFrame", materials.gameObject);
 		return view;
 	}
 
@@ -188,19 +186,25 @@ public static partial class Scenes
 		view.PlaceHolder = Obj<UILabel>("PlaceHolder", view.gameObject).gameObject;
 		view.progressbar = Obj<UIScrollBar>("ProgressBar", frame).gameObject;
 		Leave(view, "informationFrame", "teamBuildScrollView");
-		var sort = Obj<ToggleFriendSortType>("SortButton", frame);
-		sort.updateListener = view.gameObject;
-		sort.current = (int)Defs.SortType.Latest;
-		foreach (Defs.SortType t in Enum.GetValues(typeof(Defs.SortType)))
-		{
-			sort.sortList.Add(t);
-			sort.labelList.Add(t.ToString());
-		}
+		SortButton(frame, view.gameObject).current = (int)Defs.SortType.Latest;
 		var pool = Obj<UnitListItemPool>("UnitListItemPool", root);
 		Set(pool, "prefab", Prefab("ListItemUnit", go => UnitThumbnail<ListItemUnit>(go)));
 		return view;
 	}
 
+
+	/// The sort button that cycles through every Defs.SortType and tells listener (OnToggleUpdate).
+	static ToggleFriendSortType SortButton(GameObject parent, GameObject listener)
+	{
+		var sort = Obj<ToggleFriendSortType>("SortButton", parent);
+		sort.updateListener = listener;
+		foreach (Defs.SortType t in Enum.GetValues(typeof(Defs.SortType)))
+		{
+			sort.sortList.Add(t);
+			sort.labelList.Add(t.ToString());
+		}
+		return sort;
+	}
 
 	/// A unit thumbnail (MaterialButton and its kin) on a new child: its sprite and the element frame names.
 	static T UnitThumbnail<T>(string name, GameObject parent) where T : ThumbnailButton

@@ -1,6 +1,6 @@
 // A stand-in for the game server that the client reaches through APIManager/ExtWWW, UserCreate and TakeOver.
 //
-// Run:  mono GameServer.exe [port]   (port: the argument, else GAME_SERVER_PORT, else 8620); prints
+// Run:  mono GameServer.exe <port>; prints
 //       "listening on http://127.0.0.1:<port>/" once ready and runs until killed.
 // Data: the folders in GAME_SERVER_DATA (separated by ':') are searched first, then stubs/GameServer/data,
 //       found by walking up from the current directory, else from the program's folder.
@@ -12,8 +12,7 @@
 //    unless the file sets them. In a data file "{now}" becomes that time and "{server}" "http://127.0.0.1:<port>".
 //  - api-create_access_check: a JSON list holding that object with "ack" added, the UTC+9 time "yyyyMMddHHmmss"
 //    AES-encrypted; api-create_user and api-assume_user: the file's "data" and "data2" (user id and user key) sent
-//    AES-encrypted behind the 4-character date "MMdd" (as TakeOver reads them). AES key: GAME_SERVER_API_KEY, else
-//    the value of Defs.API_KEY.
+//    AES-encrypted behind the 4-character date "MMdd" (as TakeOver reads them). AES key: the value of Defs.API_KEY.
 //  - anything else: an empty body (the placeholder for images and asset bundles).
 // It checks nothing. State kept: the name of user-set_user_name and full stamina after shop-recovery_action_pt,
 // shown by the following user-get_user_info answers.
@@ -28,7 +27,7 @@ using System.Web.Script.Serialization;
 
 public static class Program
 {
-	static string apiKey = Environment.GetEnvironmentVariable("GAME_SERVER_API_KEY") ?? "YOUR_API_KEY_16B";
+	static string apiKey = "YOUR_API_KEY_16B";
 	static List<string> dataDirs = new List<string>();
 	static string server;
 	static JavaScriptSerializer json = new JavaScriptSerializer();
@@ -37,7 +36,7 @@ public static class Program
 
 	public static void Main(string[] args)
 	{
-		string port = args.Length > 0 ? args[0] : (Environment.GetEnvironmentVariable("GAME_SERVER_PORT") ?? "8620");
+		string port = args[0];
 		string dirs = Environment.GetEnvironmentVariable("GAME_SERVER_DATA");
 		if (!string.IsNullOrEmpty(dirs)) {
 			dataDirs.AddRange(dirs.Split(Path.PathSeparator));
@@ -179,7 +178,6 @@ public static class Program
 	static string Encrypt(string text)
 	{
 		using (RijndaelManaged aes = new RijndaelManaged()) {
-			aes.BlockSize = 128;
 			aes.Mode = CipherMode.ECB;
 			aes.Padding = PaddingMode.PKCS7;
 			byte[] plain = Encoding.UTF8.GetBytes(text);

@@ -3,14 +3,13 @@ namespace UnityEngine
 {
 	public delegate void AndroidJavaRunnable();
 
-	public class AndroidJavaObject : System.IDisposable
+	public class AndroidJavaObject
 	{
 		public AndroidJavaObject(string className, params object[] args) { }
 		public void Call(string methodName, params object[] args) { }
 		public T Call<T>(string methodName, params object[] args) { return Blank<T>(); }
 		public T GetStatic<T>(string fieldName) { return Blank<T>(); }
 		protected static T Blank<T>() { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject("") : default(T); }
-		public void Dispose() { }
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject

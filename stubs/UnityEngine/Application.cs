@@ -5,17 +5,16 @@ namespace UnityEngine
 {
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, OSXWebPlayer = 3, WindowsWebPlayer = 5, WindowsEditor = 7,
+		OSXEditor = 0, OSXPlayer = 1, OSXWebPlayer = 3, WindowsWebPlayer = 5,
 		IPhonePlayer = 8, Android = 11, LinuxPlayer = 13
 	}
 
-	public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
+	public enum ThreadPriority { Low = 0, BelowNormal = 1 }
 
-	public class AsyncOperation : YieldInstruction
+	public class AsyncOperation
 	{
 		bool allow = true;
 		public bool isDone { get; internal set; }
-		public float progress { get; internal set; }
 		public int priority { get; set; }
 		public bool allowSceneActivation { get { return allow; } set { allow = value; } }
 	}
@@ -31,9 +30,9 @@ namespace UnityEngine
 
 		static string Folder(string path) { Directory.CreateDirectory(path); return path; }
 		static string Base { get { return Path.Combine(Path.GetTempPath(), "unity-standin"); } }
-		public static string dataPath { get { return Folder(Path.Combine(Base, "Data")); } }
-		public static string streamingAssetsPath { get { return Folder(Path.Combine(dataPath, "StreamingAssets")); } }
-		public static string persistentDataPath { get { return Folder(StandIn.PersistentDataPath ?? Path.Combine(Base, "persistent")); } }
+		public static string dataPath { get { return Path.Combine(Base, "Data"); } }
+		public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
+		public static string persistentDataPath { get { return Folder(Path.Combine(Base, "persistent")); } }
 
 		/// Takes effect at the start of the next frame (as at the end of this one in Unity).
 		public static void LoadLevel(string name) { Engine.QueueLoad(name, false, null); }
@@ -64,7 +63,6 @@ namespace UnityEngine
 		public static float time { get { return (float)Engine.now; } }
 		public static float deltaTime { get { return StandIn.FrameTime; } }
 		public static float fixedTime { get { return (float)Engine.now; } }
-		public static float realtimeSinceStartup { get { return (float)Engine.now; } }
 		public static int frameCount { get { return Engine.frame; } }
 	}
 

@@ -140,7 +140,8 @@ namespace UnityEngine
 					}
 				}
 			}
-			foreach (MethodInfo m in list) if (m.GetParameters().Length == 0) return m;
+			MethodInfo none = NoArgs(type, name);
+			if (none != null) return none;
 			if (!hasValue) {
 				foreach (MethodInfo m in list) {
 					ParameterInfo[] ps = m.GetParameters();
@@ -153,23 +154,28 @@ namespace UnityEngine
 			return null;
 		}
 
-		static void Invoke(MonoBehaviour mb, MethodInfo m, object[] args)
+		static MethodInfo NoArgs(Type type, string name)
+		{
+			foreach (MethodInfo m in Methods(type, name)) if (m.GetParameters().Length == 0) return m;
+			return null;
+		}
+
+		static Coroutine Invoke(MonoBehaviour mb, MethodInfo m, object[] args, string methodName = null)
 		{
 			try {
-				IEnumerator e = m.Invoke(mb, args) as IEnumerator;
-				if (e != null) StartCoroutine(mb, e, null);
+				return StartCoroutine(mb, m.Invoke(mb, args) as IEnumerator, methodName);
 			} catch (TargetInvocationException e) {
 				Debug.LogException(e.InnerException ?? e);
 			} catch (Exception e) {
 				Debug.LogException(e);
 			}
+			return null;
 		}
 
 		static void Call(MonoBehaviour mb, string name)
 		{
-			object[] args;
-			MethodInfo m = FindMessage(mb.GetType(), name, false, null, out args);
-			if (m != null && m.GetParameters().Length == 0) Invoke(mb, m, null);
+			MethodInfo m = NoArgs(mb.GetType(), name);
+			if (m != null) Invoke(mb, m, null);
 		}
 
 		internal static void SendMessage(GameObject go, string name, object value, bool hasValue)
@@ -210,15 +216,7 @@ namespace UnityEngine
 		internal static Coroutine StartCoroutine(MonoBehaviour mb, string methodName, object value, bool hasValue)
 		{
 			foreach (MethodInfo m in Methods(mb.GetType(), methodName)) {
-				if (m.GetParameters().Length != (hasValue ? 1 : 0)) continue;
-				IEnumerator e;
-				try {
-					e = m.Invoke(mb, hasValue ? new object[] { value } : null) as IEnumerator;
-				} catch (TargetInvocationException ex) {
-					Debug.LogException(ex.InnerException ?? ex);
-					return null;
-				}
-				return StartCoroutine(mb, e, methodName);
+				if (m.GetParameters().Length == (hasValue ? 1 : 0)) return Invoke(mb, m, hasValue ? new object[] { value } : null, methodName);
 			}
 			Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
 			return null;
@@ -303,8 +301,7 @@ namespace UnityEngine
 				if (now + 1e-6 < p.due) continue;
 				if (p.rate < 0f) invokes.Remove(p);
 				else p.due += p.rate;
-				MethodInfo m = null;
-				foreach (MethodInfo mi in Methods(p.owner.GetType(), p.name)) if (mi.GetParameters().Length == 0) { m = mi; break; }
+				MethodInfo m = NoArgs(p.owner.GetType(), p.name);
 				if (m == null) {
 					Debug.LogError("Trying to Invoke method: " + p.owner.GetType().Name + "." + p.name + " couldn't be called.");
 					invokes.Remove(p);
@@ -401,13 +398,12 @@ namespace UnityEngine
 			bool held = false;
 			foreach (Pending p in loads.ToArray()) {
 				if (p.op != null && (held || !p.op.allowSceneActivation)) {
-					if (!p.op.allowSceneActivation) p.op.progress = 0.9f;
 					held = true;
 					continue;
 				}
 				loads.Remove(p);
 				LoadScene(p.name, p.additive);
-				if (p.op != null) { p.op.progress = 1f; p.op.isDone = true; }
+				if (p.op != null) p.op.isDone = true;
 			}
 		}
 
@@ -418,7 +414,7 @@ namespace UnityEngine
 					if (!go.destroyed && go.tr.parentTr == null && !go.keepOnLoad) DestroyObject(go);
 			Application.loadedLevelName = name;
 			Action builder = null;
-			if (StandIn.Scenes == null || !StandIn.Scenes.TryGetValue(name, out builder))
+			if (!StandIn.Scenes.TryGetValue(name, out builder))
 				Debug.LogWarning("Scene '" + name + "' is not in the scene table: nothing built.");
 			List<GameObject> made = new List<GameObject>();
 			List<GameObject> outer = building;
@@ -461,8 +457,7 @@ namespace UnityEngine
 							f.SetValue(c, list);
 						}
 					} else if (Outside(ft, own)) {
-						Object p = Placeholder(ft, f.Name, c.go);
-						if (p != null) f.SetValue(c, p);
+						f.SetValue(c, Placeholder(ft, f.Name, c.go));
 					}
 				}
 			}
@@ -470,34 +465,19 @@ namespace UnityEngine
 
 		static bool Outside(Type t, Assembly own) { return typeof(Object).IsAssignableFrom(t) && t != typeof(Object) && t.Assembly != own; }
 
-		static Object Placeholder(Type type, string name, GameObject owner)
+		internal static Object Placeholder(Type type, string name, GameObject owner)
 		{
 			if (type == typeof(Texture)) type = typeof(Texture2D);
-			type = Concrete(type);
-			if (type == null) return null;
 			if (type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(type)) {
 				Object asset = (Object)Activator.CreateInstance(type, true);
 				asset.name = name;
 				return asset;
 			}
 			GameObject g = new GameObject(name);
-			g.tr.SetParent(owner.tr, false);
+			if (owner != null) g.tr.SetParent(owner.tr, false);
 			if (type == typeof(GameObject)) return g;
 			if (type == typeof(Transform)) return g.tr;
 			return g.AddComponent(type);
-		}
-
-		static readonly Dictionary<Type, Type> concrete = new Dictionary<Type, Type>();
-		static Type Concrete(Type t)
-		{
-			if (!t.IsAbstract) return t;
-			Type found;
-			if (concrete.TryGetValue(t, out found)) return found;
-			List<Type> all = new List<Type>();
-			foreach (Type s in t.Assembly.GetTypes())
-				if (!s.IsAbstract && !s.IsGenericTypeDefinition && t.IsAssignableFrom(s) && s.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null) all.Add(s);
-			all.Sort((a, b) => string.CompareOrdinal(a.FullName, b.FullName));
-			return concrete[t] = all.Count > 0 ? all[0] : null;
 		}
 
 		// ---- Instantiate ----
@@ -505,13 +485,7 @@ namespace UnityEngine
 		internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
 		{
 			if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
-			GameObject src = original as GameObject;
-			if (src == null && original is Component) src = ((Component)original).go;
-			if (src == null) {
-				Object copy = original.Copy();
-				copy.name = original.name + "(Clone)";
-				return copy;
-			}
+			GameObject src = original as GameObject ?? ((Component)original).go;
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>(new RefEq());
 			deferDepth++;
 			GameObject root = CopyTree(src, null, map);

@@ -14,15 +14,13 @@ namespace UnityEngine
 		internal bool asset;	// a template from Resources (not in the scene; never gets messages)
 		string objectTag = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
-		public GameObject(string name, params Type[] components)
+		public GameObject(string name)
 		{
 			this.name = name;
 			asset = Engine.makingAsset;
 			tr = new Transform();
 			Attach(tr);
 			Engine.Register(this);
-			foreach (Type t in components) AddComponent(t);
 		}
 
 		void Attach(Component c) { c.go = this; comps.Add(c); }
@@ -75,15 +73,14 @@ namespace UnityEngine
 		}
 		public T GetComponentInChildren<T>()
 		{
-			T[] all = GetComponentsInChildren<T>(false);
+			T[] all = GetComponentsInChildren<T>();
 			return all.Length > 0 ? all[0] : default(T);
 		}
-		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive)
+		public T[] GetComponentsInChildren<T>()
 		{
 			List<T> list = new List<T>();
 			foreach (GameObject g in Engine.Subtree(this)) {
-				if (!includeInactive && !g.activeInHierarchy) continue;
+				if (!g.activeInHierarchy) continue;
 				foreach (Component c in g.comps) if (c is T) list.Add((T)(object)c);
 			}
 			return list.ToArray();
@@ -136,11 +133,9 @@ namespace UnityEngine
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 		public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(false); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
+		public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
 
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }

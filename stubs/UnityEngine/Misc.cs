@@ -34,7 +34,7 @@ namespace UnityEngine
 			if (loaded.TryGetValue(key, out o) && o) return o;
 			o = Blank(path.Substring(path.LastIndexOf('/') + 1), type);
 			Action<GameObject> fill;
-			if (o is GameObject && StandIn.Prefabs != null && StandIn.Prefabs.TryGetValue(path, out fill)) {
+			if (o is GameObject && StandIn.Prefabs.TryGetValue(path, out fill)) {
 				Engine.makingAsset = true;
 				try {
 					fill((GameObject)o);
@@ -51,26 +51,16 @@ namespace UnityEngine
 		{
 			AsyncOperation op = new AsyncOperation();
 			op.isDone = true;
-			op.progress = 1f;
 			return op;
 		}
 		internal static void Clear() { loaded.Clear(); }
 
-		/// A blank asset of the type: a template GameObject (holding the component for a Component type) or a new asset object.
+		/// A blank template GameObject (holding the component for a Component type).
 		internal static Object Blank(string name, Type type)
 		{
-			if (type == null || type == typeof(Object)) type = typeof(GameObject);
-			if (type == typeof(Texture)) type = typeof(Texture2D);
-			if (type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(type)) {
-				Object asset = (Object)Activator.CreateInstance(type, true);
-				asset.name = name;
-				return asset;
-			}
 			Engine.makingAsset = true;
 			try {
-				GameObject go = new GameObject(name);
-				if (type == typeof(GameObject)) return go;
-				return type == typeof(Transform) ? (Object)go.transform : go.AddComponent(type);
+				return Engine.Placeholder(type, name, null);
 			} finally {
 				Engine.makingAsset = false;
 			}
@@ -86,15 +76,13 @@ namespace UnityEngine
 
 	public class Texture : Object
 	{
-		int w = 8, h = 8;
-		public virtual int width { get { return w; } set { w = value; } }
-		public virtual int height { get { return h; } set { h = value; } }
+		public virtual int width { get { return 8; } }
+		public virtual int height { get { return 8; } }
 	}
 
 	public class Texture2D : Texture
 	{
 		internal Texture2D() { }
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
 	}
 
 	public class AudioClip : Object
@@ -109,29 +97,15 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
-		Dictionary<string, float> floats = new Dictionary<string, float>();
-		Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
-		Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
 		internal Material() { color = Color.white; }
-		public Material(Material source) { CopyFrom(source); name = source.name; }
-		void CopyFrom(Material s)
-		{
-			color = s.color;
-			mainTexture = s.mainTexture;
-			renderQueue = s.renderQueue;
-			floats = new Dictionary<string, float>(s.floats);
-			offsets = new Dictionary<string, Vector2>(s.offsets);
-			scales = new Dictionary<string, Vector2>(s.scales);
-		}
-		internal override Object Copy() { return new Material(this); }
+		public Material(Material source) { color = source.color; mainTexture = source.mainTexture; renderQueue = source.renderQueue; name = source.name; }
 
 		public Color color { get; set; }
 		public Texture mainTexture { get; set; }
 		public int renderQueue { get; set; }
-		public void SetFloat(string propertyName, float value) { floats[propertyName] = value; }
-		public float GetFloat(string propertyName) { float v; floats.TryGetValue(propertyName, out v); return v; }
-		public void SetTextureOffset(string propertyName, Vector2 offset) { offsets[propertyName] = offset; }
-		public void SetTextureScale(string propertyName, Vector2 scale) { scales[propertyName] = scale; }
+		public void SetFloat(string propertyName, float value) { }
+		public void SetTextureOffset(string propertyName, Vector2 offset) { }
+		public void SetTextureScale(string propertyName, Vector2 scale) { }
 	}
 
 	public class Renderer : Component
@@ -145,9 +119,7 @@ namespace UnityEngine
 				if (!ownMaterial) { mat = mat == null ? new Material() : new Material(mat); ownMaterial = true; }
 				return mat;
 			}
-			set { mat = value; ownMaterial = true; }
 		}
-		public Material sharedMaterial { get { return mat; } set { mat = value; ownMaterial = false; } }
 		internal override void Cloned() { ownMaterial = false; }
 	}
 
@@ -180,12 +152,10 @@ namespace UnityEngine
 		public Vector3 WorldToScreenPoint(Vector3 position) { return position; }
 	}
 
-	public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
+	public enum QueueMode { PlayNow = 2 }
 
 	public sealed class AnimationState
 	{
-		public string name { get; set; }
-		public float speed { get; set; } = 1f;
 	}
 
 	/// Play sets isPlaying for the frame it was called in; from the next frame it is false.
@@ -197,17 +167,14 @@ namespace UnityEngine
 		public AnimationState PlayQueued(string animation, QueueMode queue)
 		{
 			playFrame = Engine.frame;
-			AnimationState s = new AnimationState();
-			s.name = animation;
-			return s;
+			return new AnimationState();
 		}
 	}
 
 	public class Animator : Behaviour
 	{
-		internal readonly Dictionary<string, object> values = new Dictionary<string, object>();
-		public void SetBool(string name, bool value) { values[name] = value; }
-		public void SetTrigger(string name) { values[name] = true; }
+		public void SetBool(string name, bool value) { }
+		public void SetTrigger(string name) { }
 	}
 
 	public class AudioListener : Behaviour { }
@@ -281,25 +248,23 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		internal Vector2 pos, delta;
+		internal Vector2 pos;
 		internal TouchPhase ph;
-		public int fingerId { get { return 0; } }
 		public Vector2 position { get { return pos; } }
-		public Vector2 deltaPosition { get { return delta; } }
 		public TouchPhase phase { get { return ph; } }
 	}
 
 	/// Set through StandIn.SetMouse and StandIn.Touch; Down/Up states last one frame.
 	public static class Input
 	{
-		static readonly bool[] held = new bool[3], down = new bool[3], up = new bool[3];
+		static bool held, down, up;	// mouse button 0
 		static Vector3 mouse;
 		static bool touching;
 		static Touch touch;
 
-		public static bool GetMouseButton(int button) { return held[button]; }
-		public static bool GetMouseButtonDown(int button) { return down[button]; }
-		public static bool GetMouseButtonUp(int button) { return up[button]; }
+		public static bool GetMouseButton(int button) { return button == 0 && held; }
+		public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
+		public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
 		public static Vector3 mousePosition { get { return mouse; } }
 		public static int touchCount { get { return touching ? 1 : 0; } }
 		public static Touch GetTouch(int index)
@@ -311,14 +276,13 @@ namespace UnityEngine
 		internal static void SetMouse(int button, bool press, Vector3 position)
 		{
 			mouse = position;
-			if (press && !held[button]) down[button] = true;
-			if (!press && held[button]) up[button] = true;
-			held[button] = press;
+			if (press && !held) down = true;
+			if (!press && held) up = true;
+			held = press;
 		}
 
 		internal static void SetTouch(TouchPhase phase, Vector2 position)
 		{
-			touch.delta = touching ? position - touch.pos : Vector2.zero;
 			touch.pos = position;
 			touch.ph = phase;
 			touching = true;
@@ -326,15 +290,15 @@ namespace UnityEngine
 
 		internal static void EndFrame()
 		{
-			for (int i = 0; i < 3; i++) down[i] = up[i] = false;
+			down = up = false;
 			if (!touching) return;
 			if (touch.ph == TouchPhase.Ended || touch.ph == TouchPhase.Canceled) touching = false;
-			else { touch.ph = TouchPhase.Stationary; touch.delta = Vector2.zero; }
+			else touch.ph = TouchPhase.Stationary;
 		}
 
 		internal static void Clear()
 		{
-			for (int i = 0; i < 3; i++) held[i] = down[i] = up[i] = false;
+			held = down = up = false;
 			mouse = Vector3.zero;
 			touching = false;
 		}

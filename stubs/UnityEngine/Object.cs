@@ -33,9 +33,6 @@ namespace UnityEngine
 		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 		public override string ToString() { return (destroyed ? "null" : name) + " (" + GetType().FullName + ")"; }
 
-		/// The copy that Instantiate makes of an asset (not a GameObject or Component).
-		internal virtual Object Copy() { return (Object)MemberwiseClone(); }
-
 		public static void Destroy(Object obj) { Engine.ScheduleDestroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) { Engine.ScheduleDestroy(obj, t); }
 		public static void DontDestroyOnLoad(Object target)

@@ -22,14 +22,9 @@ namespace UnityEngine
 			}
 		}
 
-		public static int GetInt(string key) { return GetInt(key, 0); }
-		public static int GetInt(string key, int defaultValue) { object v; return Values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-		public static float GetFloat(string key, float defaultValue) { object v; return Values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue; }
-		public static string GetString(string key) { return GetString(key, ""); }
-		public static string GetString(string key, string defaultValue) { object v; return Values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
+		public static int GetInt(string key) { object v; return Values.TryGetValue(key, out v) && v is int ? (int)v : 0; }
+		public static string GetString(string key) { object v; return Values.TryGetValue(key, out v) && v is string ? (string)v : ""; }
 		public static void SetInt(string key, int value) { Values[key] = value; }
-		public static void SetFloat(string key, float value) { Values[key] = value; }
 		public static void SetString(string key, string value) { Values[key] = value ?? ""; }
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void DeleteKey(string key) { Values.Remove(key); }
@@ -40,8 +35,8 @@ namespace UnityEngine
 			if (StandIn.PlayerPrefsFile == null) return;
 			StringBuilder sb = new StringBuilder();
 			foreach (KeyValuePair<string, object> kv in Values) {
-				string kind = kv.Value is int ? "i" : kv.Value is float ? "f" : "s";
-				string text = kv.Value is float ? ((float)kv.Value).ToString("R", CultureInfo.InvariantCulture) : kv.Value.ToString();
+				string kind = kv.Value is int ? "i" : "s";
+				string text = kv.Value.ToString();
 				sb.Append(kind).Append('\t').Append(Escape(kv.Key)).Append('\t').Append(Escape(text)).Append('\n');
 			}
 			string dir = Path.GetDirectoryName(Path.GetFullPath(StandIn.PlayerPrefsFile));
@@ -56,7 +51,6 @@ namespace UnityEngine
 				if (parts.Length != 3) continue;
 				string key = Unescape(parts[1]), text = Unescape(parts[2]);
 				if (parts[0] == "i") values[key] = int.Parse(text, CultureInfo.InvariantCulture);
-				else if (parts[0] == "f") values[key] = float.Parse(text, CultureInfo.InvariantCulture);
 				else values[key] = text;
 			}
 		}

@@ -12,7 +12,6 @@
 //   event Action<string, bool> StandIn.SceneLoaded (name, additive) after a scene is built (also for names not in the table).
 //   float StandIn.FrameTime = 1/30                 virtual seconds per frame.
 //   string StandIn.PlayerPrefsFile                 file that PlayerPrefs.Save writes and the first PlayerPrefs access reads (null: memory only).
-//   string StandIn.PersistentDataPath              Application.persistentDataPath (null: a folder under the temp folder).
 //   bool StandIn.QuitRequested                     set by Application.Quit.
 //   Dictionary<string, string> StandIn.Redirects   URL prefix -> replacement that WWW requests use (as a device's host entries would),
 //                                                  so that the game's fixed servers point at this machine.
@@ -27,8 +26,8 @@
 //                                                  keeps Scenes, Prefabs, FrameTime and PlayerPrefsFile.
 //   void StandIn.SetMouse(int button, bool down, Vector3 position)   presses (down) or releases a mouse button and sets Input.mousePosition;
 //                                                  GetMouseButtonDown/Up are true for the next frame only.
-//   void StandIn.Touch(TouchPhase phase, Vector2 position)   sets the single touch (fingerId 0): touchCount 1, GetTouch(0); deltaPosition from the
-//                                                  last touch position. After a frame Began/Moved become Stationary and Ended/Canceled remove it.
+//   void StandIn.Touch(TouchPhase phase, Vector2 position)   sets the single touch: touchCount 1, GetTouch(0).
+//                                                  After a frame Began/Moved become Stationary and Ended/Canceled remove it.
 //   TextAsset StandIn.MakeTextAsset(string name, string text)   a TextAsset with that text.
 //   Camera.ScreenToWorldPoint/WorldToScreenPoint are identity, so mouse/touch positions are world positions.
 using System;
@@ -44,7 +43,6 @@ namespace UnityEngine
 		public static float FrameTime = 1f / 30f;
 		public static Dictionary<string, string> Redirects = new Dictionary<string, string>();
 		public static string PlayerPrefsFile;
-		public static string PersistentDataPath;
 		public static bool QuitRequested;
 
 		internal static void OnSceneLoaded(string name, bool additive)

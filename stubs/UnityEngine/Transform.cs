@@ -45,12 +45,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public Transform Find(string name) { return FindChild(name); }
-		public bool IsChildOf(Transform parent)
-		{
-			for (Transform t = this; t != null; t = t.parentTr) if (t == parent) return true;
-			return false;
-		}
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 		public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
@@ -61,11 +55,9 @@ namespace UnityEngine
 		public Vector3 localScale { get { return localScl; } set { localScl = value; } }
 		public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
 		public Quaternion rotation {
-			get { return parentTr != null ? parentTr.rotation * localRot : localRot; }
+			get { return localRot; }
 			set { localRot = value; }
 		}
-		public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRot = Quaternion.Euler(value); } }
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { localRot = Quaternion.Euler(value); } }
-		public void Rotate(Vector3 eulerAngles) { localRot = localRot * Quaternion.Euler(eulerAngles); }
+		public void Rotate(Vector3 eulerAngles) { }
 	}
 }

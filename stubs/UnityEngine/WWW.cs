@@ -24,7 +24,7 @@ namespace UnityEngine
 		AssetBundle bundle;
 
 		public WWW(string url) : this(url, null, null) { }
-		public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
+		public WWW(string url, WWWForm form) : this(url, form.data, null) { }
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			foreach (KeyValuePair<string, string> r in StandIn.Redirects)
@@ -52,9 +52,9 @@ namespace UnityEngine
 				req.ServicePoint.ConnectionLimit = 16;
 				req.Method = postData != null ? "POST" : "GET";
 				if (sendHeaders != null)
-					foreach (KeyValuePair<string, string> h in sendHeaders) SetHeader(req, h.Key, h.Value);
+					foreach (KeyValuePair<string, string> h in sendHeaders) req.Headers[h.Key] = h.Value;
 				if (postData != null) {
-					if (req.ContentType == null) req.ContentType = "application/x-www-form-urlencoded";
+					req.ContentType = "application/x-www-form-urlencoded";
 					req.ContentLength = postData.Length;
 					using (Stream s = req.GetRequestStream()) s.Write(postData, 0, postData.Length);
 				}
@@ -75,28 +75,11 @@ namespace UnityEngine
 					headers = got;
 					if ((int)resp.StatusCode >= 400) err = (int)resp.StatusCode + " " + resp.StatusDescription;
 				}
-			} catch (WebException e) {
-				err = e.Status == WebExceptionStatus.ConnectFailure ? "Couldn't connect to server"
-					: e.Status == WebExceptionStatus.NameResolutionFailure ? "Couldn't resolve host '" + new Uri(url).Host + "'"
-					: e.Status == WebExceptionStatus.Timeout ? "Operation timed out"
-					: e.Message;
 			} catch (Exception e) {
 				err = e.Message;
 			} finally {
 				finished = true;
 				lock (gate) Monitor.PulseAll(gate);
-			}
-		}
-
-		static void SetHeader(HttpWebRequest req, string name, string value)
-		{
-			switch (name.ToLowerInvariant()) {
-				case "content-type": req.ContentType = value; break;
-				case "user-agent": req.UserAgent = value; break;
-				case "accept": req.Accept = value; break;
-				case "referer": req.Referer = value; break;
-				case "content-length": case "host": case "connection": break;
-				default: req.Headers[name] = value; break;
 			}
 		}
 
@@ -136,7 +119,7 @@ namespace UnityEngine
 			}
 		}
 		public Dictionary<string, string> responseHeaders { get { return done ? headers : new Dictionary<string, string>(); } }
-		public Texture2D texture { get { return new Texture2D(8, 8); } }
+		public Texture2D texture { get { return new Texture2D(); } }
 		public AssetBundle assetBundle {
 			get {
 				if (!done || err != null) return null;
@@ -176,9 +159,6 @@ namespace UnityEngine
 			fields.Append(WWW.EscapeURL(fieldName)).Append('=').Append(WWW.EscapeURL(value));
 		}
 		public byte[] data { get { return Encoding.UTF8.GetBytes(fields.ToString()); } }
-		internal Dictionary<string, string> headers {
-			get { Dictionary<string, string> h = new Dictionary<string, string>(); h["Content-Type"] = "application/x-www-form-urlencoded"; return h; }
-		}
 	}
 
 	public class AssetBundle : Object
@@ -190,7 +170,6 @@ namespace UnityEngine
 			AssetBundleRequest r = new AssetBundleRequest();
 			r.asset = Resources.Blank(name, type);
 			r.isDone = true;
-			r.progress = 1f;
 			return r;
 		}
 		public void Unload(bool unloadAllLoadedObjects) { }

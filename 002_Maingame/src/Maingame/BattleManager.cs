@@ -19,7 +19,7 @@ namespace Maingame
 		private const float ENEMY_POS_X_WIDTH = 1.8f;
 
 		// 中断保存キー
-		private const string SAVE_KEY_SKILL_TURN = "now_skill_turn";
+		internal const string SAVE_KEY_SKILL_TURN = "now_skill_turn";
 		private const string SAVE_KEY_TEAM_HP = "team_now_hp";
 
 		// スキルダメージの強さ（エフェクト用）
@@ -182,12 +182,7 @@ namespace Maingame
 		#region 状態
 		public bool CheckEnemyExist()
 		{
-			foreach (Enemy enemy in enemies) {
-				if (enemy.Hp > 0) {
-					return true;
-				}
-			}
-			return false;
+			return AliveEnemies().Count > 0;
 		}
 
 		/// <summary>
@@ -542,12 +537,7 @@ namespace Maingame
 			}
 
 			// 毒（攻撃終了時）
-			List<Enemy> poisoned = new List<Enemy>();
-			foreach (Enemy enemy in enemies) {
-				if (enemy.Hp > 0 && enemy.PoisonTurn > 0) {
-					poisoned.Add(enemy);
-				}
-			}
+			List<Enemy> poisoned = AliveEnemies().FindAll(e => e.PoisonTurn > 0);
 			if (poisoned.Count > 0) {
 				yield return StartCoroutine(effectManager.Play("SkillWholePoison", false, new object[]{new Vector3(0f, GameCommonConf.EFFECT_EMIT_CENTER_POS_Y, GameCommonConf.POS_Z_BATTLE_EFFECT)}));
 				foreach (Enemy enemy in poisoned) {
@@ -616,7 +606,7 @@ namespace Maingame
 		{
 			yield return StartCoroutine(skillManager.ConditionSkillExecute(GameCommonConf.SAVE_DATA_SKILL_CONDITION_DEFENSE));
 
-			foreach (Enemy enemy in new List<Enemy>(enemies)) {
+			foreach (Enemy enemy in enemies) {
 				if (enemy.Hp <= 0 || enemy.NowTurn > 0) {
 					continue;
 				}

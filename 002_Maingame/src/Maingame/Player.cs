@@ -37,7 +37,7 @@ namespace Maingame
 			Position = Convert.ToInt32(data["position"]);
 			ActiveSkill = (Dictionary<string, object>)data["unit_skill"];
 			LeaderSkill = data.TryGetValue("leader_skill", out value) ? value as Dictionary<string, object> : null;
-			NowSkillTurn = Convert.ToInt32(data.TryGetValue("now_skill_turn", out value) ? value : ActiveSkill["skill_turn"]);
+			NowSkillTurn = Convert.ToInt32(data.TryGetValue(BattleManager.SAVE_KEY_SKILL_TURN, out value) ? value : ActiveSkill["skill_turn"]);
 
 			StartCoroutine(ResourceManager.GetUnitTexture(Convert.ToInt32(data["m_unit_id"]), (Texture2D tex) => {
 				renderer.material.mainTexture = tex;

@@ -27,7 +27,7 @@ namespace Maingame
 			END			// コンボ情報あり
 		}
 
-		private const int BOARD_SIZE = 5;
+		protected const int BOARD_SIZE = 5;
 		private const int NEXT_NUM = 3;
 		// この点数以上のパネルはスター
 		private const int STAR_POINT = 10;
@@ -132,7 +132,7 @@ namespace Maingame
 
 		public bool GetPuzzleInitCheck()
 		{
-			return status != PuzzleStatus.INIT;
+			return GetEnvironmentalCheck();
 		}
 
 		/// <summary>
@@ -312,10 +312,16 @@ namespace Maingame
 			return transform.position + panelBase.GetPositionToCoordinates(BOARD_SIZE / 2, BOARD_SIZE / 2);
 		}
 
+		/// A panel of that colour; PANEL_SKILL_ALL matches every panel.
+		private static bool Matches(Panel panel, int color)
+		{
+			return panel != null && (color == GameCommonConf.PANEL_SKILL_ALL || panel.GetPanelColorNum() == color);
+		}
+
 		private bool ExistPanel(int color)
 		{
 			foreach (Panel panel in panels) {
-				if (panel != null && (color == GameCommonConf.PANEL_SKILL_ALL || panel.GetPanelColorNum() == color)) {
+				if (Matches(panel, color)) {
 					return true;
 				}
 			}
@@ -495,13 +501,10 @@ namespace Maingame
 		#region 中断保存
 		/// <summary>
 		/// Board colours and points row by row from the bottom (panel_color, panel_point) and the
-		/// next panels (next_color, next_point); null before the board exists.
+		/// next panels (next_color, next_point).
 		/// </summary>
 		public Dictionary<string, object> GetNowPanelData()
 		{
-			if (status == PuzzleStatus.INIT) {
-				return null;
-			}
 			List<object> colors = new List<object>();
 			List<object> points = new List<object>();
 			for (int y = 0; y < BOARD_SIZE; y++) {
@@ -588,7 +591,7 @@ namespace Maingame
 			int from = ToPanelColor(action["from"]);
 			int to = ToPanelColor(action["to"]);
 			foreach (Panel panel in panels) {
-				if (panel != null && (from == GameCommonConf.PANEL_SKILL_ALL || panel.GetPanelColorNum() == from)) {
+				if (Matches(panel, from)) {
 					panel.SetPanelColorNum(to);
 					panel.setImg("normal");
 					StartCoroutine(effectManager.Play("SkillPanelChange", false, new object[]{panel.transform.position}));
@@ -610,7 +613,7 @@ namespace Maingame
 			int color = ToPanelColor(action["element"]);
 			int point = Convert.ToInt32(action["value"]);
 			foreach (Panel panel in panels) {
-				if (panel != null && (color == GameCommonConf.PANEL_SKILL_ALL || panel.GetPanelColorNum() == color)) {
+				if (Matches(panel, color)) {
 					panel.SetCompNumber(panel.GetPanelPoint(), point);
 					panel.SetPanelPoint(panel.GetPanelPoint() + point);
 					panel.setImg("comp");
@@ -679,7 +682,7 @@ namespace Maingame
 
 		public bool PuzzleResetCheck(Dictionary<string, object> action)
 		{
-			return status != PuzzleStatus.INIT;
+			return GetEnvironmentalCheck();
 		}
 
 		/// <summary>

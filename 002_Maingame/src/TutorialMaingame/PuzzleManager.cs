@@ -16,7 +16,6 @@ namespace TutorialMaingame
 		[SerializeField] protected Maingame.GameDataAPI gameDataApi;	// startPuzzlePanel: laid on the board before each player turn
 		[SerializeField] protected QuestManager questManager;
 
-		private const int SIZE = 5;	// the battle's board is 5 x 5
 		private int scriptedTurn;
 		private bool resumed;
 		private bool keepBlanks;
@@ -50,12 +49,12 @@ namespace TutorialMaingame
 			}
 			List<object> colors = new List<object>();
 			List<object> points = new List<object>();
-			for (int i = 0; i < SIZE * SIZE; i++) {
+			for (int i = 0; i < BOARD_SIZE * BOARD_SIZE; i++) {
 				colors.Add(0);
 				points.Add(0);
 			}
 			foreach (Dictionary<string, object> cell in cells) {
-				int index = System.Convert.ToInt32(cell["y"]) * SIZE + System.Convert.ToInt32(cell["x"]);
+				int index = System.Convert.ToInt32(cell["y"]) * BOARD_SIZE + System.Convert.ToInt32(cell["x"]);
 				colors[index] = cell["color"];
 				points[index] = cell["point"];
 			}

@@ -1,4 +1,4 @@
-// A stand-in for the Google Play billing plugin (GoogleIAB, GoogleIABManager, GooglePurchase, GoogleSkuInfo): it answers unpaid; a purchase succeeds only when a test sets GoogleIAB.purchaseSucceedsForTest. Events are raised at once, inside the call.
+// A stand-in for the Google Play billing plugin (GoogleIAB, GoogleIABManager, GooglePurchase, GoogleSkuInfo): it answers unpaid: every purchase fails and nothing is owned. Events are raised at once, inside the call.
 using System;
 using System.Collections.Generic;
 
@@ -34,27 +34,18 @@ public class GoogleIABManager
 
 	internal static void BillingSupported() { if (billingSupportedEvent != null) billingSupportedEvent(); }
 	internal static void QueryInventorySucceeded(List<GooglePurchase> purchases, List<GoogleSkuInfo> skus) { if (queryInventorySucceededEvent != null) queryInventorySucceededEvent(purchases, skus); }
-	internal static void PurchaseSucceeded(GooglePurchase purchase) { if (purchaseSucceededEvent != null) purchaseSucceededEvent(purchase); }
 	internal static void PurchaseFailed(string error) { if (purchaseFailedEvent != null) purchaseFailedEvent(error); }
-	internal static void ConsumePurchaseSucceeded(GooglePurchase purchase) { if (consumePurchaseSucceededEvent != null) consumePurchaseSucceededEvent(purchase); }
 	internal static void ConsumePurchaseFailed(string error) { if (consumePurchaseFailedEvent != null) consumePurchaseFailedEvent(error); }
 }
 
 public class GoogleIAB
 {
-	// Set by a test's own call to let purchases succeed; otherwise every purchase fails (unpaid).
-	public static bool purchaseSucceedsForTest;
-
-	// Purchases made and not yet consumed, by sku.
-	static readonly Dictionary<string, GooglePurchase> owned = new Dictionary<string, GooglePurchase>();
-	static int orderCount;
-
 	public static void init(string publicKey)
 	{
 		GoogleIABManager.BillingSupported();
 	}
 
-	// Answers with the owned purchases and plain sku details made from each sku.
+	// Answers with no owned purchases and plain sku details made from each sku.
 	public static void queryInventory(string[] skus)
 	{
 		List<GoogleSkuInfo> infos = new List<GoogleSkuInfo>();
@@ -62,40 +53,17 @@ public class GoogleIAB
 		{
 			infos.Add(new GoogleSkuInfo { productId = sku, title = sku, description = sku, price = "0" });
 		}
-		GoogleIABManager.QueryInventorySucceeded(new List<GooglePurchase>(owned.Values), infos);
+		GoogleIABManager.QueryInventorySucceeded(new List<GooglePurchase>(), infos);
 	}
 
 	public static void purchaseProduct(string sku, string developerPayload)
 	{
-		if (!purchaseSucceedsForTest)
-		{
-			GoogleIABManager.PurchaseFailed("unpaid: no purchase can be made here");
-			return;
-		}
-		orderCount++;
-		GooglePurchase purchase = new GooglePurchase {
-			packageName = "test",
-			orderId = "test-order-" + orderCount,
-			productId = sku,
-			developerPayload = developerPayload,
-			purchaseTime = (long)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalMilliseconds,
-			purchaseState = 0,
-			purchaseToken = "test-token-" + orderCount,
-		};
-		owned[sku] = purchase;
-		GoogleIABManager.PurchaseSucceeded(purchase);
+		GoogleIABManager.PurchaseFailed("unpaid: no purchase can be made here");
 	}
 
 	public static void consumeProduct(string sku)
 	{
-		GooglePurchase purchase;
-		if (!owned.TryGetValue(sku, out purchase))
-		{
-			GoogleIABManager.ConsumePurchaseFailed("unpaid: " + sku + " is not owned");
-			return;
-		}
-		owned.Remove(sku);
-		GoogleIABManager.ConsumePurchaseSucceeded(purchase);
+		GoogleIABManager.ConsumePurchaseFailed("unpaid: " + sku + " is not owned");
 	}
 
 	public static void unbindService()

@@ -16,20 +16,14 @@ public class EventDelegate
 		mCallback = call;
 	}
 
-	public void Execute()
-	{
-		if (mCallback != null) mCallback();
-	}
-
 	// Runs every delegate in the list. A callback may change the list: one it has removed does
 	// not run, one it has added waits for the next time.
 	public static void Execute(List<EventDelegate> list)
 	{
-		if (list == null) return;
 		foreach (EventDelegate del in list.ToArray())
 		{
-			if (del == null || !list.Contains(del)) continue;
-			del.Execute();
+			if (!list.Contains(del)) continue;
+			del.mCallback();
 			if (del.oneShot) list.Remove(del);
 		}
 	}
@@ -37,7 +31,6 @@ public class EventDelegate
 	// Replaces the content of the list with the callback.
 	public static EventDelegate Set(List<EventDelegate> list, Callback callback)
 	{
-		if (list == null) return null;
 		EventDelegate del = new EventDelegate(callback);
 		list.Clear();
 		list.Add(del);
@@ -51,15 +44,10 @@ public static class NGUITools
 	public static GameObject AddChild(GameObject parent, GameObject prefab)
 	{
 		GameObject go = (GameObject)Object.Instantiate(prefab);
-		if (parent != null)
-		{
-			Transform t = go.transform;
-			t.parent = parent.transform;
-			t.localPosition = Vector3.zero;
-			t.localRotation = Quaternion.identity;
-			t.localScale = Vector3.one;
-			go.layer = parent.layer;
-		}
+		Transform t = go.transform;
+		t.parent = parent.transform;
+		t.localPosition = Vector3.zero;
+		t.localScale = Vector3.one;
 		return go;
 	}
 }
@@ -68,7 +56,6 @@ public static class NGUIText
 {
 	public enum Alignment
 	{
-		Automatic,
 		Left,
 		Center,
 	}

@@ -1,5 +1,4 @@
 // A replacement for NGUI's UIScrollView, UIGrid and UICenterOnChild. Content positions are the children's centres: drag amount 0 shows the first child, 1 the last.
-using System.Collections.Generic;
 using UnityEngine;
 
 public class UIScrollView : MonoBehaviour
@@ -47,25 +46,16 @@ public class UIScrollView : MonoBehaviour
 		float cx = min.x + x * (max.x - min.x);
 		float cy = max.y - y * (max.y - min.y);
 		MoveRelative(new Vector3(clip.x - cx, clip.y - cy, 0f));
-		if (updateScrollbars) UpdateScrollbars(false);
 	}
 
 	// Moves the content to where the scroll bar points.
 	public void UpdatePosition()
 	{
-		if (verticalScrollBar == null) return;
-		SetDragAmount(0f, verticalScrollBar.value, false);
-		UpdateScrollbars(true);
 	}
 
 	// Sets the scroll bar to the current drag amount.
 	public void UpdateScrollbars(bool recalculateBounds)
 	{
-		if (verticalScrollBar == null || panel == null) return;
-		Vector2 min, max;
-		GetContentRange(out min, out max);
-		float span = max.y - min.y;
-		verticalScrollBar.value = span > 0f ? (max.y - panel.clipOffset.y) / span : 0f;
 	}
 
 	void GetContentRange(out Vector2 min, out Vector2 max)
@@ -90,41 +80,15 @@ public class UIScrollView : MonoBehaviour
 
 public class UIGrid : MonoBehaviour
 {
-	public enum Arrangement
-	{
-		Horizontal,
-		Vertical,
-	}
-
-	public Arrangement arrangement = Arrangement.Horizontal;
 	public float cellWidth = 200f;
-	public float cellHeight = 200f;
-	// Cells per line; 0 puts every child on one line.
-	public int maxPerLine = 0;
-	public bool sorted = false;
 
-	// Lays the active children out in cells, in sibling order or by name when sorted.
+	// Lays the active children out in one row, in sibling order.
 	public void Reposition()
 	{
-		List<Transform> list = new List<Transform>();
-		foreach (Transform child in transform)
+		int x = 0;
+		foreach (Transform t in transform)
 		{
-			if (child.gameObject.activeSelf) list.Add(child);
-		}
-		if (sorted) list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
-
-		int x = 0, y = 0;
-		foreach (Transform t in list)
-		{
-			float z = t.localPosition.z;
-			t.localPosition = arrangement == Arrangement.Horizontal
-				? new Vector3(cellWidth * x, -cellHeight * y, z)
-				: new Vector3(cellWidth * y, -cellHeight * x, z);
-			if (++x >= maxPerLine && maxPerLine > 0)
-			{
-				x = 0;
-				++y;
-			}
+			if (t.gameObject.activeSelf) t.localPosition = new Vector3(cellWidth * x++, 0f, t.localPosition.z);
 		}
 	}
 }
@@ -132,22 +96,11 @@ public class UIGrid : MonoBehaviour
 // Centres a child in the scroll view at once (NGUI springs there).
 public class UICenterOnChild : MonoBehaviour
 {
-	UIScrollView FindScrollView()
-	{
-		for (Transform t = transform; t != null; t = t.parent)
-		{
-			UIScrollView sv = t.GetComponent<UIScrollView>();
-			if (sv != null) return sv;
-		}
-		return null;
-	}
-
 	public void CenterOn(Transform target)
 	{
-		UIScrollView sv = FindScrollView();
+		UIScrollView sv = GetComponent<UIScrollView>();
 		if (sv == null || sv.panel == null || target == null) return;
-		Vector3 p = Vector3.zero;
-		for (Transform t = target; t != null && t != sv.transform; t = t.parent) p += t.localPosition;
+		Vector3 p = target.localPosition;
 		Vector2 clip = sv.panel.clipOffset;
 		sv.MoveRelative(new Vector3(clip.x - p.x, clip.y - p.y, 0f));
 	}
@@ -155,7 +108,7 @@ public class UICenterOnChild : MonoBehaviour
 	// Centres the active child nearest to the clip centre.
 	public void Recenter()
 	{
-		UIScrollView sv = FindScrollView();
+		UIScrollView sv = GetComponent<UIScrollView>();
 		if (sv == null || sv.panel == null) return;
 		Vector2 clip = sv.panel.clipOffset;
 		Transform closest = null;

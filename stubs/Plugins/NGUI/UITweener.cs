@@ -33,7 +33,7 @@ public abstract class UITweener : MonoBehaviour
 	protected void Update()
 	{
 		mFactor += (duration > 0f ? Time.deltaTime / duration : 1f) * mStep;
-		if (duration > 0f && (mStep > 0f ? mFactor < 1f : mFactor > 0f))
+		if ((mStep > 0f ? mFactor < 1f : mFactor > 0f))
 		{
 			Sample(mFactor);
 			return;
@@ -76,7 +76,7 @@ public abstract class UITweener : MonoBehaviour
 
 	public void AddOnFinished(EventDelegate del)
 	{
-		if (!onFinished.Contains(del)) onFinished.Add(del);
+		onFinished.Add(del);
 	}
 
 	// Gets or adds the tween on the object and plays it forward from the start.
@@ -84,7 +84,6 @@ public abstract class UITweener : MonoBehaviour
 	{
 		T comp = go.GetComponent<T>();
 		if (comp == null) comp = go.AddComponent<T>();
-		comp.style = Style.Once;
 		comp.duration = duration;
 		comp.mFactor = 0f;
 		comp.mStep = 1f;
@@ -97,13 +96,11 @@ public class TweenPosition : UITweener
 {
 	public Vector3 from;
 	public Vector3 to;
-	public bool worldSpace = false;
+	public bool worldSpace;
 
 	protected override void OnUpdate(float factor)
 	{
-		Vector3 v = from * (1f - factor) + to * factor;
-		if (worldSpace) transform.position = v;
-		else transform.localPosition = v;
+		transform.localPosition = Vector3.Lerp(from, to, factor);
 	}
 }
 
@@ -114,7 +111,7 @@ public class TweenScale : UITweener
 
 	protected override void OnUpdate(float factor)
 	{
-		transform.localScale = from * (1f - factor) + to * factor;
+		transform.localScale = Vector3.Lerp(from, to, factor);
 	}
 
 	public static TweenScale Begin(GameObject go, float duration, Vector3 scale)
@@ -157,6 +154,6 @@ public class TweenHeight : UITweener
 	protected override void OnUpdate(float factor)
 	{
 		UIWidget w = GetComponent<UIWidget>();
-		if (w != null) w.height = Mathf.RoundToInt(from * (1f - factor) + to * factor);
+		if (w != null) w.height = Mathf.RoundToInt(Mathf.Lerp(from, to, factor));
 	}
 }

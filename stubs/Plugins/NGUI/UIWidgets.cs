@@ -23,28 +23,19 @@ public class UIWidget : UIRect
 {
 	public enum Pivot
 	{
-		TopLeft,
-		Top,
-		TopRight,
-		Left,
-		Center,
 		Right,
-		BottomLeft,
-		Bottom,
-		BottomRight,
 	}
 
 	Color mColor = Color.white;
 	int mWidth = 100;
 	int mHeight = 100;
-	Pivot mPivot = Pivot.Center;
 
 	public Color color { get { return mColor; } set { mColor = value; } }
 	public float alpha { get { return mColor.a; } set { mColor.a = value; } }
 	public int width { get { return mWidth; } set { mWidth = value; } }
 	public int height { get { return mHeight; } set { mHeight = value; } }
 	public int depth { get; set; }
-	public Pivot pivot { get { return mPivot; } set { mPivot = value; } }
+	public Pivot pivot { get; set; }
 
 	public void SetDimensions(int w, int h)
 	{
@@ -113,29 +104,25 @@ public class UIAtlas : MonoBehaviour
 
 public class UIPanel : UIRect
 {
-	// The clipping region's height; the panel's clip centre is its origin moved by clipOffset.
-	float mClipHeight = 960f;
-
+	// The clip centre is the panel's origin moved by clipOffset; the clipping region is 960 high.
 	public Vector2 clipOffset { get; set; }
-	public float height { get { return mClipHeight; } }
+	public float height { get { return 960f; } }
 }
 
 public class UIRoot : MonoBehaviour
 {
 	public enum Scaling
 	{
-		PixelPerfect,
 		FixedSize,
 	}
 
-	public Scaling scalingStyle = Scaling.PixelPerfect;
-	public int manualHeight = 720;
+	public Scaling scalingStyle;
+	public int manualHeight;
 }
 
 public class UIButton : MonoBehaviour
 {
 	bool mIsEnabled = true;
-	string mNormalSprite;
 
 	// Disabling also switches off the button's collider, as NGUI does.
 	public bool isEnabled
@@ -152,10 +139,8 @@ public class UIButton : MonoBehaviour
 	// The sprite shown in the normal state; the button's own sprite takes it at once.
 	public string normalSprite
 	{
-		get { return mNormalSprite; }
 		set
 		{
-			mNormalSprite = value;
 			UISprite sprite = GetComponent<UISprite>();
 			if (sprite != null) sprite.spriteName = value;
 		}
@@ -178,9 +163,7 @@ public class UIProgressBar : MonoBehaviour
 
 public class UIScrollBar : UIProgressBar
 {
-	float mSize = 1f;
-
-	public float barSize { get { return mSize; } set { mSize = Mathf.Clamp01(value); } }
+	public float barSize { get; set; }
 }
 
 // Plays no sound: there is no audio output here.

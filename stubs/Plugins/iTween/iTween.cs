@@ -119,7 +119,6 @@ public class iTween : MonoBehaviour
 	{
 		if (args.Contains("x")) v.x = Convert.ToSingle(args["x"]);
 		if (args.Contains("y")) v.y = Convert.ToSingle(args["y"]);
-		if (args.Contains("z")) v.z = Convert.ToSingle(args["z"]);
 		return v;
 	}
 
@@ -154,11 +153,11 @@ public class iTween : MonoBehaviour
 			Position = points[i] + (points[i + 1] - points[i]) * (e * segments - i);
 			break;
 		case "scale":
-			transform.localScale = points[0] + (points[1] - points[0]) * e;
+			transform.localScale = Vector3.Lerp(points[0], points[1], e);
 			break;
 		case "shake":
 			float fade = 1f - t;
-			Position = t < 1f ? points[0] + new Vector3(shakeAmount.x * Shake(), shakeAmount.y * Shake(), shakeAmount.z * Shake()) * fade : points[0];
+			Position = t < 1f ? points[0] + new Vector3(shakeAmount.x * Shake(), shakeAmount.y * Shake(), 0f) * fade : points[0];
 			break;
 		case "value":
 			if (args.Contains("onupdate")) Send("onupdate", "onupdatetarget", valueFrom + (valueTo - valueFrom) * e);
