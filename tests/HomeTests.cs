@@ -181,6 +181,8 @@ public class HomeTests : GameTest
 		Tap("UnitSell/UnitSellCautionDialog", "OnOkRarityCautionDialog");
 		Assert.Equal("編成中のユニットは売却できません", DialogText());
 		Assert.Equal(50300, Info.UserMoney);
+		Assert.Equal(6, UnitDataManager.Instance.UserUnitCount);	// the refused unit stays, the indicator is hidden
+		Assert.False(((MenuFrame)Scene.Get(MenuMain.Instance, "frameRoot")).loadingIndicator[0].activeSelf);
 	}
 
 	[Fact]
@@ -202,16 +204,26 @@ public class HomeTests : GameTest
 		Tap("TeamBuild/Frame/UnitListView", "Pick", "1006");
 		StandIn.Frames(90);	// the picked unit flies into the slot
 		Assert.Equal("15/30", Text(teams + "/TeamBuildFrame1/sumCost"));
+		Assert.True(ListedUnit("1006").transform.FindChild("teamMark").gameObject.activeSelf);	// marked at once
+		Assert.Equal(Color.white, ListedUnit("1008").GetComponent<UISprite>().color);	// costs no more than is left
 		Tap(teams, "Flick", 1);
 		Tap(teams + "/TeamBuildFrame2", "Select", 0);
 		Tap("TeamBuild/Frame/UnitListView", "Pick", "-1");	// the leader slot is never emptied
 		Tap(teams + "/TeamBuildFrame2", "Select", 4);
 		Tap("TeamBuild/Frame/UnitListView", "Pick", "-1");
 		Assert.Equal("34/30", Text(teams + "/TeamBuildFrame2/sumCost"));
+		Assert.False(ListedUnit("1001").transform.FindChild("teamMark").gameObject.activeSelf);	// taken out
+		Assert.Equal(Color.gray, ListedUnit("1005").GetComponent<UISprite>().color);	// the team is over its cost
 
 		MenuMain.Instance.pushScene(MenuMain.Scenes.Unit);
 		StandIn.RunUntil(() => Application.loadedLevelName == "Maintenance", 300);
 		Assert.Equal("Maintenance", Application.loadedLevelName);
+	}
+
+	/// The item of the team-build list showing the unit with this u_unit_id.
+	static ListItemUnit ListedUnit(string id)
+	{
+		return Array.Find(GameObject.Find("TeamBuild/Frame/UnitListView").GetComponentsInChildren<ListItemUnit>(), i => i.UnitData != null && Convert.ToString(i.UnitData["u_unit_id"]) == id);
 	}
 
 	/// The friend list's filled rows top down: name, favourite mark, sort label and last play.

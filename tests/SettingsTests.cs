@@ -27,6 +27,10 @@ public class SettingsTests : GameTest
 		input.SendMessage("Type", before);
 		view.PushOk();
 		Assert.False((bool)Scene.Get(view, "_exclusiveFlg"));	// the same name sends nothing
+		input.SendMessage("Type", "Newname");
+		input.SendMessage("Type", "");
+		view.PushOk();
+		Assert.False((bool)Scene.Get(view, "_exclusiveFlg"));	// nor a name typed and cleared
 
 		input.SendMessage("Type", "ABCDEFGHIJKLMNOPQ");
 		Assert.Equal("ABCDEFGHIJKLMNO", input.GetComponent<UIInput>().value);
@@ -72,6 +76,24 @@ public class SettingsTests : GameTest
 		Assert.True(StandIn.RunUntil(() => PlayerPrefs.GetString("AUTH_KEY") != before, 300));
 		Assert.Equal("100002", CryptAES.getDecryptString(PlayerPrefs.GetString("AUTH_CODE")));
 		Assert.Equal("100002", User.GetUserId());
+	}
+
+	[Fact]
+	public void DebugImportsAUserByItsCodesAndChangesTheUserId()
+	{
+		server = new TestServer();
+		Open("Debug");
+		// The codes are imported less their first four characters, and the game goes on as that user.
+		GameObject.Find("/Debug/AuthCode").SendMessage("Type", CryptAES.getEncryptString("0101100002"));
+		GameObject.Find("/Debug/AuthKey").SendMessage("Type", CryptAES.getEncryptString("0101T8w3n6B1q4Y7c2V5"));
+		Find<DebugUserView>("/Debug/DebugUser").ClickOKButton();
+		Assert.Equal("100002", User.GetUserId());
+		Assert.Equal("T8w3n6B1q4Y7c2V5", User.GetUserKey());
+
+		GameObject.Find("/Debug/NewID").SendMessage("Type", "100003");
+		Find<DebugRoot>("/Debug/DebugRoot").changeUserID();
+		Assert.Equal("100003", User.GetUserId());
+		Assert.Equal("100003", Find<DebugRoot>("/Debug/DebugRoot").currentID.text);
 	}
 
 	[Fact]

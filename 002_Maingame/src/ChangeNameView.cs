@@ -22,11 +22,6 @@ public class ChangeNameView : MonoBehaviour {
 	
 	public void SetInputVal () {	//--- 入力フォームのテキスト変更検知
 		
-		string tmpVal = InputValObject.GetComponent<UIInput>().value;
-		// An empty field is ignored, so clearing the input keeps the last non-empty value in
-		// _InputVal.
-		if(tmpVal.Length <= 0){return;}
-		
 		_InputVal = InputValObject.GetComponent<UIInput>().value;
 
         // Input is cut to 15 characters and written back so the field matches what will be sent.

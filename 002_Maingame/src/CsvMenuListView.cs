@@ -53,8 +53,8 @@ public class CsvMenuListView : MonoBehaviour {
 			string oldparam = cst[0, 0];
 			string newparam = string.Empty;
 			for (var i = 0; i < cst.GetUpperBound(1); i++) {
-				// Rows with the same first column are grouped; a row that starts a new group only
-				// closes the previous one and is not added to the new text.
+				// Rows with the same first column are grouped; a row that starts a new group closes
+				// the previous one and begins the new text.
 				if (oldparam != cst[0, i]) {
 					GameObject item = NGUITools.AddChild(gameObject, prefabCsv);
 					CsvMenuItem itemscript = item.GetComponent<CsvMenuItem>();
@@ -63,7 +63,7 @@ public class CsvMenuListView : MonoBehaviour {
 					item.transform.localPosition = new Vector3(0, -116 * (transform.childCount - 1), 0);
 					
 					oldparam = cst[0, i];
-					newparam = string.Empty;
+					newparam = cst[1, i] + ",\"" + cst[2, i] + "\"\n";
 				} else {
 					newparam += cst[1, i] + ",\"" + cst[2, i] + "\"\n";
 				}

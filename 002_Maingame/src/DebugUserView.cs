@@ -68,6 +68,8 @@ public class DebugUserView : MonoBehaviour
 
 		//保存する
 		PlayerPrefs.Save();
+		User.ResetUserId();
+		User.ResetUserKey();
 
 		//デバッグメニュー用ラベルをセット
 		SetLabel();

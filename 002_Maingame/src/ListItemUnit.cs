@@ -29,6 +29,15 @@ public class ListItemUnit : MaterialButton
 		object selected;
 		selectedNumber.text = unitData.TryGetValue(UnitListView.LOCAL_KEY_UNIT_SELECTED, out selected) ? Convert.ToString(selected) : string.Empty;
 		teamMark.SetActive(UnitModel.GetIntegerForKey(unitData, "is_team") != 0);
+		// While a team is built, the mark follows the team shown (cached by TeamBuildScrollView), and a unit
+		// that costs more than that team has left is greyed.
+		List<ThumbnailButton> team = parent.listType == UnitListView.TYPE.TEAM_BUILD ? Cache.getInstance().get(Defs.CACHE_KEY.UNIT_TEAM_LIST) as List<ThumbnailButton> : null;
+		if (team != null && unitId > 0) {
+			teamMark.SetActive(team.Exists(member => member.UniqueUnitID == uniqueUnitId));
+			if (UnitModel.GetIntegerForKey(unitData, "cost") > Convert.ToInt32(Cache.getInstance().get(Defs.CACHE_KEY.UNIT_TEAM_REMAIN_COST))) {
+				GetComponent<UISprite>().color = Color.gray;
+			}
+		}
 	}
 
 	void OnClick()

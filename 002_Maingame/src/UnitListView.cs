@@ -337,9 +337,6 @@ public class UnitListView : MonoBehaviour
 		//API用配列
 		string[] u_unit_ids = new string[selectedUnitList.Count];
 		for (int i=0; i<selectedUnitList.Count; ++i) {
-			// Sold units leave the shared list before the server replies, so on failure they stay
-			// missing from this view.
-			unitList.Remove(selectedUnitList[i]);
 			u_unit_ids [i] = Convert.ToString (selectedUnitList [i] ["u_unit_id"]);
 		}
 		Action<APIResult> callback = (APIResult result) => {
@@ -358,10 +355,12 @@ public class UnitListView : MonoBehaviour
 				SingletonMonoBehaviour<APIManager>.Instance.OpenNGDialog (result.apiMessage,
 					() => {
 				});
+				SingletonMonoBehaviour<MenuMain>.Instance.HideLoadingIndicator(Defs.LOADING_INDICATOR_TYPE.STANDARD);
 			} else if (result.apiStatus == APIResult.STATUS.OK) {
 				//売却成功
 				int totalPrice = 0;
 				for (int i=0; i<selectedUnitList.Count; i++) {
+					unitList.Remove(selectedUnitList[i]);
 					totalPrice += Convert.ToInt32 (selectedUnitList [i] ["price"]);
 				}
 				SingletonMonoBehaviour<UserInfoManager>.Instance.UserMoney += totalPrice;

@@ -63,7 +63,7 @@ public static partial class Scenes
 			open.pageTitle = "権利表記";
 			open.csvCacheKey = Defs.CSV_KEY.CSV_COPYRIGHT;
 			open.isCSV3 = true;
-			open.csvAsset = StandIn.MakeTextAsset("copyright", "音楽,曲名A,作曲者A\n音楽,曲名B,作曲者B\n画像,,\n画像,背景,絵師C\n");
+			open.csvAsset = StandIn.MakeTextAsset("copyright", "音楽,曲名A,作曲者A\n音楽,曲名B,作曲者B\n画像,背景,絵師C\n");
 		};
 		StandIn.Scenes["OtherMenu"] = () => Buttons("OtherMenu", global::MenuMain.Scenes.OptionSystem, global::MenuMain.Scenes.OptionQuest, global::MenuMain.Scenes.ChangeDevicePublish,
 			global::MenuMain.Scenes.UserInfo, global::MenuMain.Scenes.Rule, global::MenuMain.Scenes.Support, global::MenuMain.Scenes.Serial);

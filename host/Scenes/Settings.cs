@@ -26,7 +26,7 @@ public static partial class Scenes
 		StandIn.Scenes["ChangeDeviceGuide"] = () => Obj<ChangeDeviceGuideView>("ChangeDeviceGuide", Screen("ChangeDeviceGuide"));
 		StandIn.Scenes["Debug"] = () => {
 			var root = Screen("Debug");
-			Obj<DebugRoot>("DebugRoot", root);
+			Obj<DebugRoot>("DebugRoot", root).newID = Input(root, "NewID", null, null).GetComponent<Typing>().label;
 			var user = Obj<DebugUserView>("DebugUser", root);
 			Set(user, "_input_auth_code", Input(root, "AuthCode", null, null).GetComponent<Typing>().label);
 			Set(user, "_input_auth_key", Input(root, "AuthKey", null, null).GetComponent<Typing>().label);
