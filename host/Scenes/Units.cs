@@ -265,7 +265,7 @@ public static partial class Scenes
 }
 
 /// <summary>Host tap helpers of a unit list, as a finger and an eye would use it: `Pick <id>` taps the item showing the
-/// unit with that u_unit_id (the book: m_unit_id); `Show` prints the items in list order (id, name, sort value, pick number, team mark).</summary>
+/// unit with that u_unit_id (the book: m_unit_id); `Show` prints the items in list order (id, name, sort value, pick number, team mark, greyed).</summary>
 public class PickUnit : MonoBehaviour
 {
 	List<ListItemUnit> Items()
@@ -296,7 +296,7 @@ public class PickUnit : MonoBehaviour
 			string text = "[unit] " + Id(item) + " " + item.UnitData["name"];
 			foreach (UILabel label in item.GetComponentsInChildren<UILabel>())
 				if (!string.IsNullOrEmpty(label.text)) text += " " + label.name + "=" + label.text;
-			Console.WriteLine(text + (item.transform.FindChild("teamMark").gameObject.activeSelf ? " team" : ""));
+			Console.WriteLine(text + (item.transform.FindChild("teamMark").gameObject.activeSelf ? " team" : "") + (item.GetComponent<UISprite>().color.r < 1f ? " grey" : ""));
 		}
 	}
 }
