@@ -10,6 +10,7 @@ using UnityEngine;
 /// http://127.0.0.1:8620), hands the engine stand-in the scene table, loads Title and runs frames, and
 /// reads one tap a line from standard input:
 ///   &lt;GameObject path&gt; &lt;method&gt; [argument]   sends that message, as an NGUI button wired to it does
+///   &lt;GameObject path&gt; Print               prints the text of each active label under that object
 ///   touch began|moved|ended &lt;x&gt; &lt;y&gt;       a touch at world position x, y
 ///   mouse down|move|up &lt;x&gt; &lt;y&gt;            mouse button 0 at world position x, y
 ///   wait &lt;seconds&gt;                        runs that much game time
@@ -102,11 +103,25 @@ public static class Program
 		GameObject target = GameObject.Find(words[0]);
 		if (target == null) throw new Exception("no active object " + words[0]);
 		if (words.Length < 2) throw new Exception("usage: <GameObject path> <method> [argument]");
+		if (words.Length == 2 && words[1] == "Print") { Print(target); return; }
 		if (words.Length == 2) { target.SendMessage(words[1]); return; }
 		target.SendMessage(words[1], Argument(target, words[1], words[2]));
 	}
 
-	/// Converts the tap's argument to the type of the receiving method's parameter (int, string, enum...).
+	/// Prints the text of each active label under target with its path from there, as a reader of the screen sees it
+	/// (a unit list's items aside: its Show lists them).
+	static void Print(GameObject target)
+	{
+		foreach (UILabel label in target.GetComponentsInChildren<UILabel>())
+		{
+			if (string.IsNullOrEmpty(label.text) || label.transform.parent.GetComponent<ListItemUnit>() != null) continue;
+			string path = label.name;
+			for (Transform t = label.transform.parent; t != null && t != target.transform; t = t.parent) path = t.name + "/" + path;
+			Console.WriteLine("[text] " + path + ": " + label.text.Replace("\n", " | "));
+		}
+	}
+
+	/// Converts the tap's argument to the type of the receiving method's parameter (int, string, enum, Vector2 as x,y...).
 	static object Argument(GameObject target, string method, string text)
 	{
 		foreach (MonoBehaviour mb in target.GetComponents<MonoBehaviour>())
@@ -117,6 +132,7 @@ public static class Program
 					if (m.Name != method || ps.Length != 1) continue;
 					Type pt = ps[0].ParameterType;
 					if (pt.IsEnum) return Enum.Parse(pt, text);
+					if (pt == typeof(Vector2)) { string[] xy = text.Split(','); return new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture)); }
 					return Convert.ChangeType(text, pt, CultureInfo.InvariantCulture);
 				}
 		return text;

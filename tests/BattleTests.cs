@@ -82,7 +82,7 @@ public class BattleTests : GameTest
 	[Fact]
 	public void QuestListKeepsOpenQuestsStageRecoversStaminaAndTeamConfirmStartsTheBattle()
 	{
-		Boot();
+		Boot(new Dictionary<string, string> { { "unit-set_before_game_data.team=1", "{\"api_status\":\"NG\"}" } });	// the team shown is team 0
 		MenuMain.Instance.pushScene(MenuMain.Scenes.Quest);
 		Settle();
 		Assert.Equal(2, GameObject.Find("Quest/QuestList").transform.childCount);	// the quest that ended in 2021 is left out
@@ -248,6 +248,12 @@ public class BattleTests : GameTest
 		battle.StartCoroutine(battle.SkillTurnDelay(new Dictionary<string, object> { { "value", 2 } }));
 		StandIn.Frames(60);
 		Assert.Equal(new[] { 3, 4 }, Enemies.ConvertAll(e => e.NowTurn).ToArray());
+		int hp = Enemies[0].Hp;
+		battle.StartCoroutine(battle.SkillSimpleDamage(null, new Dictionary<string, object> { { "value", 10 }, { "element", 1 } }));
+		StandIn.Frames(5);
+		Assert.NotNull(GameObject.Find("SimpleFlame(Clone)"));	// its effect plays after its sound
+		StandIn.Frames(120);
+		Assert.True(Enemies[0].Hp < hp);
 	}
 
 	[Fact]

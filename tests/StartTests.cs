@@ -156,5 +156,7 @@ public class StartTests : GameTest
 		Load("Maintenance");
 		ReachScene("Title");
 		Assert.True(GameObject.Find("Title").GetComponent<Title>().ObjContactButton.activeSelf);
+		GameObject.Find("TitleFlick").SendMessage("OnDrag", new Vector2(20f, 0f));	// a flick to the right starts
+		ReachScene("Boot");
 	}
 }

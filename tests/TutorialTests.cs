@@ -28,7 +28,8 @@ public class TutorialTests : GameTest
 		Assert.Equal("TutoCharaSelect", Application.loadedLevelName);
 
 		var view = GameObject.Find("TutoCharaSelect").GetComponent<TutoCharaSelectView>();
-		view.PushSelect(2);
+		Tap("TutoCharaSelect/SelectList/Chara2", "OnClick");
+		Assert.Equal(TutoCharaSelectView.DialogType.CharaDetail2, Scene.Get(view, "_selectedDetail"));
 		StandIn.Frames(30);
 		view.PushYes2();
 		Reach("TutoStage1");

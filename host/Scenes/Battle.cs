@@ -38,10 +38,26 @@ public static partial class Scenes
 			view.QuestNameObject = Obj<UILabel>("QuestName", view.gameObject).gameObject;
 			view.StageNameObject = Obj<UILabel>("StageName", view.gameObject).gameObject;
 			Obj<OnClickSceneChange>("SupporterApplyButton", view.gameObject).SetScene(global::MenuMain.Scenes.SupporterApply);
+			view.gameObject.AddComponent<SlideAnimation>();
+			var pages = Obj<SlideAnimation>("ScrollViewRoot", view.gameObject).gameObject;
+			var teams = Obj<TeamConfirmScrollView>("TeamConfirmScrollView", pages);
+			teams.gameObject.AddComponent<UIPanel>();
+			view.scrollView = teams.gameObject.AddComponent<UIScrollView>();
+			teams.gameObject.AddComponent<FlickPages>();
+			teams.ObjConfirmView = view.gameObject;
+			teams.ObjScrollViewRoot = pages;
+			teams.ObjTopLevelWidget = view.ObjTopLevelWidget = Obj<SlideAnimation>("TopLevelWidget", view.gameObject).gameObject;
+			teams.ObjScrollPointer = Pointer(view.gameObject);
+			teams.prefabFrame = Prefab("TeamConfirmFrame", go => {
+				go.AddComponent<UISprite>();
+				var frame = go.AddComponent<TeamConfirmFrame>();
+				frame.focus = Obj("focus", go, false);
+				Obj<UISprite>("Supporter", go).gameObject.AddComponent<ThumbnailButton>();
+				TeamPage(frame);
+			});
 		};
 		StandIn.Scenes["SupporterApply"] = () => {
 			var view = Screen("SupporterApply").AddComponent<SupporterApplyView>();
-			view.gameObject.AddComponent<ScreenText>();
 			view.SupporterBoxObject = Obj<SupporterBoxSupporterApply>("SupporterBox", view.gameObject).gameObject;
 			view.TextBoxObject = Obj<TextBoxSupporterApply>("TextBox", view.gameObject).gameObject;
 		};

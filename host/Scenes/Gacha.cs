@@ -20,9 +20,7 @@ public static partial class Scenes
 			});
 			view.ObjScrollViewRoot = Obj<SlideAnimation>("ScrollViewRoot", root).gameObject;
 			view.ObjTopLevelWidget = Obj<SlideAnimation>("TopLevelWidget", root).gameObject;
-			var pointer = Obj<ScrollPointer>("ScrollPointer", root);
-			pointer._ObjPointer = Prefab("Pointer", go => go.AddComponent<UISprite>());
-			view.ObjScrollPointer = pointer.gameObject;
+			view.ObjScrollPointer = Pointer(root);
 		};
 		StandIn.Scenes["GachaAnim"] = () => {
 			Common();
@@ -68,6 +66,14 @@ public static partial class Scenes
 			list.gameObject.AddComponent<SlideAnimation>();
 			Set(list, "gachaResultItemList", ResultItems(list.gameObject, 10, "book0", "book1", "book2", "book3", "book4", "book5", "book6"));
 		};
+	}
+
+	/// The dots under a paged list, one a page.
+	static GameObject Pointer(GameObject parent)
+	{
+		var pointer = Obj<ScrollPointer>("ScrollPointer", parent);
+		pointer._ObjPointer = Prefab("Pointer", go => go.AddComponent<UISprite>());
+		return pointer.gameObject;
 	}
 
 	/// The list of draws under root, its rare pages made from rarePage.

@@ -23,7 +23,11 @@ public static partial class Scenes
 			Set(view, "ObjChangeDevice", Obj<SlideAnimation>("ChangeDevice", root).gameObject);
 			Set(view, "ObjShowDeviceCode", Obj<SlideAnimation>("ShowDeviceCode", root).gameObject);
 		};
-		StandIn.Scenes["ChangeDeviceGuide"] = () => Obj<ChangeDeviceGuideView>("ChangeDeviceGuide", Screen("ChangeDeviceGuide"));
+		StandIn.Scenes["ChangeDeviceGuide"] = () => {
+			var root = Screen("ChangeDeviceGuide");
+			Obj<CsvReader>("CsvReader", root);
+			Obj<ChangeDeviceGuideView>("ChangeDeviceGuide", root);
+		};
 		StandIn.Scenes["Debug"] = () => {
 			var root = Screen("Debug");
 			Obj<DebugRoot>("DebugRoot", root).newID = Input(root, "NewID", null, null).GetComponent<Typing>().label;

@@ -9,8 +9,7 @@ public static partial class Scenes
 		StandIn.Scenes["Title"] = () => {
 			Common();
 			Audio();
-			Obj<Title>("Title");
-			Obj<TitleFlick>("TitleFlick");
+			Obj<TitleFlick>("TitleFlick").ObjTitle = Obj<Title>("Title").gameObject;
 			TitleTakeOver();
 		};
 		StandIn.Scenes["Boot"] = () => {

@@ -24,7 +24,9 @@ public static partial class Scenes
 			for (int i = 1; i <= 3; i++)
 			{
 				Set(view, "ObjCharaDetail" + i, Obj<SlideAnimation>("CharaDetail" + i, view.gameObject).gameObject);
-				Obj<TutoCharaSelectList>("Chara" + i, view.ObjSelectList).ListPos = i;
+				var chara = Obj<TutoCharaSelectList>("Chara" + i, view.ObjSelectList);
+				chara.ListPos = i;
+				chara.ObjCharaSelectView = view.gameObject;
 			}
 			Obj<HideSide>("HideSide");
 		};
@@ -97,7 +99,6 @@ public static partial class Scenes
 		}
 		var root = Obj(name);
 		root.AddComponent<TORRENIA.TutoScene>();
-		root.AddComponent<ScreenText>();
 		return root;
 	}
 

@@ -12,26 +12,26 @@ public static partial class Scenes
 	static void RegisterUnits()
 	{
 		StandIn.Scenes["Unit"] = () => {
-			var root = UnitScreen("Unit");
+			var root = Screen("Unit");
 			Obj<PosessionFrame>("PosessionFrame", root);
 			foreach (var scene in new[] { MenuMain.Scenes.TeamBuild, MenuMain.Scenes.UnitPowerupBase, MenuMain.Scenes.UnitEvolvBase, MenuMain.Scenes.UnitSell, MenuMain.Scenes.UnitBox, MenuMain.Scenes.Book })
 				SceneButton(root, scene + "Button", scene, Defs.CACHE_KEY.UNIT_SELECTED_LIST, Defs.CACHE_KEY.UNIT_POWERUP_BASE);
 		};
-		StandIn.Scenes["Book"] = () => UnitList(UnitScreen("Book"), UnitListView.TYPE.BOOK);
+		StandIn.Scenes["Book"] = () => UnitList(Screen("Book"), UnitListView.TYPE.BOOK);
 		StandIn.Scenes["UnitBox"] = () => {
-			var root = UnitScreen("UnitBox");
+			var root = Screen("UnitBox");
 			UnitList(root, UnitListView.TYPE.UNIT_BOX);
 			Obj<PosessionFrame>("PosessionFrame", root);
 		};
-		StandIn.Scenes["UnitEvolvBase"] = () => UnitList(UnitScreen("UnitEvolvBase"), UnitListView.TYPE.EVOLV_BASE);
-		StandIn.Scenes["UnitPowerupBase"] = () => UnitList(UnitScreen("UnitPowerupBase"), UnitListView.TYPE.POWERUP_BASE);
+		StandIn.Scenes["UnitEvolvBase"] = () => UnitList(Screen("UnitEvolvBase"), UnitListView.TYPE.EVOLV_BASE);
+		StandIn.Scenes["UnitPowerupBase"] = () => UnitList(Screen("UnitPowerupBase"), UnitListView.TYPE.POWERUP_BASE);
 		StandIn.Scenes["UnitPowerupMaterial"] = () => {
-			var root = UnitScreen("UnitPowerupMaterial");
+			var root = Screen("UnitPowerupMaterial");
 			UnitList(root, UnitListView.TYPE.POWERUP_MATERIAL).informationFrame = Obj<InfrormationFrame>("InformationFrame", root);
 			SceneButton(root, "OkButton", MenuMain.Scenes.UnitPowerup);
 		};
 		StandIn.Scenes["UnitSell"] = () => {
-			var root = UnitScreen("UnitSell");
+			var root = Screen("UnitSell");
 			var view = UnitList(root, UnitListView.TYPE.SELL);
 			view.informationFrame = Obj<InfrormationFrame>("InformationFrame", root);
 			var dialog = Obj<UnitSellCautionDialog>("UnitSellCautionDialog", root);
@@ -45,17 +45,17 @@ public static partial class Scenes
 			Set(dialog, "rarityCautionDialog", rarity);
 		};
 		StandIn.Scenes["UnitPowerup"] = () => {
-			var root = UnitScreen("UnitPowerup");
+			var root = Screen("UnitPowerup");
 			SceneButton(root, "MaterialButton", MenuMain.Scenes.UnitPowerupMaterial);
 			Powerup(root);
 		};
-		StandIn.Scenes["UnitPowerupAnim"] = () => PowerupAnim(UnitScreen("UnitPowerupAnim"));
+		StandIn.Scenes["UnitPowerupAnim"] = () => PowerupAnim(Screen("UnitPowerupAnim"));
 		StandIn.Scenes["UnitPowerupResult"] = () => {
-			var root = UnitScreen("UnitPowerupResult");
+			var root = Screen("UnitPowerupResult");
 			PowerupResult(root, SceneButton(root, "OkButton", MenuMain.Scenes.UnitPowerup, Defs.CACHE_KEY.UNIT_SELECTED_LIST));
 		};
 		StandIn.Scenes["UnitEvolv"] = () => {
-			var root = UnitScreen("UnitEvolv");
+			var root = Screen("UnitEvolv");
 			Obj<UnitEvolvView>("UnitEvolvView", root);
 			foreach (bool isBase in new[] { true, false })
 			{
@@ -69,14 +69,14 @@ public static partial class Scenes
 			Set(frame, "materialList", slots);
 		};
 		StandIn.Scenes["UnitEvolvAnim"] = () => {
-			var anim = RevealRoot<UnitEvolvAnim>(UnitScreen("UnitEvolvAnim"), 4);
+			var anim = RevealRoot<UnitEvolvAnim>(Screen("UnitEvolvAnim"), 4);
 			anim.layeredThumbnail = LayeredThumbnails(anim.gameObject, 5);
 			anim.materialParticle = Particles(anim.gameObject, 5);
 			anim.unitInfoFrame = Obj<UnitInfoFrame>("UnitInfoFrame", anim.gameObject);
 			anim.unitInfoFrame.gameObject.AddComponent<TweenAlpha>();
 		};
 		StandIn.Scenes["TeamBuild"] = () => {
-			var root = UnitScreen("TeamBuild");
+			var root = Screen("TeamBuild");
 			var list = UnitList(root, UnitListView.TYPE.TEAM_BUILD);
 			list.hasRemoveButton = true;
 			var teams = Obj<TeamBuildScrollView>("TeamBuildScrollView", Obj<SlideAnimation>("TeamFrame", root).gameObject);
@@ -96,24 +96,30 @@ public static partial class Scenes
 				go.AddComponent<UISprite>();
 				var frame = go.AddComponent<TeamBuildFrame>();
 				Leave(frame, "selectedUnit");
-				var slots = new List<ThumbnailButton>();
-				for (int i = 0; i < 5; i++)
-				{
-					var slot = Obj<UISprite>("Member" + i, go).gameObject.AddComponent<ThumbnailButton>();
-					slot.gameObject.AddComponent<TweenScale>();
-					slots.Add(slot);
-				}
-				Set(frame, "team", slots);
-				var attack = new UILabel[5];
-				for (int i = 0; i < attack.Length; i++) attack[i] = Obj<UILabel>("Attack" + (i + 1), go);
-				Set(frame, "attackLabel", attack);
+				TeamPage(frame);
 			});
 			var pool = Obj<TeamBuildFramePool>("TeamBuildFramePool", root);
 			Set(pool, "prefab", teams.prefabFrame);
 			Set(pool, "poolSize", 6);
 		};
 		// The unit detail that a list or a long press opens: no component of the code reads its message; a back button.
-		StandIn.Scenes["SupporterDetail"] = () => Obj<OnClickBack>("BackButton", UnitScreen("SupporterDetail"));
+		StandIn.Scenes["SupporterDetail"] = () => Obj<OnClickBack>("BackButton", Screen("SupporterDetail"));
+	}
+
+	/// A team page's five member slots and its attack label for each element (TeamBuildFrame, TeamConfirmFrame).
+	static void TeamPage(MonoBehaviour frame)
+	{
+		var slots = new List<ThumbnailButton>();
+		for (int i = 0; i < 5; i++)
+		{
+			var slot = Obj<UISprite>("Member" + i, frame.gameObject).gameObject.AddComponent<ThumbnailButton>();
+			slot.gameObject.AddComponent<TweenScale>();
+			slots.Add(slot);
+		}
+		Set(frame, "team", slots);
+		var attack = new UILabel[5];
+		for (int i = 0; i < attack.Length; i++) attack[i] = Obj<UILabel>("Attack" + (i + 1), frame.gameObject);
+		Set(frame, "attackLabel", attack);
 	}
 
 	/// The power-up screen's parts under root: base and material frames, the view and its caution dialog.
@@ -154,14 +160,6 @@ public static partial class Scenes
 		Set(frame, "ObjGauge", gauge.gameObject);
 		Set(frame, "ObjOkButton", okButton);
 		return frame;
-	}
-
-	/// A menu screen root that can print its texts (host: `<screen> Print`).
-	static GameObject UnitScreen(string name)
-	{
-		var root = Screen(name);
-		root.AddComponent<ScreenText>();
-		return root;
 	}
 
 	/// An NGUI button that pushes a menu screen, clearing the given cache entries first.
@@ -308,16 +306,5 @@ public class FlickPages : MonoBehaviour
 	{
 		GetComponent<UIScrollView>().MoveRelative(new Vector3(-700f * pages, 0f, 0f));
 		gameObject.SendMessage("onScroll");
-	}
-}
-
-/// <summary>Host tap helper: prints the text of each active label under this screen (`<screen> Print`), as a reader of the screen sees it.</summary>
-public class ScreenText : MonoBehaviour
-{
-	void Print()
-	{
-		foreach (UILabel label in GetComponentsInChildren<UILabel>())
-			if (!string.IsNullOrEmpty(label.text) && label.transform.parent.GetComponent<ListItemUnit>() == null)
-				Console.WriteLine("[text] " + label.transform.parent.name + "/" + label.name + ": " + label.text.Replace("\n", " | "));
 	}
 }
