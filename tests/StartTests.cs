@@ -156,6 +156,14 @@ public class StartTests : GameTest
 		Load("Maintenance");
 		ReachScene("Title");
 		Assert.True(GameObject.Find("Title").GetComponent<Title>().ObjContactButton.activeSelf);
+
+		// The date change returns to a new Title (clearObject), whose flick still starts.
+		Server(new Dictionary<string, string> { { "common-chk_date_change", "{\"api_status\":\"DATE_CHANGE\"}" } });
+		GameObject.Find("Title").SendMessage("pushStart");
+		StandIn.RunUntil(() => DialogText() != null, 3000);
+		Assert.Contains("日付が変わりました", DialogText());
+		DialogOk();
+		ReachScene("Title");
 		GameObject.Find("TitleFlick").SendMessage("OnDrag", new Vector2(20f, 0f));	// a flick to the right starts
 		ReachScene("Boot");
 	}

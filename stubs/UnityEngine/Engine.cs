@@ -555,6 +555,7 @@ namespace UnityEngine
 		{
 			frame++;
 			WWW.Promote();
+			RunDestroys();
 			RunLoads();
 			foreach (MonoBehaviour mb in behaviours.ToArray())
 				if (mb.live && !mb.started && !mb.destroyed) { mb.started = true; Call(mb, "Start"); }
