@@ -123,12 +123,8 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
 
         source.clip = seDict[seName];
         source.volume = volume;
-        // Loop is only ever set true here, so a reused source keeps looping until StopLoopSE
-        // clears it.
-        if (Loop)
-        {
-            source.loop = true;
-        }
+        // The loop flag is set on every play, so a reused source takes the flag of the new request.
+        source.loop = Loop;
         source.Play();
     }
     /** 
