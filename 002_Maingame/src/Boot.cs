@@ -298,9 +298,13 @@ public class Boot : MonoBehaviour
             www = WWW.LoadFromCacheOrDownload (url, version) ;
             yield return www;
             if (www.error != null) {
-                // A failed download throws and ends the coroutine, so the atlas list is never
-                // cached.
-                throw new Exception ("wwww download error:" + www.error);
+                // A failed download shows the fatal error dialog and stops the boot, so the atlas
+                // list is never cached.
+                www.Dispose ();
+                www = null;
+                SingletonMonoBehaviour<APIManager>.Instance.OpenFatalErrorDialog ();
+                StopAllCoroutines ();
+                yield break;
             }
             AssetBundle bundle = www.assetBundle;
             // Each bundle holds one atlas named by its 1-based position, e.g. the 2nd is
