@@ -49,6 +49,7 @@ public class ChangeNameView : MonoBehaviour {
 	public void PushOk(){	//--- OKボタン
 		if(_exclusiveFlg){return;}
 		
+		_InputVal = InputValObject.GetComponent<UIInput>().value;
 		// Empty, too long or unchanged names are dropped without a message.
 		if(_InputVal.Length > _stringLimit || _InputVal.Length < 1 || _InputVal == _nicname){
 			
@@ -68,9 +69,8 @@ public class ChangeNameView : MonoBehaviour {
 		
 		_exclusiveFlg = true;
 		
-		// The name sent is read from the label, not the input, so it depends on the input updating
-		// the label.
-		string name = InputLabelObject.GetComponent<UILabel> ().text;
+		// The name sent is the validated input value.
+		string name = _InputVal;
 		// The name is URL-escaped as UTF-8 before being passed to the API.
 		string strUrl = WWW.EscapeURL(name, Encoding.GetEncoding("UTF-8"));
 		
