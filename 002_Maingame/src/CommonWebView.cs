@@ -42,7 +42,7 @@ public class CommonWebView : MonoBehaviour
 			//IOS用
 			case RuntimePlatform.IPhonePlayer:
 				{
-					WebMediator.LoadUrl("http://webview-test.example/test/TestWebVIew/index.html","");
+					WebMediator.LoadUrl(Url,"");
 					// The margins are left, top, right and bottom in pixels. Top is measured from
 					// the left cube and bottom from the right cube. The y flip is needed because
 					// screen points count up from the bottom.
