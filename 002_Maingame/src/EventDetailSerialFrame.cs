@@ -146,7 +146,7 @@ public class EventDetailSerialFrame : MonoBehaviour
   /// </summary>
   public void pushOk()
     {
-        if (_exclusiveFlg)
+        if (_exclusiveFlg || _myUserInfo == null)
         {
             return;
         }
