@@ -173,6 +173,8 @@ public class EvolvMaterialFrame : MonoBehaviour
 					this.canEvolv &= !isOver; 
 					if( isOver ) {
 						this.cautionLabel.text = "※コストオーバーです";
+						this.applyButtonLabel.color = Color.gray;
+						this.applyButton.isEnabled = false;
 					}
 				} ) );
 			}
