@@ -83,8 +83,8 @@ public class ExtWWW
     if( postDict != null ) {
       // Postデータを解析
       foreach (string key in postDict.Keys) {
-        // Keys and values are joined as-is, without URL encoding.
-        formByteStr = formByteStr + key +"="+ postDict[key];
+        // Keys and values are URL-encoded before joining.
+        formByteStr = formByteStr + Uri.EscapeDataString(key) +"="+ Uri.EscapeDataString(postDict[key] ?? string.Empty);
         if( i < postDict.Count - 1 ) {
           formByteStr += '&';
         }
