@@ -57,9 +57,17 @@ public class FriendApplyView : MonoBehaviour
         ret_friendData = result;
       } ) );
 
-      // Reads the reply without checking its status, so a failed request or an empty list stops
-      // here.
-      List<object> friendList = (List<object>)ret_friendData.data["friends"];
+      // A failed request or an empty list leaves the screen.
+      List<object> friendList = null;
+      if( ret_friendData != null && ret_friendData.apiStatus == APIResult.STATUS.OK )
+      {
+        friendList = ret_friendData.data["friends"] as List<object>;
+      }
+      if( friendList == null || friendList.Count == 0 )
+      {
+        changeState( SceneState.END );
+        yield break;
+      }
       _friendData = (Dictionary<string, object>)friendList[0];
     }
     else
