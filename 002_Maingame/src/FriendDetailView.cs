@@ -323,9 +323,21 @@ public class FriendDetailView : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Reports success without checking ret.apiStatus, so a failed request shows the same message.
+	/// Reports success only when ret.apiStatus is OK; retry and error statuses open their dialogs.
 	/// </summary>
 	private void delFavoriteCallBack(APIResult ret){
+
+		exclusive_flg = false;
+
+		if( ret.apiStatus == APIResult.STATUS.RETRY ){
+			SingletonMonoBehaviour<APIManager>.Instance.OpenRetryDialog( delegate{ RegFavorite(_selectFriend); }, delegate{ });
+			return;
+		}else if(ret.apiStatus == APIResult.STATUS.NG ){
+			SingletonMonoBehaviour<APIManager>.Instance.OpenNGDialog( ret.apiMessage, delegate { SingletonMonoBehaviour<MenuMain>.Instance.historyBack(); });
+			return;
+		}else if( ret.apiStatus != APIResult.STATUS.OK ){
+			return;
+		}
 
 		ObjOkButton.SetActive(true);
 		ObjYesButton.SetActive(false);
@@ -339,6 +351,18 @@ public class FriendDetailView : MonoBehaviour {
 	}
 
 	private void regFavoriteCallBack(APIResult ret){
+
+		exclusive_flg = false;
+
+		if( ret.apiStatus == APIResult.STATUS.RETRY ){
+			SingletonMonoBehaviour<APIManager>.Instance.OpenRetryDialog( delegate{ RegFavorite(_selectFriend); }, delegate{ });
+			return;
+		}else if(ret.apiStatus == APIResult.STATUS.NG ){
+			SingletonMonoBehaviour<APIManager>.Instance.OpenNGDialog( ret.apiMessage, delegate { SingletonMonoBehaviour<MenuMain>.Instance.historyBack(); });
+			return;
+		}else if( ret.apiStatus != APIResult.STATUS.OK ){
+			return;
+		}
 
 		ObjOkButton.SetActive(true);
 		ObjYesButton.SetActive(false);
