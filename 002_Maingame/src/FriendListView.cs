@@ -240,9 +240,10 @@ public class FriendListView : MonoBehaviour {
 
 			k = 0;
 			m = value * parent.max_page_size;
-			// Stops at the friend count, so on a short final page the leftover items keep their
-			// old positions and data.
+			// Stops at the friend count, so on a short final page the leftover items are hidden
+			// after the loop.
 			for( i = m; k < parent.max_page_size && i < parent.max_friend_size; ++i, ++k) {
+				friends[k].SetActive(true);
 				friends[k].transform.localPosition = new Vector3(50.0f, parent.fltListStartY - i * parent.fltListInterval, 0.0f);
 				Dictionary<string,object> friendData = (Dictionary<string,object>)parent._friendData[i];
 
@@ -262,6 +263,9 @@ public class FriendListView : MonoBehaviour {
 				} else {
 					friends[k].transform.FindChild("FavIcon").gameObject.SetActive(false);
 				}
+			}
+			for( ; k < parent.max_page_size; ++k) {
+				friends[k].SetActive(false);
 			}
 		}
 		
