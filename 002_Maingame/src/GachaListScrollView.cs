@@ -168,6 +168,7 @@ public class GachaListScrollView : MonoBehaviour
 		// gacha一覧を取得して設定する
 		List<object> gachaList = (List<object>)result.data["gacha_list"];
 		
+		int firstRareIndex = -1;
 		foreach(Dictionary<string, object> gachaDic in gachaList)
 		{
 			string type = System.Convert.ToString(gachaDic["gacha_type"]);
@@ -185,8 +186,8 @@ public class GachaListScrollView : MonoBehaviour
 			else
 			{
 				// 先頭を格納しておく
-				if(rareTopIndex == 0)
-					rareTopIndex = gachaViewList.Count;
+				if(firstRareIndex < 0)
+					firstRareIndex = gachaViewList.Count;
 				
 				// 生成
 				gachaObj = NGUITools.AddChild(this.gameObject, rareGachaPrefab);
@@ -212,6 +213,8 @@ public class GachaListScrollView : MonoBehaviour
 			
 			gachaViewList.Add(gachaView);
 		}
+		if (firstRareIndex >= 0)
+			rareTopIndex = firstRareIndex;
 
 		// 前回表示したレアガチャを取得する。
 		this.activeGacha = (int)(Cache.getInstance().get(Defs.CACHE_KEY.GACHA_ACTIVE)??-1);
