@@ -56,6 +56,7 @@ public class GaugeControll : MonoBehaviour {
     public void GaugeAnim(float BeforeNum, float AfterNum, List<float> MaxNumList, bool isLimit)
     {
         _isLimit = isLimit;
+        _skipFlg = false;
 
         // Index of the upper bound of the segment being filled; the first segment is 0 to 1.
         _CurrentRoutine = 1;
@@ -216,10 +217,11 @@ public class GaugeControll : MonoBehaviour {
         
         Amount = perParam;
         
-        // With isLimit set, this sends _MaxMethod without the null check on _ObjSendTarget.
+        // With isLimit set, this sends _MaxMethod whenever _ObjSendTarget is assigned.
         if (_isLimit || (_ObjSendTarget != null && _MaxMethod.Length > 0 && _leftMaxNum > 0))
         {
-            _ObjSendTarget.SendMessage(_MaxMethod);
+            if (_ObjSendTarget != null)
+                _ObjSendTarget.SendMessage(_MaxMethod);
             PlaySE(_CompSE);
         }
         //EXP加算完了
