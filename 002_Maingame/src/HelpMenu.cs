@@ -47,14 +47,14 @@ public class HelpMenu : MonoBehaviour
 		}
 	}
 	/// <summary>
-	/// Target becomes the sum of every HelpMenu below this one, nested ones included. The walk up
+	/// Target becomes this item's own row plus the targets of its direct HelpMenu children. The walk up
 	/// stops at the first parent whose total is unchanged.
 	/// </summary>
 	void relayout() {
 		HelpMenu[] childs = this.GetComponentsInChildren<HelpMenu>();
-		int tH = 0;
+		int tH = height;
 		foreach(var child in childs) {
-			if(child.gameObject == this.gameObject) continue;
+			if(child.gameObject == this.gameObject || child.transform.parent != this.transform) continue;
 			
 			tH += child.targetHeight;
 		}
