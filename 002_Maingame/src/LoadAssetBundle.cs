@@ -127,8 +127,8 @@ public class LoadAssetBundle : MonoBehaviour {
 				{
 					nextScene = resumeScene;
 				}
-				//初回起動時の条件
-				else if(resumeScene.Length <= 0)
+				//初回起動時、またはtutorialFinishの場合の条件
+				else
 				{
 					nextScene = "TutoRule";
 				}
