@@ -106,7 +106,7 @@ public class MainGameBoot : MonoBehaviour
 			EncryptPlayerPrefs.SetString(Defs.PLAYER_PREFS_KEY.MAINGAME_DATA_BKIMG_URL_BACK.ToString(), image_back_url);
 
 			// 画像取得-背景画像BottomRight
-			string image_front_url = (string)questGamesConfData["bg_back_url"];
+			string image_front_url = (string)questGamesConfData["bg_front_url"];
 			// ※ApiDefineで使用しているため空チェック不要
 			yield return StartCoroutine(ResourceManager.GetTextureWithVersion(image_front_url, imgCheckCallBack));
 			EncryptPlayerPrefs.SetString(Defs.PLAYER_PREFS_KEY.MAINGAME_DATA_BKIMG_URL_FRONT.ToString(), image_front_url);
