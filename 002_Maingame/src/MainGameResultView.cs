@@ -499,14 +499,17 @@ public class MainGameResultView : MonoBehaviour {
 		yield return StartCoroutine(SingletonMonoBehaviour<APIManager>.Instance.GetQuestList(result => {
 			getQuestList = result;
 		}));
-		// An NG status has no branch here, so the loading indicator stays up and the screen never
-		// starts.
+		// An NG status shows its message and then returns to the title.
 		if(getQuestList.apiStatus == APIResult.STATUS.OK) {
 			yield return StartCoroutine("LoadDataView");
 		} else if (getQuestList.apiStatus == APIResult.STATUS.RETRY) {
 			SingletonMonoBehaviour<APIManager>.Instance.OpenRetryDialog(() => { 
 				StartCoroutine("GetQuestListApi");
 			}, () => {
+				GotoTitle();
+			});
+		} else if (getQuestList.apiStatus == APIResult.STATUS.NG) {
+			SingletonMonoBehaviour<APIManager>.Instance.OpenNGDialog(getQuestList.apiMessage, () => { 
 				GotoTitle();
 			});
 		}
