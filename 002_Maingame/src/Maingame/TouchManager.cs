@@ -81,7 +81,7 @@ namespace Maingame {
 				return judge;
 			}
 
-			judge = Input.GetTouch(0).position;
+			judge = Input.touchCount > 0 ? (Vector3)Input.GetTouch(0).position : Input.mousePosition;
 
 			return judge;
 		}
