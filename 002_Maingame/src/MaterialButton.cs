@@ -47,6 +47,7 @@ public class MaterialButton : ThumbnailButton
             resetThumbnail();
             unitFrame.gameObject.SetActive(false);
             lame.gameObject.SetActive(false);
+            flashEffect.SetActive(false);
             rarityStar.gameObject.SetActive(false);
             return;
         }
