@@ -251,6 +251,9 @@ public class MenuMain : SingletonMonoBehaviour<MenuMain> {
   /// goes to 5 (-1+6) and the load writes slot 0.
   /// </summary>
   public void historyBack() {
+    if (isSceneLoading) {
+      return;
+    }
     StartCoroutine(closeScene(sceneHistory[currentScene]));
 
     // 直前のシーンを取得
@@ -308,6 +311,9 @@ public class MenuMain : SingletonMonoBehaviour<MenuMain> {
   /// </summary>
   public void pushSceneWithHistory(Scenes[] nextScenes) {
     int lastCount = nextScenes.Length;
+    if (isSceneLoading) {
+      return;
+    }
     // More than 6 entries overwrite older slots of the ring.
     StartCoroutine(closeScene(sceneHistory[currentScene]));
     for(int i=0;i<lastCount-1;i++){
