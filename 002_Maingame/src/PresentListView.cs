@@ -93,6 +93,9 @@ public class PresentListView : MonoBehaviour {
 					PushReceive(_getPresentPos);
 				},
 				() => {// on NG
+					_exclusiveFlg = false;
+					HideBlackBack();
+					SingletonMonoBehaviour<MenuMain>.Instance.HideLoadingIndicator(Defs.LOADING_INDICATOR_TYPE.STANDARD);
 				});
 			return;
 		}
@@ -178,6 +181,9 @@ public class PresentListView : MonoBehaviour {
 					PushAllReceive();
 				},
 				() => {// on NG
+					_exclusiveFlg = false;
+					HideBlackBack();
+					SingletonMonoBehaviour<MenuMain>.Instance.HideLoadingIndicator(Defs.LOADING_INDICATOR_TYPE.STANDARD);
 				});
 			return;
 		}
