@@ -43,8 +43,8 @@ public class QuestionMenu : MonoBehaviour {
 
 	private void relayoutParent() {
 		
-		// Each ancestor row resizes to the sum of its child rows, stopping once a total no longer
-		// changes.
+		// Each ancestor row resizes to its own row plus its child rows, stopping once a total no
+		// longer changes.
 		QuestionMenu pTa = this.gameObject.transform.parent.GetComponent<QuestionMenu>();
 		if(pTa != null) {
 			pTa.relayout();
@@ -53,9 +53,9 @@ public class QuestionMenu : MonoBehaviour {
 
 	private void relayout() {
 		var children = GetComponentsInChildren<QuestionMenu>();
-		int fin = 0;
+		int fin = height;
 		foreach (QuestionMenu child in children) {
-			if (child.gameObject == this.gameObject)
+			if (child.gameObject == this.gameObject || child.transform.parent != transform)
 				continue;
 			fin += child.targetHeight;
 		}
