@@ -48,7 +48,7 @@ public class QuestionMenuListView : MonoBehaviour
             }
 
             // プレハブの生成
-            while (csl.Length < 2 && i + 1 < a.Length)
+            while (csl.Length < 3 && i + 1 < a.Length)
             {
                 cs += cleanString(a[++i]);
                 csl = cs.Split(',');
