@@ -43,6 +43,7 @@ public static class ResourceManager
 					yield return www;
 					
 					if(www.error != null){
+						isLocked = false;
 						throw new Exception("wwww download error:" + www.error);
 					}
 					
