@@ -134,7 +134,7 @@ public class SelectedUnit : ThumbnailButton
 
     private void OnPress(bool isDown)
     {
-        if (isDown)
+        if (isDown && !isAnimated)
         {
             base.gameObject.SetActive(false);
         }
