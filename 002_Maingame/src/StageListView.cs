@@ -176,7 +176,10 @@ public class StageListView : MonoBehaviour {
 		// quest_list, then the entry whose quest_id matches, then its stage_list.
 		List<object> quest_type_list = (List<object>)data.data["quest_data_list"];					// Gets type_list
 		Dictionary<string, object> quest_type = searchJsonListAtKeyValue (quest_type_list, "type_id", questType);		// search quest_list_type.type_id == questType
-		// A type_id that is not found gives null here, and indexing it throws.
+		// A type_id that is not found gives null here, and then no stage list is returned.
+		if (quest_type == null) {
+			return stage_list;
+		}
 		List<object> quest_list = (List<object>)quest_type["quest_list"];							// get quest_type.quest_list
 		Dictionary<string, object> quest = searchJsonListAtKeyValue (quest_list, "quest_id", questId);					// search	quest_list.quest_id == questId
 		if (quest != null && quest.ContainsKey("stage_list")) {
