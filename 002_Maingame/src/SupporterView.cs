@@ -105,6 +105,7 @@ public class SupporterView : MonoBehaviour
 		this._tweener.from = new Vector3 (700, 0, 0); 
 		this._tweener.to = new Vector3 (0, 0, 0);
 		this._tweener.enabled = true;
+		this.tweenEndFlg = false;
 		_isActive = true;
 	}
 	
