@@ -567,6 +567,9 @@ public class TakeOver : MonoBehaviour
 		if (accessDay_user_id == string.Empty)
 		{
 			ShowDialog (DialogType.Ng);
+			ObjLoading.SetActive(false);
+			_exclusiveFlg = false;
+			yield break;
 		}
 		else
 		{
@@ -584,7 +587,7 @@ public class TakeOver : MonoBehaviour
 		// 複合化 (=String.Empty)ならエラーだった
 		string accessDay_user_key = CryptAES.getDecryptString (user_key_temp);
 		
-		// If the user id failed but the key succeeded, both the NG and Finish dialogs open.
+		// Reached only when the user id succeeded, so only one of the NG and Finish dialogs opens.
 		if (accessDay_user_key == string.Empty)
 		{
 			ShowDialog (DialogType.Ng);
