@@ -110,7 +110,7 @@ public class TeamBoxUnitBuild : MonoBehaviour {
 				// The first team (1) cannot scroll further left.
 				if( deck_id > 1 ) {
 					// ドラッグ終了時の位置から+1しないと戻ってしまう
-					temp_offset = 1.5f - transform.position.x;
+					temp_offset = -1.5f - transform.position.x;
 					
 					// 他のキャラを移動させてからフレームをスクロールさせる
 					transform.parent.gameObject.SendMessage("Scroll", temp_offset);
