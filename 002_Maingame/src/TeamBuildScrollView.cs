@@ -11,8 +11,7 @@ public class TeamBuildScrollView : MonoBehaviour
     public GameObject prefabFrame;
 
     /// <summary>
-    /// Holds six frames; Start fills one per team, so more than six teams overruns the array, and
-    /// fewer leaves null entries for the later loops.
+    /// Holds one frame per team; Start sizes it to the team list and fills it.
     /// </summary>
     private TeamBuildFrame[] teamBuildFrames = new TeamBuildFrame[6];
 
@@ -130,6 +129,7 @@ public class TeamBuildScrollView : MonoBehaviour
         {
             teamList = result;
         }));
+        teamBuildFrames = new TeamBuildFrame[teamList.Count];
         int pos = 0;
         foreach (UnitDataManager.Team team in teamList)
         {
