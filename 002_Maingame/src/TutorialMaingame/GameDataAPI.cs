@@ -106,8 +106,8 @@ namespace TutorialMaingame
 			Dictionary<string, object> saveData =  Json.Deserialize(tempSaveData) as Dictionary<string, object>;
 			this.saveTempData = new Dictionary<string, object>();
 			// Only nowAreaId is restored from the progress save. If SaveTempGameData never ran,
-			// that key is missing and the lookup throws.
-			saveTempData.Add("nowAreaId", Convert.ToInt32(saveData["nowAreaId"]));
+			// that key is missing and the quest resumes from area 1, as a fresh API load does.
+			saveTempData.Add("nowAreaId", (saveData != null && saveData.ContainsKey("nowAreaId")) ? Convert.ToInt32(saveData["nowAreaId"]) : 1);
 
 			quest_key = PlayerPrefs.GetString(Defs.PLAYER_PREFS_KEY.MAINGAME_QUEST_KEY.ToString());
 			
