@@ -37,7 +37,10 @@ public static class UnitCollection
 			// Prepends the same path segments to every key, so {"cost"} with defaults {"unit"}
 			// becomes {"unit","cost"}; this edits the key lists in place, which is harmless only
 			// because each list is freshly built.
-			sortKey.Key.InsertRange(0, insertKeys);
+			if (sortKey.Key != null)
+			{
+				sortKey.Key.InsertRange(0, insertKeys);
+			}
 		});
 	}
 
@@ -105,7 +108,7 @@ public static class UnitCollection
 		KeyValuePair<List<string>, SortOrder> additional = additionalSortKeyByType(sortType);
 		// Drops the basic key that equals the chosen one, so that field is compared once, at top
 		// priority; for Cost the basic descending "cost" key is removed and re-added first.
-		list.RemoveAll((KeyValuePair<List<string>, SortOrder> sortKey) => Enumerable.SequenceEqual(additional.Key, sortKey.Key));
+		list.RemoveAll((KeyValuePair<List<string>, SortOrder> sortKey) => additional.Key != null && Enumerable.SequenceEqual(additional.Key, sortKey.Key));
 		// With no matching sort type the inserted entry has a null key list and SortOrder.None,
 		// and compareBySortKey skips it without reading the key.
 		list.Insert(0, additional);
