@@ -204,8 +204,13 @@ public class UnitDataManager : SingletonMonoBehaviour<UnitDataManager>
 			);
 			return;
 		}
-		// A NG result is ignored here, so the team list stays empty and waiting callers do not
-		// resume.
+		if (result.apiStatus == APIResult.STATUS.NG) {
+			SingletonMonoBehaviour<APIManager>.Instance.OpenNGDialog (
+				result.apiMessage
+				,() => {}
+			);
+			return;
+		}
 		if (result.apiStatus == APIResult.STATUS.OK) {
 			System.Collections.Generic.Dictionary<string, object> info = (System.Collections.Generic.Dictionary<string, object> )result.data ["user_team_info"];
 			this.activeTeam = System.Convert.ToInt32(info["active_team_no"]);
@@ -417,8 +422,8 @@ public class UnitDataManager : SingletonMonoBehaviour<UnitDataManager>
 		initRoutine ();
 	}
 	void initRoutine() {
-		// Returns 0 when the preference has never been saved.
-		MAX_UNIT_SIZE = PlayerPrefs.GetInt ("MAX_UNIT_COUNT");
+		// Keeps the current limit when the preference has never been saved.
+		MAX_UNIT_SIZE = PlayerPrefs.GetInt ("MAX_UNIT_COUNT", MAX_UNIT_SIZE);
 		StartCoroutine (this.requestUnitData ());
 	}
 	IEnumerator requestUnitData() {
