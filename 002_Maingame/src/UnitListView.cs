@@ -341,7 +341,7 @@ public class UnitListView : MonoBehaviour
 		}
 		Action<APIResult> callback = (APIResult result) => {
 			if (result.apiStatus == APIResult.STATUS.RETRY) {
-				SingletonMonoBehaviour<MenuMain>.Instance.ShowLoadingIndicator(Defs.LOADING_INDICATOR_TYPE.STANDARD);
+				SingletonMonoBehaviour<MenuMain>.Instance.HideLoadingIndicator(Defs.LOADING_INDICATOR_TYPE.STANDARD);
 				SingletonMonoBehaviour<APIManager>.Instance.OpenRetryDialog (
 					() => {
 						// Retry resends the whole sale with the same postProc.
