@@ -364,10 +364,9 @@ public class UnitModel
 	private static Defs.Element GetUnitElementForKey(Dictionary<string, object> unitData, string key)
 	{
 		Defs.Element result = Defs.Element.None;
-		if (unitData != null)
+		if (ContainsKey(unitData, key))
 		{
-			// Unlike the other getters, this reads the key without checking it is present, so a
-			// missing "element_id" throws KeyNotFoundException.
+			// Like the other getters, a missing key leaves the default value.
 			result = (Defs.Element)Convert.ToInt32(unitData[key]);
 		}
 		return result;
