@@ -63,7 +63,9 @@ public class UnitPowerupView : MonoBehaviour
                 // at once.
                 isProcessing = false;
                 DoPowerupComposition();
-            }, () => {});
+            }, () => {
+                isProcessing = false;
+            });
             
             hideLoadingIndicator();
             return;
@@ -71,11 +73,13 @@ public class UnitPowerupView : MonoBehaviour
         
         if (result.apiStatus == APIResult.STATUS.NG) {
             APIManager.Instance.OpenNGDialog(result.apiMessage, () => {});
+            isProcessing = false;
             hideLoadingIndicator();
             return;
         }
         
         if (result.apiStatus != APIResult.STATUS.OK) {
+            isProcessing = false;
             hideLoadingIndicator();
             return;
         }
@@ -128,8 +132,8 @@ public class UnitPowerupView : MonoBehaviour
     }
     
     public void DoPowerupComposition() {
-        // Guards against a double tap sending two merge requests; it is only cleared on the retry
-        // path.
+        // Guards against a double tap sending two merge requests; it is cleared when a request
+        // fails or the retry is chosen or cancelled.
         if (isProcessing) return;
         isProcessing = true;
         
