@@ -62,10 +62,14 @@ public class LoadAssetBundle : MonoBehaviour {
 
 			yield return www;
 			
-			// A failed download throws and ends the coroutine, so no scene change happens after
-			// it.
-			if (www.error != null)
-				throw new System.Exception("www download error:" + www.error);
+			// A failed download shows the fatal error dialog and stops here, so no scene change
+			// happens after it.
+			if (www.error != null) {
+				www.Dispose();
+				www = null;
+				SingletonMonoBehaviour<APIManager>.Instance.OpenFatalErrorDialog();
+				yield break;
+			}
 
 			AssetBundle bundle = www.assetBundle;
 
