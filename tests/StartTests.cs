@@ -73,6 +73,26 @@ public class StartTests : GameTest
 	}
 
 	[Fact]
+	public void ABundleThatFailsToDownloadOpensTheFatalDialogInLoadAssetBundleAndInBoot()
+	{
+		string closed = "http://127.0.0.1:" + TestServer.FreePort();
+		Server(new Dictionary<string, string> {
+			{ "common-get_boot_info", TestServer.Data("common-get_boot_info.json").Replace("{server}/res", closed + "/res") },
+		});
+		Load("Boot");
+		ReachScene("LoadAssetBundle");
+		StandIn.RunUntil(() => DialogText() != null, 600);
+		Assert.Contains("タイトル画面に戻ります", DialogText());
+		DialogOk();
+		ReachScene("Title");
+
+		Load("Boot");	// the list is stored now, so Boot loads the bundles itself
+		StandIn.RunUntil(() => DialogText() != null, 600);
+		Assert.Equal("Boot", Application.loadedLevelName);
+		Assert.Contains("タイトル画面に戻ります", DialogText());
+	}
+
+	[Fact]
 	public void ApiManagerAnswersMaintenanceRetryAndFatal()
 	{
 		// MAINTENANCE: the Maintenance scene shows the server's message.
