@@ -91,6 +91,12 @@ public class HomeTests : GameTest
 		Assert.True(GameObject.Find("UnitPowerup/UnitPowerupView/applyButton").GetComponent<UIButton>().isEnabled);
 		Assert.Equal("1250", Text("UnitPowerup/MaterialFrame/gainExp"));
 
+		string url = ((TestServer)servers[0]).Url;	// a refused composition can be sent again
+		servers.Add(new TestServer(new Dictionary<string, string> { { "unit-exe_comp", "{\"api_status\":\"NG\",\"api_message\":\"合成できません\"}" } }));
+		Tap("UnitPowerup/UnitPowerupView", "CheckComposition");
+		Assert.Equal("合成できません", DialogText());
+		DialogOk();
+		Program.Configure(url);
 		Tap("UnitPowerup/UnitPowerupView", "CheckComposition");
 		Assert.Equal(MenuMain.Scenes.UnitPowerupAnim, MenuMain.Instance.GetCurrentScene());
 		Assert.Equal(47000, Info.UserMoney);
