@@ -103,6 +103,7 @@ public class BattleTests : GameTest
 		StandIn.RunUntil(() => Application.loadedLevelName == "MainGame", 600);
 		Assert.Equal("MainGame", Application.loadedLevelName);
 		Assert.NotNull(Cache.getInstance().get(Defs.CACHE_KEY.MAINGAME_DATA));
+		Assert.EndsWith("/bg/forest_front.png?v=1", EncryptPlayerPrefs.GetString(Defs.PLAYER_PREFS_KEY.MAINGAME_DATA_BKIMG_URL_FRONT.ToString()));
 	}
 
 	/// Job 20: a supporter who is not yet a friend is asked for, the request is sent, and a full friend list is told.
