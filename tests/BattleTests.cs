@@ -4,7 +4,7 @@ using Maingame;
 using UnityEngine;
 using Xunit;
 
-/// Quests and battle (jobs 14–16, 20): from a boot against the game server stand-in through the quest, stage, supporter and
+/// Quests and battle: from a boot against the game server stand-in through the quest, stage, supporter and
 /// team screens into the battle, traces drawn with the mouse from the board's own state, the result screens; then the rules
 /// of the battle: chains and combos, damage, enemy turns, skills, the per-turn save, defeat and the result string.
 public class BattleTests : GameTest
@@ -106,7 +106,7 @@ public class BattleTests : GameTest
 		Assert.EndsWith("/bg/forest_front.png?v=1", EncryptPlayerPrefs.GetString(Defs.PLAYER_PREFS_KEY.MAINGAME_DATA_BKIMG_URL_FRONT.ToString()));
 	}
 
-	/// Job 20: a supporter who is not yet a friend is asked for, the request is sent, and a full friend list is told.
+	/// A supporter who is not yet a friend is asked for, the request is sent, and a full friend list is told.
 	[Fact]
 	public void SupporterApplyAsksANewSupporterSendsTheRequestAndGoesBackToQuest()
 	{
@@ -145,7 +145,7 @@ public class BattleTests : GameTest
 		Settle();
 		Assert.False(PlayerPrefs.HasKey(Defs.PLAYER_PREFS_KEY.MAINGAME_DATA_RESULT_KEY.ToString()));
 
-		// Job 16: gold, exp, level up, then the units and the score.
+		// The result: gold, exp, level up, then the units and the score.
 		var result = Find<MainGameResultView>();
 		for (int i = 0; i < 8 && GameObject.Find("MainGameResult") != null; i++) { Tap("MainGameResult", "SkipButton"); StandIn.Frames(90); }
 		Assert.Equal("430", result.Label_getMoney.text);

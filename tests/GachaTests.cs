@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// The gacha (job 17) through GachaView and the draw scenes, and the shop (job 23) with the unpaid billing stand-in.
+/// The gacha through GachaView and the draw scenes, and the shop with the unpaid billing stand-in.
 public class GachaTests : GameTest
 {
 	/// A game server for this test, stopped when it ends.

@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-/// Home and units (jobs 8–13), friends, presents and the login bonus (19, 21, 22): each from a boot against the
+/// Home and units, friends, presents and the login bonus: each from a boot against the
 /// game server stand-in, through the menu screens of the scene table, tapped as the start taps them.
 public class HomeTests : GameTest
 {

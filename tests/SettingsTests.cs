@@ -4,8 +4,8 @@ using UnityEngine;
 using Xunit;
 using static GachaTests;
 
-/// Settings and pages: change name (24), options (25), change device and take-over (6), event details,
-/// serial and invite (27), the help and CSV pages (26).
+/// Settings and pages: change name, options, change device and take-over, event details,
+/// serial and invite, the help and CSV pages.
 public class SettingsTests : GameTest
 {
 	/// A game server for this test, stopped when it ends.

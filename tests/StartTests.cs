@@ -4,7 +4,7 @@ using System.Net;
 using UnityEngine;
 using Xunit;
 
-/// The start (jobs 1–5): boot and login against the game server stand-in, the next-scene choice,
+/// The start: boot and login against the game server stand-in, the next-scene choice,
 /// APIManager's answers to errors, ExtWWW's signing and retry ids, Title and Maintenance.
 public class StartTests : GameTest
 {

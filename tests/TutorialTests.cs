@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// The tutorial (job 18): the resume point and the starter pick; the first tutorial battle's scripted boards, won by tracing them;
+/// The tutorial: the resume point and the starter pick; the first tutorial battle's scripted boards, won by tracing them;
 /// the power-up and the free gacha on their tutorial routes up to the finish.
 public class TutorialTests : GameTest
 {
