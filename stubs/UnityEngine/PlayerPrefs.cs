@@ -6,7 +6,7 @@ using System.Text;
 
 namespace UnityEngine
 {
-	/// File format: one entry a line, "<kind>\t<key>\t<value>" with kind i, f or s; \, tab, CR and LF escaped as \\ \t \r \n.
+	/// File format: one entry a line, "<kind>\t<key>\t<value>" with kind i or s; \, tab, CR and LF escaped as \\ \t \r \n.
 	public static class PlayerPrefs
 	{
 		static readonly Dictionary<string, object> values = new Dictionary<string, object>();

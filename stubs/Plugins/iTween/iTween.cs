@@ -32,13 +32,13 @@ public class iTween : MonoBehaviour
 		return hash;
 	}
 
-	// Keys: "position", or "x"/"y"/"z" for single axes, or "path" (points passed through in turn);
+	// Keys: "position", or "x"/"y" for single axes, or "path" (points passed through in turn);
 	// "islocal", "time" or "speed", "easetype", "oncomplete"/"oncompletetarget"/"oncompleteparams".
 	public static void MoveTo(GameObject target, Hashtable args) { Launch(target, args, "move"); }
 	public static void MoveTo(GameObject target, Vector3 position, float time) { MoveTo(target, Hash("position", position, "time", time)); }
 	// Keys: "scale" (the local scale to reach), "time", the "oncomplete" keys.
 	public static void ScaleTo(GameObject target, Hashtable args) { Launch(target, args, "scale"); }
-	// Keys: "x"/"y"/"z" (how far each axis shakes, fading over "time"), "islocal"; the object then returns to where it was.
+	// Keys: "x"/"y" (how far each axis shakes, fading over "time"), "islocal"; the object then returns to where it was.
 	public static void ShakePosition(GameObject target, Hashtable args) { Launch(target, args, "shake"); }
 	// Keys: "from", "to" (numbers), "time", "onupdate"/"onupdatetarget" (sent the value each frame), the "oncomplete" keys.
 	public static void ValueTo(GameObject target, Hashtable args) { Launch(target, args, "value"); }
@@ -114,7 +114,7 @@ public class iTween : MonoBehaviour
 		else if (args.Contains("speed")) time = Vector3.Distance(points[0], points[points.Length - 1]) / Convert.ToSingle(args["speed"]);
 	}
 
-	// The vector with any "x", "y", "z" keys put in.
+	// The vector with any "x", "y" keys put in.
 	Vector3 Axes(Vector3 v)
 	{
 		if (args.Contains("x")) v.x = Convert.ToSingle(args["x"]);
