@@ -148,12 +148,12 @@ public class BaseUnitFrame : MonoBehaviour
                 int compExp = Convert.ToInt32(materialInfo["comp_exp"]);
                 // Materials of the same element as the base unit give 1.5 times exp. Example:
                 // comp_exp 20 at level 3 of the same element gives (int)(20*3*1.5) = 90.
-                float required_exp = (materialElementID == element_id ? 1.5f : 1);
+                float exp_mult = (materialElementID == element_id ? 1.5f : 1);
                 int enforceLv = Convert.ToInt32(materialInfo["level"]);
-                addExp += (int)(compExp * enforceLv * required_exp);
+                addExp += (int)(compExp * enforceLv * exp_mult);
             }
 
-            int prev_skillLevel = 0;
+            int skillLevelAfter = 0;
 
             if (isResultScene)
             {
@@ -167,7 +167,7 @@ public class BaseUnitFrame : MonoBehaviour
                 }
                 // Skill level after the composition; compared against the current skill level only
                 // to choose the highlight color.
-                prev_skillLevel = skillLevel + Convert.ToInt32(resultInfo["skill_level_up_cnt"]);
+                skillLevelAfter = skillLevel + Convert.ToInt32(resultInfo["skill_level_up_cnt"]);
             }
 
             int predictionExp = total_exp + addExp;
@@ -203,7 +203,7 @@ public class BaseUnitFrame : MonoBehaviour
                 prediction.text = string.Empty;
                 prediction.text += (lvAfterPowup > level ? "[FFFF00]" : "[FFFFFF]");
                 prediction.text += (lvAfterPowup >= level_max ? "最大" : lvAfterPowup.ToString()) + "\n";
-                prediction.text += (prev_skillLevel > skillLevel ? "[FFFF00]" : "[FFFFFF]");
+                prediction.text += (skillLevelAfter > skillLevel ? "[FFFF00]" : "[FFFFFF]");
                 prediction.text += skillLevelString(skillLevel, skillMaxLevel) + "\n";
                 prediction.text += GetColoredString(hp, hpAfter) + "\n";
                 prediction.text += GetColoredString(attack, atAfter) + "\n";
@@ -222,8 +222,8 @@ public class BaseUnitFrame : MonoBehaviour
                 prediction.text = string.Empty;
                 prediction.text += (lvAfterPowup > level ? "[FFFF00]" : "[FFFFFF]");
                 prediction.text += (lvAfterPowup >= level_max ? "最大" : lvAfterPowup.ToString()) + "\n";
-                prediction.text += (prev_skillLevel > skillLevel ? "[FFFF00]" : "[FFFFFF]");
-                prediction.text += skillLevelString(prev_skillLevel, skillMaxLevel) + "\n";
+                prediction.text += (skillLevelAfter > skillLevel ? "[FFFF00]" : "[FFFFFF]");
+                prediction.text += skillLevelString(skillLevelAfter, skillMaxLevel) + "\n";
                 prediction.text += GetColoredString(hp, hpAfter) + "\n";
                 prediction.text += GetColoredString(attack, atAfter) + "\n";
                 prediction.text += GetColoredString(recovery, dfAfter);
@@ -235,8 +235,8 @@ public class BaseUnitFrame : MonoBehaviour
                 // level.
                 prediction.text = string.Empty;
                 prediction.text += "[FFFFFF]" + (level >= level_max ? "最大" : level.ToString()) + "\n";
-                prediction.text += (prev_skillLevel > skillLevel ? "[FFFF00]" : "[FFFFFF]");
-                prediction.text += skillLevelString(prev_skillLevel, skillMaxLevel) + "\n";
+                prediction.text += (skillLevelAfter > skillLevel ? "[FFFF00]" : "[FFFFFF]");
+                prediction.text += skillLevelString(skillLevelAfter, skillMaxLevel) + "\n";
                 prediction.text += "[FFFFFF]" + hp + "\n";
                 prediction.text += "[FFFFFF]" + attack + "\n";
                 prediction.text += "[FFFFFF]" + recovery;
@@ -252,8 +252,8 @@ public class BaseUnitFrame : MonoBehaviour
                     string lvUpStr = string.Empty;
                     lvUpStr += (levelAfter > level ? "[FFFF00]" : "[FFFFFF]");
                     lvUpStr += (levelAfter >= level_max ? "最大" : levelAfter.ToString()) + "\n";
-                    lvUpStr += (prev_skillLevel > skillLevel ? "[FFFF00]" : "[FFFFFF]");
-                    lvUpStr += skillLevelString(prev_skillLevel, skillMaxLevel) + "\n";
+                    lvUpStr += (skillLevelAfter > skillLevel ? "[FFFF00]" : "[FFFFFF]");
+                    lvUpStr += skillLevelString(skillLevelAfter, skillMaxLevel) + "\n";
                     lvUpStr += GetColoredString(hp, hpAfter) + "\n";
                     lvUpStr += GetColoredString(attack, atAfter) + "\n";
                     lvUpStr += GetColoredString(recovery, dfAfter);

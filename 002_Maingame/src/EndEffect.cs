@@ -5,7 +5,7 @@ using System.Collections;
 public class EndEffect : MonoBehaviour
 {
 	private float waitTime = 0.03f;
-	private float reduceAlfa = 0.1f;
+	private float alfaStep = 0.1f;
 
 	/// <summary>
 	/// Raises alpha by 0.1 about every 0.03 s, so about 11 steps, then sets it to exactly 1.
@@ -19,9 +19,8 @@ public class EndEffect : MonoBehaviour
 		{
 			col.a = alfa;
 			this.gameObject.renderer.material.color = col;
-			// The step size is named reduceAlfa but it is added here.
 			yield return new WaitForSeconds(waitTime);
-			alfa += reduceAlfa;
+			alfa += alfaStep;
 		}
 
 		col.a = 1.0f;

@@ -218,9 +218,9 @@ public class FriendApplyView : MonoBehaviour
         HeadTextObject.GetComponent<UILabel>().text = "フレンド登録申請を送りました";
         // Moves the heading up, since the ID and friend box are hidden and the panel is resized
         // below.
-        Vector3 angles = HeadTextObject.transform.localPosition;
-        angles.y = 50;
-        HeadTextObject.transform.localPosition = angles;
+        Vector3 pos = HeadTextObject.transform.localPosition;
+        pos.y = 50;
+        HeadTextObject.transform.localPosition = pos;
         FriendIdObject.SetActive(false);
         FriendBoxObject.SetActive(false);
         TextObject.SetActive(false);
@@ -240,9 +240,9 @@ public class FriendApplyView : MonoBehaviour
       // Both cases share the layout and differ only in the texts.
       case SceneState.ALREADY_APPLY:
         FriendIdObject.SetActive(true);
-        angles = OkButtonObject.transform.localPosition;
-        angles.y = -130;
-        OkButtonObject.transform.localPosition = angles;
+        pos = OkButtonObject.transform.localPosition;
+        pos.y = -130;
+        OkButtonObject.transform.localPosition = pos;
         if( i_state == SceneState.ALREADY )
         {
           HeadTextObject.GetComponent<UILabel>().text = "フレンド登録済み";

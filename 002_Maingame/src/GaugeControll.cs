@@ -201,14 +201,14 @@ public class GaugeControll : MonoBehaviour {
         _skipFlg = true;
         iTween.Stop(gameObject);
         var perParam = 0f;
-        var startNum = 0f;
+        var segmentSpan = 0f;
         var afterNum = 0f;
         
         // Fill is measured against the last segment only, e.g. 100,200 with after 150 gives 0.5.
-        startNum = _MaxNumList[_MaxNumList.Count - 1] - _MaxNumList[_MaxNumList.Count - 2];
+        segmentSpan = _MaxNumList[_MaxNumList.Count - 1] - _MaxNumList[_MaxNumList.Count - 2];
         afterNum = _AfterNum - _MaxNumList[_MaxNumList.Count - 2];
 
-        perParam = afterNum / startNum;
+        perParam = afterNum / segmentSpan;
         //100%を上回ってたら100%で抑える
         if (perParam > 1)
         {

@@ -45,11 +45,11 @@ public class MaterialFrame : MonoBehaviour
                     Dictionary<string, object> wkDic = selectedMaterialList[i];
                     int materialElement = Convert.ToInt32(wkDic["element_id"]);
                     int compExp = Convert.ToInt32(wkDic["comp_exp"]);
-                    float required_exp = (materialElement == element ? 1.5f : 1);
+                    float exp_mult = (materialElement == element ? 1.5f : 1);
                     int enforceLv = Convert.ToInt32(wkDic["level"]);
                     // Same exp rule as the forecast in BaseUnitFrame; both must change together or
                     // the two displays will disagree.
-                    addExp += (int)(compExp * enforceLv * required_exp);
+                    addExp += (int)(compExp * enforceLv * exp_mult);
                     materialList[i].isShowPlus = false;
                     materialList[i].UnitData = selectedMaterialList[i];
                 }

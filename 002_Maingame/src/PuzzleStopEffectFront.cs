@@ -7,7 +7,7 @@ using System.Collections;
 /// </summary>
 public class PuzzleStopEffectFront : MonoBehaviour
 {
-	public IEnumerator FadeIn(float waitTime, float reduceAlfa)
+	public IEnumerator FadeIn(float waitTime, float alfaStep)
 	{
 		//アルファ値を事前にゼロに設定する
 		Color colDef = gameObject.renderer.material.color;
@@ -24,11 +24,11 @@ public class PuzzleStopEffectFront : MonoBehaviour
 			col.a = alfa;
 			gameObject.renderer.material.color = col;
 			
-			//（waitTime）秒待ってから、アルファ値を（reduceAlfa）だけ上積みする。
+			//（waitTime）秒待ってから、アルファ値を（alfaStep）だけ上積みする。
 			yield return new WaitForSeconds(waitTime);
-			// With reduceAlfa of 0.25 the alpha goes 0, 0.25, 0.5, 0.75, 1.0, so the loop runs
-			// five times; zero or negative reduceAlfa never ends.
-			alfa += reduceAlfa;
+			// With alfaStep of 0.25 the alpha goes 0, 0.25, 0.5, 0.75, 1.0, so the loop runs
+			// five times; zero or negative alfaStep never ends.
+			alfa += alfaStep;
 		}
 		
 		//ある一定の消すタイミングまでのディレイ

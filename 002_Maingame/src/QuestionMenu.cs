@@ -45,9 +45,9 @@ public class QuestionMenu : MonoBehaviour {
 		
 		// Each ancestor row resizes to its own row plus its child rows, stopping once a total no
 		// longer changes.
-		QuestionMenu pTa = this.gameObject.transform.parent.GetComponent<QuestionMenu>();
-		if(pTa != null) {
-			pTa.relayout();
+		QuestionMenu parent = this.gameObject.transform.parent.GetComponent<QuestionMenu>();
+		if(parent != null) {
+			parent.relayout();
 		}
 	}
 

@@ -137,11 +137,11 @@ public class ResultUnitFrame : BaseUnitFrame
 			toValue = ExpList[currentExpIdx];
 		}
 
-		var Time = 0.7f;
-		iTween.ValueTo(gameObject, iTween.Hash("from", startExp, "to", toValue, "time", Time, "onupdate", "OnUpdateExp"));
+		var tweenTime = 0.7f;
+		iTween.ValueTo(gameObject, iTween.Hash("from", startExp, "to", toValue, "time", tweenTime, "onupdate", "OnUpdateExp"));
 		if (ExpList.Count > currentExpIdx)
 		{
-			iTween.ValueTo(gameObject, iTween.Hash("from", ExpList[currentExpIdx] - startExp, "to", ExpList[currentExpIdx] - toValue, "time", Time, "onupdate", "OnUpdateNextExp"));
+			iTween.ValueTo(gameObject, iTween.Hash("from", ExpList[currentExpIdx] - startExp, "to", ExpList[currentExpIdx] - toValue, "time", tweenTime, "onupdate", "OnUpdateNextExp"));
 			startExp = ExpList[currentExpIdx];
 			currentExpIdx ++;
 		}

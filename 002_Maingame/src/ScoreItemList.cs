@@ -9,15 +9,15 @@ public class ScoreItemList : MonoBehaviour {
 	/// reparenting, so the first row is at 0.
 	/// </summary>
 	public void AddScoreItem(string text, string option, int score){
-		GameObject bathListItem = (GameObject)Instantiate(prefabItem);
-		ScoreItemFrame scoreItem = bathListItem.GetComponent<ScoreItemFrame>();
+		GameObject itemObject = (GameObject)Instantiate(prefabItem);
+		ScoreItemFrame scoreItem = itemObject.GetComponent<ScoreItemFrame>();
 		scoreItem.Label = text;
 		scoreItem.Option = option;
 		scoreItem.Score = score;
 		
-		bathListItem.transform.parent = transform;
-		bathListItem.transform.localScale = Vector3.one;
-		bathListItem.transform.localPosition =  new Vector3(0, -55*(transform.childCount -1), 0);
+		itemObject.transform.parent = transform;
+		itemObject.transform.localScale = Vector3.one;
+		itemObject.transform.localPosition =  new Vector3(0, -55*(transform.childCount -1), 0);
 	}
 	
 	public void ActivateChild(int pos){

@@ -214,7 +214,7 @@ public class UnitDataManager : SingletonMonoBehaviour<UnitDataManager>
 		if (result.apiStatus == APIResult.STATUS.OK) {
 			System.Collections.Generic.Dictionary<string, object> info = (System.Collections.Generic.Dictionary<string, object> )result.data ["user_team_info"];
 			this.activeTeam = System.Convert.ToInt32(info["active_team_no"]);
-			System.Collections.Generic.List<object> iteams = (System.Collections.Generic.List<object>)info["team_list"];
+			System.Collections.Generic.List<object> teamIdLists = (System.Collections.Generic.List<object>)info["team_list"];
 
 			this.teamList.Clear ();
 
@@ -222,7 +222,7 @@ public class UnitDataManager : SingletonMonoBehaviour<UnitDataManager>
 			 */
 			this.clearTeamFlag ();
 
-			foreach( System.Collections.Generic.List<object> team in iteams ) {
+			foreach( System.Collections.Generic.List<object> team in teamIdLists ) {
 
 				int j = 0;
 				Team aTeam = new Team ();
@@ -274,7 +274,7 @@ public class UnitDataManager : SingletonMonoBehaviour<UnitDataManager>
 		clearTeamFlag ();
 
 		foreach (Team e in teamList) {
-			string[] team_strh = new string[5];
+			string[] teamMemberIds = new string[5];
 			for (int j = 0; j < 5; j ++) {
 				string memid = "0";
 				System.Collections.Generic.Dictionary<string,object> mem = e.GetUnit(j);
@@ -283,9 +283,9 @@ public class UnitDataManager : SingletonMonoBehaviour<UnitDataManager>
 					mem["is_team"] = 1;
 				}
 
-				team_strh[j] = memid;
+				teamMemberIds[j] = memid;
 			}
-			teamsInfo.Add(team_strh);
+			teamsInfo.Add(teamMemberIds);
 		}
 		SingletonMonoBehaviour<APIManager>.Instance.SetUnitTeamList(this.activeTeam, teamsInfo, null);
 	}

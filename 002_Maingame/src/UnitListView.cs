@@ -433,8 +433,8 @@ public class UnitListView : MonoBehaviour
 				int material_level = Convert.ToInt32(unitData["level"]);
 				addExp += (int)(material_exp * material_level * exp_mult);
 			}
-			int new_level = total_exp + addExp;
-			int new_level_idx = SingletonMonoBehaviour<UnitDataManager>.Instance.UnitLevelUpTable[level_up_type].BinarySearch(new_level);
+			int new_total_exp = total_exp + addExp;
+			int new_level_idx = SingletonMonoBehaviour<UnitDataManager>.Instance.UnitLevelUpTable[level_up_type].BinarySearch(new_total_exp);
 			if(new_level_idx < 0) {
 				// A missing value gives the bitwise complement of its insertion point; this turns
 				// it into the index of the last threshold below it.

@@ -134,10 +134,10 @@ public class UserInfoManager : SingletonMonoBehaviour<UserInfoManager>
 		get {
 			// One point per 300 seconds since use: 1250 s gives 4, added to the server value and
 			// clamped to 0..StaminaMax.
-			int hogan = Math.Max( (int)StaminaErapsedTime.TotalSeconds /300, 0);
+			int recoveredStamina = Math.Max( (int)StaminaErapsedTime.TotalSeconds /300, 0);
 			// Rewrites action_pt on every read; orgStamina stays as the base so points are not
 			// counted twice.
-			userInfo["action_pt"] = (Int32)(Math.Max(Math.Min(orgStamina + hogan,StaminaMax),0));
+			userInfo["action_pt"] = (Int32)(Math.Max(Math.Min(orgStamina + recoveredStamina,StaminaMax),0));
 			return Convert.ToInt32(userInfo ["action_pt"]);
 		}   
 		set {

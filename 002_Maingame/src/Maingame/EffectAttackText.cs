@@ -92,19 +92,19 @@ namespace Maingame
 		public void SetNum(int atk, float rate, bool mainFlag)
 		{
 			// Rounds up, so an atk of 100 at rate 0.15 adds 15, while 101 adds 16.
-			int subtraction = (int)Mathf.Ceil((float)atk * rate);
+			int increase = (int)Mathf.Ceil((float)atk * rate);
 
 			FloatAnimation();
 
 			// Both branches do the same thing.
 			if(mainFlag) 
 			{
-				AtkNum	+= subtraction;
+				AtkNum	+= increase;
 				atkText.text = AtkNum.ToString();
 			}
 			else 
 			{
-				AtkNum	+= subtraction;
+				AtkNum	+= increase;
 				atkText.text = AtkNum.ToString();
 			}
 			// atkOrigin keeps the last base attack for ChangeNum.

@@ -220,7 +220,7 @@ namespace Maingame
 				questGamesEnemyData.Add(areaId, mEnemyData);
 			}
 			//味方情報
-			int mEnemyCount = 0;
+			int mPlayerIndex = 0;
 			questGamesPlayerData = new Dictionary<int, Dictionary<string, object>>();
 			Dictionary<string, object> mQuestGamesPlayer;
 			Dictionary<string, object> team_data_api = Cache.getInstance().get(Defs.CACHE_KEY.SELECT_TEAM_DATA.ToString()) as Dictionary<string, object>;
@@ -239,8 +239,8 @@ namespace Maingame
 						// supporter path below overwrites it with an indexer.
 						mQuestGamesPlayer.Add("position", Maingame.GameCommonConf.CHARA_POSITION_0);
 
-						questGamesPlayerData.Add(mEnemyCount, mQuestGamesPlayer);
-						mEnemyCount++;
+						questGamesPlayerData.Add(mPlayerIndex, mQuestGamesPlayer);
+						mPlayerIndex++;
 
 					} else if (System.Text.RegularExpressions.Regex.IsMatch(keyTeam.Key, "sub\\d_unit"))
 					{//サブユニット
@@ -272,16 +272,16 @@ namespace Maingame
 
 							// Sub units get an empty leader skill with skill_id "0" so that every
 							// party entry has the same leader_skill shape as the leader.
-							Dictionary<string, object> mSkoropDummy = new Dictionary<string, object>();
+							Dictionary<string, object> mLeaderSkillDummy = new Dictionary<string, object>();
 							Dictionary<string, object> mDummy = new Dictionary<string, object>();
-							mSkoropDummy.Add("skill_name", "なし");
-							mSkoropDummy.Add("skill_id", "0");
-							mSkoropDummy.Add("skill_expla", string.Empty);
-							mSkoropDummy.Add("skill_action_list", mDummy);
-							mQuestGamesPlayer["leader_skill"] = mSkoropDummy;
+							mLeaderSkillDummy.Add("skill_name", "なし");
+							mLeaderSkillDummy.Add("skill_id", "0");
+							mLeaderSkillDummy.Add("skill_expla", string.Empty);
+							mLeaderSkillDummy.Add("skill_action_list", mDummy);
+							mQuestGamesPlayer["leader_skill"] = mLeaderSkillDummy;
 
-							questGamesPlayerData.Add(mEnemyCount, mQuestGamesPlayer);
-							mEnemyCount++;
+							questGamesPlayerData.Add(mPlayerIndex, mQuestGamesPlayer);
+							mPlayerIndex++;
 						}
 					}
 				}
@@ -303,8 +303,8 @@ namespace Maingame
 				// as 5 for a supporter, and pins it to slot 5.
 				mQuestGamesPlayer["position"] = Maingame.GameCommonConf.CHARA_POSITION_5;
 
-				questGamesPlayerData.Add(mEnemyCount, mQuestGamesPlayer);
-				mEnemyCount ++;
+				questGamesPlayerData.Add(mPlayerIndex, mQuestGamesPlayer);
+				mPlayerIndex ++;
 			}
 
 			//一時保存データ

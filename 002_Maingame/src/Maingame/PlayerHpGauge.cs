@@ -44,9 +44,9 @@ namespace Maingame
 
 			// Both values are floats here, so e.g. 300 of 1200 HP gives 0.25 width instead of
 			// integer zero.
-			float feverRate = now/maxHp;
+			float hpRate = now/maxHp;
 			//ごく稀に描画順の問題で大きさが変わらないことがある。一応回避
-			float setWidth = maxScaleX*feverRate;
+			float setWidth = maxScaleX*hpRate;
 			if(transform.localScale.x != setWidth){
 				transform.localScale = new Vector3(setWidth,transform.localScale.y,transform.localScale.z);
 				dispHpText.SetText(now.ToString()+" / "+maxHp.ToString());
@@ -55,7 +55,7 @@ namespace Maingame
 		public void SetHp(float setHp){
 			// The shown amount is taken from the unclamped value, so overkill or overheal still
 			// shows the full difference.
-			int beforNum = Mathf.Abs((int)beforeHp - (int)setHp);
+			int diffHp = Mathf.Abs((int)beforeHp - (int)setHp);
 			if(setHp > maxHp){
 				setHp = maxHp;
 			}
@@ -63,8 +63,8 @@ namespace Maingame
 				setHp = 0.0f;
 			}
 
-			float feverRate = setHp/maxHp;
-			float setWidth = maxScaleX*feverRate;
+			float hpRate = setHp/maxHp;
+			float setWidth = maxScaleX*hpRate;
 
 			// A number pops up only when the width changes; equal HP produces no text or effect.
 			if(this.transform.localScale.x != setWidth){
@@ -82,12 +82,12 @@ namespace Maingame
 				if(this.transform.localScale.x < setWidth){
 					StartCoroutine( efManager.Play("GaugeHeal",false,new object[]{this.transform.localScale.x,setWidth,this.transform.position}) );
 					cloneNumberText.SetColor(6);
-					cloneNumberText.SetText("+" + beforNum.ToString());
+					cloneNumberText.SetText("+" + diffHp.ToString());
 				}else if(this.transform.localScale.x > setWidth){
 					//ダメージ時のエフェクト
 					StartCoroutine( efManager.Play("GaugeDamage",false,new object[]{this.transform.localScale.x,this.transform.position}) );
 					cloneNumberText.SetColor(1);
-					cloneNumberText.SetText("-" + beforNum.ToString());
+					cloneNumberText.SetText("-" + diffHp.ToString());
 				}
 
 				cloneNumberText.MovePositionJump();

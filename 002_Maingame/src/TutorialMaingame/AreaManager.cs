@@ -295,8 +295,8 @@ public class AreaManager : MonoBehaviour {
     {
         if (ShakeEnablePlayerAttack)
         {
-            GameObject[] hoge = GameObject.FindGameObjectsWithTag("BackGroundSprite");
-            foreach (GameObject go in hoge)
+            GameObject[] backGround = GameObject.FindGameObjectsWithTag("BackGroundSprite");
+            foreach (GameObject go in backGround)
             {
                 iTween.ShakePosition(go, iTween.Hash("x", x, "time", time));
             }

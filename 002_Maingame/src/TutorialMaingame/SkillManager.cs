@@ -733,8 +733,7 @@ namespace TutorialMaingame
 		/// <param name="actionList">スキルリスト</param>
 		private bool IsSkillExecutable(List<System.Object> actionList)
 		{
-			// Despite its name, this holds whether the action just checked is usable.
-			bool leaderFalg = false;
+			bool execFlag = false;
 
 			// The value is reset on each action that has a check. An action name with no case
 			// keeps the value from the action before it.
@@ -746,56 +745,56 @@ namespace TutorialMaingame
 				case "simple_damage":
 					// Stops at the first usable action. A list where none has a check returns
 					// false, so the button is disabled.
-					leaderFalg = battleManager.SkillSimpleDamageCheck();
+					execFlag = battleManager.SkillSimpleDamageCheck();
 					break;
 					//HP回復
 				case "recovery":
-					leaderFalg = battleManager.SkillRecoverHpCheck();
+					execFlag = battleManager.SkillRecoverHpCheck();
 					break;
 					//ターン延長
 				case "turn_delay":
-					leaderFalg = battleManager.SkillTurnDelayCheck();
+					execFlag = battleManager.SkillTurnDelayCheck();
 					break;
 					// 毒状態
 				case "condition_poison":
-					leaderFalg = battleManager.SkillConditionPoisonCheck();
+					execFlag = battleManager.SkillConditionPoisonCheck();
 					break;
 					// パネル色をchange
 				case "panel_change":
-					leaderFalg = puzzleManager.PanelChangeCheck(action);
+					execFlag = puzzleManager.PanelChangeCheck(action);
 					break;
 					// パネルを成長させる color/point/success
 				case "panel_grow":
-					leaderFalg = puzzleManager.ChangePanelPointByColorCheck(action);
+					execFlag = puzzleManager.ChangePanelPointByColorCheck(action);
 					break;
 					// 最大時間をupdate
 				case "panel_time":
-					leaderFalg = puzzleManager.TimeUpdateCheck(action);
+					execFlag = puzzleManager.TimeUpdateCheck(action);
 					break;
 					// 最後ののこり秒数を増減させる
 				case "panel_time_fix":
 					// panel_time_fix uses the same check as panel_time.
-					leaderFalg = puzzleManager.TimeUpdateCheck(action);
+					execFlag = puzzleManager.TimeUpdateCheck(action);
 					break;
 					// ネクスト色固定
 				case "panel_next_color_fixation":
-					leaderFalg = puzzleManager.panelNextColorControlCheck(action);
+					execFlag = puzzleManager.panelNextColorControlCheck(action);
 					break;
 					// ネクスト色増加
 				case "panel_next_up":
-					leaderFalg = puzzleManager.panelNextNumControlCheck(action);
+					execFlag = puzzleManager.panelNextNumControlCheck(action);
 					break;
 					// リセット
 				case "panel_reset":
-					leaderFalg = puzzleManager.PuzzleResetCheck(action);
+					execFlag = puzzleManager.PuzzleResetCheck(action);
 					break;
 				}
 				//1つでもtrueならOK
-				if (leaderFalg)
+				if (execFlag)
 					break;
 			}
 
-			return leaderFalg;
+			return execFlag;
 		}
 
 
