@@ -137,11 +137,11 @@ public static class UnitCollection
 		int num = 0;
 		if (sortKey.Value != SortOrder.None)
 		{
-			long value = int64ForKeys(a, sortKey.Key);
-			long value2 = int64ForKeys(b, sortKey.Key);
+			long valueA = int64ForKeys(a, sortKey.Key);
+			long valueB = int64ForKeys(b, sortKey.Key);
 			// Descending swaps the operands rather than negating, so a value of Int64.MinValue
 			// cannot overflow.
-			num = ((sortKey.Value != SortOrder.Ascending) ? value2.CompareTo(value) : value.CompareTo(value2));
+			num = ((sortKey.Value != SortOrder.Ascending) ? valueB.CompareTo(valueA) : valueA.CompareTo(valueB));
 		}
 		return num;
 	}
@@ -153,10 +153,10 @@ public static class UnitCollection
 	private static long int64ForKeys(object obj, List<string> keys)
 	{
 		long result = 0L;
-		object obj2 = objectForKeys(obj, keys);
-		if (obj2 != null)
+		object value = objectForKeys(obj, keys);
+		if (value != null)
 		{
-			result = Convert.ToInt64(obj2);
+			result = Convert.ToInt64(value);
 		}
 		return result;
 	}
@@ -202,11 +202,11 @@ public static class UnitCollection
 			break;
 		case Defs.SortType.Type:
 		{
-			Dictionary<string, object> jsonDicForKey = UnitModel.GetJsonDicForKey(unitData, "unit_type");
-			string stringForKey = UnitModel.GetStringForKey(jsonDicForKey, "name");
+			Dictionary<string, object> unitType = UnitModel.GetJsonDicForKey(unitData, "unit_type");
+			string typeName = UnitModel.GetStringForKey(unitType, "name");
 			// Strips the word "タイプ" from the type name so the label shows just the name.
-			stringForKey = stringForKey.Replace("タイプ", string.Empty);
-			text = stringForKey;
+			typeName = typeName.Replace("タイプ", string.Empty);
+			text = typeName;
 			break;
 		}
 		case Defs.SortType.Cost:
@@ -223,17 +223,17 @@ public static class UnitCollection
 			break;
 		case Defs.SortType.Level:
 		{
-			int integerForKey = UnitModel.GetIntegerForKey(unitData, "level");
-			int integerForKey2 = UnitModel.GetIntegerForKey(unitData, "level_max");
+			int level = UnitModel.GetIntegerForKey(unitData, "level");
+			int levelMax = UnitModel.GetIntegerForKey(unitData, "level_max");
 			// A unit at its level cap shows "最大" in NGUI's yellow colour markup instead of the
 			// number.
-			text = ((integerForKey != integerForKey2) ? integerForKey.ToString() : "[FFFF00]最大");
+			text = ((level != levelMax) ? level.ToString() : "[FFFF00]最大");
 			break;
 		}
 		case Defs.SortType.Id:
 		{
-			int integerForKey3 = UnitModel.GetIntegerForKey(unitData, "m_unit_id");
-			text = "No." + integerForKey3;
+			int unitId = UnitModel.GetIntegerForKey(unitData, "m_unit_id");
+			text = "No." + unitId;
 			break;
 		}
 		case Defs.SortType.Price:

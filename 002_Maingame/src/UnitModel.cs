@@ -206,27 +206,27 @@ public class UnitModel
 		ElementIconName = GetUnitElementIconName(Element);
 		SubElement = GetUnitElementForKey(unitData, "sub_element_id");
 		SubElementIconName = GetUnitElementIconName(SubElement);
-		Dictionary<string, object> jsonDicForKey = GetJsonDicForKey(unitData, "unit_type");
-		UnitType = GetUnitTypeForKey(jsonDicForKey, "type_id");
-		UnitTypeName = GetStringForKey(jsonDicForKey, "name");
+		Dictionary<string, object> unitTypeInfo = GetJsonDicForKey(unitData, "unit_type");
+		UnitType = GetUnitTypeForKey(unitTypeInfo, "type_id");
+		UnitTypeName = GetStringForKey(unitTypeInfo, "name");
 		UnitTypeIconName = GetUnitTypeIconName(UnitType);
-		Dictionary<string, object> jsonDicForKey2 = GetJsonDicForKey(unitData, "unit_sub_type");
-		SubUnitType = GetUnitTypeForKey(jsonDicForKey2, "type_id");
-		SubUnitTypeName = GetStringForKey(jsonDicForKey2, "name");
+		Dictionary<string, object> subUnitTypeInfo = GetJsonDicForKey(unitData, "unit_sub_type");
+		SubUnitType = GetUnitTypeForKey(subUnitTypeInfo, "type_id");
+		SubUnitTypeName = GetStringForKey(subUnitTypeInfo, "name");
 		SubUnitTypeIconName = GetUnitTypeIconName(SubUnitType);
-		Dictionary<string, object> jsonDicForKey3 = GetJsonDicForKey(unitData, "leader_skill");
-		LeaderSkillId = GetIntegerForKey(jsonDicForKey3, "skill_id");
-		LeaderSkillName = GetStringForKey(jsonDicForKey3, "skill_name");
-		LeaderSkillDescription = GetStringForKey(jsonDicForKey3, "skill_expla");
-		Dictionary<string, object> jsonDicForKey4 = GetJsonDicForKey(unitData, "unit_skill");
-		SkillId = GetIntegerForKey(jsonDicForKey4, "skill_id");
-		SkillName = GetStringForKey(jsonDicForKey4, "skill_name");
-		SkillDescription = GetStringForKey(jsonDicForKey4, "skill_expla");
-		DefaultSkillTurn = GetIntegerForKey(jsonDicForKey4, "skill_turn");
+		Dictionary<string, object> leaderSkillInfo = GetJsonDicForKey(unitData, "leader_skill");
+		LeaderSkillId = GetIntegerForKey(leaderSkillInfo, "skill_id");
+		LeaderSkillName = GetStringForKey(leaderSkillInfo, "skill_name");
+		LeaderSkillDescription = GetStringForKey(leaderSkillInfo, "skill_expla");
+		Dictionary<string, object> unitSkillInfo = GetJsonDicForKey(unitData, "unit_skill");
+		SkillId = GetIntegerForKey(unitSkillInfo, "skill_id");
+		SkillName = GetStringForKey(unitSkillInfo, "skill_name");
+		SkillDescription = GetStringForKey(unitSkillInfo, "skill_expla");
+		DefaultSkillTurn = GetIntegerForKey(unitSkillInfo, "skill_turn");
 		// SkillTurn starts at the base turn count; subclasses may change it through the protected
 		// setter.
 		SkillTurn = DefaultSkillTurn;
-		MaxSkillLevel = GetIntegerForKey(jsonDicForKey4, "skill_level_max");
+		MaxSkillLevel = GetIntegerForKey(unitSkillInfo, "skill_level_max");
 	}
 
 	private static string displayMaxSkillLevelString(int maxSkillLevel)
