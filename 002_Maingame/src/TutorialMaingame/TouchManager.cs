@@ -106,8 +106,7 @@ public class TouchManager : MonoBehaviour
         if (PopUpFlag)
             return vecRet;
 
-        // GetTouch(0) throws when there is no touch, for example with a mouse on PC.
-        vecRet = Input.GetTouch(0).position;
+        vecRet = Input.touchCount > 0 ? (Vector3)Input.GetTouch(0).position : Input.mousePosition;
         return vecRet;
     }
 
