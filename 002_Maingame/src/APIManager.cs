@@ -426,8 +426,7 @@ public class APIManager : SingletonMonoBehaviour<APIManager>
 		// teamlist must hold at least six entries, otherwise indexing throws. Each entry's ids are
 		// comma-joined. With active 1 the result looks like &active=1&team1=a,b&team2=c…
 		for (var i = 0; i < 6; i++) {
-			var tmp = work;
-			work = tmp + "&team" + (i + 1) + "=" + string.Join(",", teamlist[i]);			
+			work = work + "&team" + (i + 1) + "=" + string.Join(",", teamlist[i]);			
 		}
 		// The request is started but not awaited, so the cache entry below is removed right after
 		// the call begins.

@@ -51,10 +51,9 @@ public class ChangeDevicePublishView : MonoBehaviour
 	void Start()
 	{
 		/* 予告表示 */
-		List<string> str = new List<string>();
 		// Each line the CSV reader returns becomes one line of the caution text, with a newline
 		// after each, including the last.
-		str = SingletonMonoBehaviour<CsvReader>.Instance.ReadColumn(Csv);
+		List<string> str = SingletonMonoBehaviour<CsvReader>.Instance.ReadColumn(Csv);
 
 		//注意事項をcsvから表示する場合
 		Devicetext.text = string.Empty;

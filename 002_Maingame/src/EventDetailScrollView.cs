@@ -44,7 +44,7 @@ public class EventDetailScrollView : MonoBehaviour {
 				if (result.apiStatus == APIResult.STATUS.OK) {
 					// If the fetch is not OK, apiBody stays empty and the split below gives one
 					// empty line, which matches no prefix.
-					apiBody = System.Convert.ToString((((System.Collections.IDictionary)result.data["result"]))["description"]);
+					apiBody = System.Convert.ToString(((System.Collections.IDictionary)result.data["result"])["description"]);
 				}
 			}));
 

@@ -78,7 +78,7 @@ public class FriendConfirmView : MonoBehaviour
         icon.transform.localScale = new Vector3(1f, 1f, 1f);
 
         ListItemFriend listItemFriend = icon.GetComponent<ListItemFriend>();
-        listItemFriend.Friend = (Dictionary<string, object>)friends;
+        listItemFriend.Friend = friends;
 
         fltListStartY -= fltListInterval;
         cnt++;

@@ -109,9 +109,9 @@ public class FriendDetailView : MonoBehaviour {
 			ObjFriendIdText.GetComponent<UILabel>().text = "ID：" + strfriendid;
 			ObjFriendNameText.GetComponent<UILabel>().text = (string)_selectFriendData ["name"];
 			ObjCharaNameText.GetComponent<UILabel>().text = (string)leader_unit["name"];
-			ObjAtkText.GetComponent<UILabel>().text = (string)"攻撃力：" + leader_unit["attack"].ToString();
-			ObjHpText.GetComponent<UILabel>().text = (string)"HP：" + leader_unit["hp"].ToString();
-			ObjLvText.GetComponent<UILabel>().text = (string)"LV：" + leader_unit["level"].ToString();
+			ObjAtkText.GetComponent<UILabel>().text = "攻撃力：" + leader_unit["attack"].ToString();
+			ObjHpText.GetComponent<UILabel>().text = "HP：" + leader_unit["hp"].ToString();
+			ObjLvText.GetComponent<UILabel>().text = "LV：" + leader_unit["level"].ToString();
 			ObjRecoverText.GetComponent<UILabel>().text = "回復力：" + leader_unit["recovery"].ToString();
 
 			// A skill_id of "0" means the leader has no skill, so the grey icon is shown instead.
@@ -200,8 +200,8 @@ public class FriendDetailView : MonoBehaviour {
 		ObjYesButton.SetActive(true);
 		ObjNoButton.SetActive(true);
 
-		ObjDialogHeadText.GetComponent<UILabel>().text = (string)"フレンド削除確認";
-		ObjDialogText.GetComponent<UILabel>().text = (string)"フレンドを削除します"
+		ObjDialogHeadText.GetComponent<UILabel>().text = "フレンド削除確認";
+		ObjDialogText.GetComponent<UILabel>().text = "フレンドを削除します"
 								+	System.Environment.NewLine
 								+ 	"本当によろしいですか？";
 		ShowDialog();
@@ -260,8 +260,8 @@ public class FriendDetailView : MonoBehaviour {
 		}
 
 
-		ObjDialogHeadText.GetComponent<UILabel>().text = (string)"フレンド削除完了";
-		ObjDialogText.GetComponent<UILabel>().text = (string)"フレンドを削除しました";
+		ObjDialogHeadText.GetComponent<UILabel>().text = "フレンド削除完了";
+		ObjDialogText.GetComponent<UILabel>().text = "フレンドを削除しました";
 
 		ObjOkButton.SetActive(true);
 		ObjYesButton.SetActive(false);
@@ -343,8 +343,8 @@ public class FriendDetailView : MonoBehaviour {
 		ObjYesButton.SetActive(false);
 		ObjNoButton.SetActive(false);
 
-		ObjDialogHeadText.GetComponent<UILabel>().text = (string)"お気に入り解除完了";
-		ObjDialogText.GetComponent<UILabel>().text = (string)"フレンドをお気に入りから解除しました";
+		ObjDialogHeadText.GetComponent<UILabel>().text = "お気に入り解除完了";
+		ObjDialogText.GetComponent<UILabel>().text = "フレンドをお気に入りから解除しました";
 
 		exclusive_flg = false;
 		ShowDialog();
@@ -368,8 +368,8 @@ public class FriendDetailView : MonoBehaviour {
 		ObjYesButton.SetActive(false);
 		ObjNoButton.SetActive(false);
 
-		ObjDialogHeadText.GetComponent<UILabel>().text = (string)"お気に入り登録完了";
-		ObjDialogText.GetComponent<UILabel>().text = (string)"フレンドをお気に入りに登録しました";
+		ObjDialogHeadText.GetComponent<UILabel>().text = "お気に入り登録完了";
+		ObjDialogText.GetComponent<UILabel>().text = "フレンドをお気に入りに登録しました";
 
 		exclusive_flg = false;
 		ShowDialog();

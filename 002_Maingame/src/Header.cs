@@ -91,7 +91,7 @@ public class Header : MonoBehaviour {
 		int stamina = SingletonMonoBehaviour<UserInfoManager>.Instance.StaminaCurrent;
 		staminaLabel.text = "" + stamina + "/" + SingletonMonoBehaviour<UserInfoManager>.Instance.StaminaMax;
 		// The countdown is drawn from a five-minute cycle, e.g. time 75 shows "3:44".
-		staminaCounter.text = "" + (4 - (int) time / 60) + ":" + (59 - time % 60).ToString("00");
+		staminaCounter.text = "" + (4 - time / 60) + ":" + (59 - time % 60).ToString("00");
 		
 		//行動力ゲージの更新
 		gaugeScale.x = (float)stamina / (float)SingletonMonoBehaviour<UserInfoManager>.Instance.StaminaMax;

@@ -165,7 +165,7 @@ public class HomeUnitView : MonoBehaviour {
 		// element_id is 1-based, so element_id 3 gives index 2.
 		this.unitElement = System.Convert.ToInt32(unit["element_id"]) - 1;
 		
-		((MeshRenderer)this.GetComponent<MeshRenderer>()).material.mainTexture = tex;
+		this.GetComponent<MeshRenderer>().material.mainTexture = tex;
 		
 		// Texture pixels are divided by 400. An 800×1200 texture gives a scale of 2×3, lifted by
 		// 1.5.

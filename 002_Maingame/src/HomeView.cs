@@ -136,7 +136,7 @@ public class HomeView : MonoBehaviour {
 				ObjPresentBadgeSText.text = cnt.ToString();
 				ObjPresentBadgeS.SetActive(true);
 			}else if(cnt > 100) {
-				ObjPresentBadgeLText.text = "100+";;
+				ObjPresentBadgeLText.text = "100+";
 				ObjPresentBadgeL.SetActive(true);
 			}else{
 				ObjPresentBadgeLText.text = cnt.ToString();

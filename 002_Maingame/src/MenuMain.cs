@@ -289,8 +289,7 @@ public class MenuMain : SingletonMonoBehaviour<MenuMain> {
       prevCursor = HISTORY_BUFFER_SIZE - 1;
     }
     // Key is "<previous>/<current>", matching what pushScene or pushSceneWithHistory stored.
-    object tmpData = Cache.getInstance().get(Defs.CACHE_KEY.MENU_MAIN + ""+ sceneHistory[prevCursor] + "/" + sceneHistory[currentScene]);
-    return tmpData;
+    return Cache.getInstance().get(Defs.CACHE_KEY.MENU_MAIN + ""+ sceneHistory[prevCursor] + "/" + sceneHistory[currentScene]);
   }
   
   /*

@@ -73,7 +73,7 @@ public class PresentListView : MonoBehaviour {
 	void GetPresent(){
 		SingletonMonoBehaviour<MenuMain>.Instance.ShowLoadingIndicator(Defs.LOADING_INDICATOR_TYPE.STANDARD);
 
-		string receive_type = Defs.PresentReceiveType.SINGLE.ToString().ToString();
+		string receive_type = Defs.PresentReceiveType.SINGLE.ToString();
 		string send_list_id = _selectPresentData["id"].ToString();
 
 		StartCoroutine (SingletonMonoBehaviour<APIManager>.Instance.SendPresent (receive_type, send_list_id, getCallBack));

@@ -20,7 +20,7 @@ public static class ResourceManager
 	public static bool isLocked = false;
 	public static IEnumerator SetThumbnail(int unit_id, UISprite target, Action notification)
 	{
-		List<UIAtlas> atlaslist = (List<UIAtlas>)Cache.getInstance().get(Defs.CACHE_KEY.UNIT_THUMBNAIL_ATLAS) as List<UIAtlas>;
+		List<UIAtlas> atlaslist = (List<UIAtlas>)Cache.getInstance().get(Defs.CACHE_KEY.UNIT_THUMBNAIL_ATLAS);
 		
 		// The first caller loads every atlas bundle; others wait on isLocked and reuse the cached
 		// list.
@@ -183,10 +183,7 @@ public static class ResourceManager
 		
 		string partPath = baseUrl.Substring ("https://res.game.example/resources/".Length);
 		
-		string path = null;		
-		path = Application.streamingAssetsPath + "/"+partPath;
-		
-		return path;
+		return Application.streamingAssetsPath + "/"+partPath;
 	}
 	public static IEnumerator LoadAssetBundle(string url, int version, Action<AssetBundle> callback){
 		using(var www = WWW.LoadFromCacheOrDownload(url, version)){

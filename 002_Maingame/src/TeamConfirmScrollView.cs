@@ -71,7 +71,7 @@ public class TeamConfirmScrollView : MonoBehaviour
 	{
 		// Rounds to the nearest page. For example, a clip offset of 1000 gives 1000/700 + 0.5 =
 		// 1.93, which becomes page 1.
-		int currentPageNo = (int)((float)GetComponent<UIPanel>().clipOffset.x / LIST_WIDTH + 0.5);
+		int currentPageNo = (int)(GetComponent<UIPanel>().clipOffset.x / LIST_WIDTH + 0.5);
 		
 		// Only acts when the scroll reaches a page that exists and differs from the current one,
 		// so the focus and Cache updates don't repeat on every scroll tick.
@@ -144,8 +144,7 @@ public class TeamConfirmScrollView : MonoBehaviour
 	{
 		ObjScrollPointer.GetComponent<ScrollPointer>().InitPointer(6);
 		
-		object get_data = Cache.getInstance().get(Defs.CACHE_KEY.SELECT_SUPPORTER_DATA.ToString());
-		_SupporterData = (Dictionary<string, object>)get_data;
+		_SupporterData = (Dictionary<string, object>)Cache.getInstance().get(Defs.CACHE_KEY.SELECT_SUPPORTER_DATA.ToString());
 		
 		yield return StartCoroutine(
 			SingletonMonoBehaviour<UnitDataManager>.Instance.GetTeamList (

@@ -260,7 +260,7 @@ public class TutoMenuMain : SingletonMonoBehaviour<TutoMenuMain>
 		}
 		// Key is MENU_MAIN + previous + "/" + current, matching the key pushScene wrote as current
 		// + "/" + next before the move.
-		String _key = ((object)Defs.CACHE_KEY.MENU_MAIN).ToString() + sceneHistory[tempCurrentScene].ToString() + "/" + sceneHistory[currentScene].ToString();
+		String _key = Defs.CACHE_KEY.MENU_MAIN.ToString() + sceneHistory[tempCurrentScene].ToString() + "/" + sceneHistory[currentScene].ToString();
 		return Cache.getInstance().get(_key);
 	}
 
@@ -277,7 +277,7 @@ public class TutoMenuMain : SingletonMonoBehaviour<TutoMenuMain>
 			throw new Exception("too few scene. at minumum 2 scenes required.");
 		}
 		//現在の画面(nextScenes[_length - 2]) と 次の画面(nextScenes[_length - 1]) のペアをキーにして、args を格納
-		String _key = ((object)Defs.CACHE_KEY.MENU_MAIN).ToString() + nextScenes[_length - 2].ToString() + "/" + nextScenes[_length - 1].ToString();
+		String _key = Defs.CACHE_KEY.MENU_MAIN.ToString() + nextScenes[_length - 2].ToString() + "/" + nextScenes[_length - 1].ToString();
 		Cache.getInstance().set(_key, args);
 
 		pushSceneWithHistory(nextScenes);
@@ -308,7 +308,7 @@ public class TutoMenuMain : SingletonMonoBehaviour<TutoMenuMain>
 	public void pushScene(Scenes nextScene, object args)
 	{
 		//現在の画面(sceneHistory[currentScene]) と 次の画面(nextScene) のペアをキーにして、args を格納
-		String _key = ((object)Defs.CACHE_KEY.MENU_MAIN).ToString() + sceneHistory[currentScene].ToString() + "/" + nextScene.ToString();
+		String _key = Defs.CACHE_KEY.MENU_MAIN.ToString() + sceneHistory[currentScene].ToString() + "/" + nextScene.ToString();
 		Cache.getInstance().set(_key, args);
 		
 		pushSceneInternal(nextScene);

@@ -40,7 +40,7 @@ public class TutoOnClickSceneChange : MonoBehaviour
 		isClicked = true;
 
 		foreach (Defs.CACHE_KEY key in onClickClearCache) {
-			Cache.getInstance().remove(((object)key).ToString());
+			Cache.getInstance().remove(key.ToString());
 		}
 		// With no argument, nothing is written to the cache for the next screen.
 		if(argument != null) {

@@ -444,7 +444,7 @@ public class UnitListView : MonoBehaviour
 			// Red when the cost is not below the player's money, yellow for a positive affordable
 			// cost.
 			informationFrame.Text1 = (powerUpCost < SingletonMonoBehaviour<UserInfoManager>.Instance.UserMoney ? (powerUpCost > 0 ? "[FFFF00]":"") : "[FF0000]" ) + powerUpCost;
-			informationFrame.Text2 = ((addExp > 0 ? "[FFFF00]" : "") + addExp).ToString ();
+			informationFrame.Text2 = (addExp > 0 ? "[FFFF00]" : "") + addExp;
             // The table index is zero-based while levels start at 1; the result is capped at the
             // unit's max level.
             int newlvl = Math.Min(new_level_idx+1, base_level_max);

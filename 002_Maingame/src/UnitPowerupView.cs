@@ -41,7 +41,7 @@ public class UnitPowerupView : MonoBehaviour
         List<Dictionary<string, object>> selectedUnitList = Cache.getInstance().get(Defs.CACHE_KEY.UNIT_SELECTED_LIST) as List<Dictionary<string, object>>;
         // The button is disabled once on Awake, so a change in money or selection while this view
         // is alive does not re-enable it.
-        if ((selectedUnitList == null || selectedUnitList.Count == 0) || (GetMergeCost(selectedUnitList) > ((UserInfoManager)UserInfoManager.Instance).UserMoney)) {
+        if ((selectedUnitList == null || selectedUnitList.Count == 0) || (GetMergeCost(selectedUnitList) > UserInfoManager.Instance.UserMoney)) {
             applyButton.isEnabled = false;
             applyButtonLabel.color = Color.gray;
         }

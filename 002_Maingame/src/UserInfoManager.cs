@@ -137,7 +137,7 @@ public class UserInfoManager : SingletonMonoBehaviour<UserInfoManager>
 			int recoveredStamina = Math.Max( (int)StaminaErapsedTime.TotalSeconds /300, 0);
 			// Rewrites action_pt on every read; orgStamina stays as the base so points are not
 			// counted twice.
-			userInfo["action_pt"] = (Int32)(Math.Max(Math.Min(orgStamina + recoveredStamina,StaminaMax),0));
+			userInfo["action_pt"] = Math.Max(Math.Min(orgStamina + recoveredStamina,StaminaMax),0);
 			return Convert.ToInt32(userInfo ["action_pt"]);
 		}   
 		set {

@@ -310,8 +310,8 @@ namespace Maingame
 			//一時保存データ
 			saveTempData = new Dictionary<string, object>();
 			// A new run always starts at area 1 with turn 0 and no saved panel or score.
-			saveTempData.Add(Maingame.GameCommonConf.SAVE_DATA_KEY_AREA_ID, (int)1);
-			saveTempData.Add(Maingame.GameCommonConf.SAVE_DATA_KEY_TOTAL_TURN, (int)0);
+			saveTempData.Add(Maingame.GameCommonConf.SAVE_DATA_KEY_AREA_ID, 1);
+			saveTempData.Add(Maingame.GameCommonConf.SAVE_DATA_KEY_TOTAL_TURN, 0);
 			saveTempData.Add(Maingame.GameCommonConf.SAVE_DATA_KEY_START_PUZZLE, null);
 			saveTempData.Add(Maingame.GameCommonConf.SAVE_DATA_KEY_PUZZLE_SCORE, null);
 			startPuzzlePanel = null;
@@ -321,9 +321,7 @@ namespace Maingame
 			SaveFirstGameData();
 
 			// Always true, the same as in SetGameDataByLocal.
-			bool result = true;
-
-			return result;
+			return true;
 		}
 
 		/// <summary>
@@ -422,7 +420,7 @@ namespace Maingame
 
 			// On failure the callback is never called, so the caller only hears of success; errors
 			// go to the fatal dialog.
-			if ((int)resultContinue.apiStatus == (int)APIResult.STATUS.OK)
+			if (resultContinue.apiStatus == APIResult.STATUS.OK)
 			{
 				Dictionary<string,object> continue_result = (Dictionary<string,object>)resultContinue.data["result"];
 				// The server's balance after the paid continue replaces the local wallet, with no

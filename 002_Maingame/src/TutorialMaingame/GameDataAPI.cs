@@ -220,8 +220,7 @@ namespace TutorialMaingame
 			// Persists the new data at once, so a later SetGameDataByLocal can resume this quest.
 			this.SaveGameData();
 			
-			bool apiResult = true;
-			return apiResult;
+			return true;
 		}
 		
 		/* ===========================================================================

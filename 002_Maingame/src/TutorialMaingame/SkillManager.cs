@@ -75,10 +75,9 @@ namespace TutorialMaingame
 			//スキルが実行中、またはポップアップが開いている状態なら処理をスキップ
             if (!skillRunning && !skillPopUp.OpenFlag)
             {
-                GameObject pl = invoker;
                 // Overwrites the remembered player even when no pop-up opens below, because the
                 // skill id or turn check may still fail after this assignment.
-                player = pl.GetComponent<Player>();
+                player = invoker.GetComponent<Player>();
 
 				// アクティブスキルがあるなら、ポップアップを開く
                 int id = Convert.ToInt32(player.ActiveSkill["skill_id"]);
