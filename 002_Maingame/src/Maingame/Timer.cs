@@ -126,23 +126,23 @@ namespace Maingame
                     }
 
 					// なぞられた分をどれくらい割ったか
-					float reduce = (float)(timeLimit - timeRemaining);
+					float reduce = timeLimit - timeRemaining;
 					// Fraction of the limit already used; with a limit of 10 and 7.5 left it is
 					// 0.25, a quarter turn of the gauge.
 					float timeNum = reduce / (float)timeLimit;
 
-					int timeRatio = 0;
+					int displaySeconds = 0;
 
 					 if(timeRemaining > 0)
 					{
 						
 						// Counts up to the next whole second: 2.3 seconds left shows 3, and 0
 						// appears only at exactly zero.
-						timeRatio = (int)timeRemaining + 1;
+						displaySeconds = (int)timeRemaining + 1;
 						
 					}
 
-					 timerText.text  = timeRatio.ToString();
+					 timerText.text  = displaySeconds.ToString();
 					
 
 
@@ -210,8 +210,7 @@ namespace Maingame
                 timeLimit = defaultTimeLimit;
             }
 
-            int timeRatio = (int)timeLimit;
-            timerText.text = timeRatio.ToString();
+            timerText.text = timeLimit.ToString();
 
             mainMaterial.SetFloat("_ClippingAngle", 0);
         }
@@ -229,9 +228,7 @@ namespace Maingame
 	public bool GetTimeEnable()
 	{
 			
-		bool check = timerStarted;
-		
-		return check;
+		return timerStarted;
 
 	}
 
