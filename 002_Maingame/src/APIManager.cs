@@ -139,7 +139,7 @@ public class APIManager : SingletonMonoBehaviour<APIManager>
 	}
 
 	public IEnumerator GetMyUserInfo(System.Action<APIResult> callback) {
-		yield return StartCoroutine(this.requestCached(Api.Url.GET_USER_INFO, 3 * 60 * 1000, callback));
+		yield return StartCoroutine(this.requestCached(Api.Url.GET_USER_INFO, Defs.CACHE_EXPIRE_TIME_API_USER_INFO, callback));
 	}
 
 	public void ClearUserInfoCache() {
@@ -159,7 +159,7 @@ public class APIManager : SingletonMonoBehaviour<APIManager>
 	}
 
 	public IEnumerator GetQuestList(System.Action<APIResult> callback) {
-		yield return StartCoroutine(this.requestCached(Api.Url.GET_QUEST_LIST, 3 * 60, callback));
+		yield return StartCoroutine(this.requestCached(Api.Url.GET_QUEST_LIST, Defs.CACHE_EXPIRE_TIME_API_QUEST, callback));
 	}
 
 	public IEnumerator GetUserSupporterList(System.Action<APIResult> callback) {
@@ -208,11 +208,11 @@ public class APIManager : SingletonMonoBehaviour<APIManager>
 
 	//#288
 	public IEnumerator GetUserFriendList(System.Action<APIResult> callback) {
-		yield return StartCoroutine(this.requestCached(Api.Url.GET_USER_FRIEND_LIST, 1 * 3 * 60, callback));
+		yield return StartCoroutine(this.requestCached(Api.Url.GET_USER_FRIEND_LIST, Defs.CACHE_EXPIRE_TIME_API_FRIEND_LIST, callback));
 	}
 
 	public IEnumerator GetUserFriendListOnce(System.Action<APIResult> callback) {
-		yield return StartCoroutine(this.requestCachedNoRetry(Api.Url.GET_USER_FRIEND_LIST, 3 * 60, callback));
+		yield return StartCoroutine(this.requestCachedNoRetry(Api.Url.GET_USER_FRIEND_LIST, Defs.CACHE_EXPIRE_TIME_API_FRIEND_LIST, callback));
 	}
 
 	public IEnumerator ApplyUserFriend(int mid, System.Action<APIResult> callback) {
@@ -425,7 +425,7 @@ public class APIManager : SingletonMonoBehaviour<APIManager>
 		var work = "&active=" + active;
 		// teamlist must hold at least six entries, otherwise indexing throws. Each entry's ids are
 		// comma-joined. With active 1 the result looks like &active=1&team1=a,b&team2=c…
-		for (var i = 0; i < 6; i++) {
+		for (var i = 0; i < Defs.DECK_MAX; i++) {
 			work = work + "&team" + (i + 1) + "=" + string.Join(",", teamlist[i]);			
 		}
 		// The request is started but not awaited, so the cache entry below is removed right after

@@ -151,7 +151,7 @@ public class EvolvMaterialFrame : MonoBehaviour
 					foreach( UnitDataManager.Team t in teamList ) {
 						bool find = false;
 						int sum = 0;
-						for( int posIndex = 0; posIndex < 5; posIndex++ ) {
+						for( int posIndex = 0; posIndex < Defs.DECK_CHARA_MAX; posIndex++ ) {
 							if ( t != null ) {
 								Dictionary<string, object> tData = t.GetUnit(posIndex);
 								if ( tData != null ) {

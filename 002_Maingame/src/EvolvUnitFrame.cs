@@ -162,7 +162,7 @@ public class EvolvUnitFrame : MonoBehaviour
 					foreach( UnitDataManager.Team t in teamList ) {
 						bool find = false;
 						int sum = 0;
-						for( int posIndex = 0; posIndex < 5; posIndex++ ) {
+						for( int posIndex = 0; posIndex < Defs.DECK_CHARA_MAX; posIndex++ ) {
 							if ( t != null ) {
 								Dictionary<string, object> tData = t.GetUnit(posIndex);
 								if ( tData != null ) {

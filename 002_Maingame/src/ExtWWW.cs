@@ -100,7 +100,7 @@ public class ExtWWW
     using (var www = new WWW (url, formByte, headers)) {
 
       float requestTime = Time.time;
-      float timeOutSec = 30f;
+      float timeOutSec = Defs.WWW_TIMEOUT_SEC;
       while (!www.isDone) {
         
         // Time.time is scaled game time, so the 30 second limit stretches or stops with timeScale.

@@ -26,8 +26,8 @@ public class ListItemSupporter : MonoBehaviour {
 		
 		lblSupporterName.text = (string)supporter["name"];
 		// An is_friend of 0 shows 5 points, and any other value shows 10.
-		lblPoint.text = Convert.ToInt32(supporter["is_friend"]) == 0? "冒険者 " + 5 + "pt" : 
-			"フレンド 10pt";
+		lblPoint.text = Convert.ToInt32(supporter["is_friend"]) == 0? "冒険者 " + Defs.GET_FRIEND_PT_OTHER + "pt" : 
+			"フレンド " + Defs.GET_FRIEND_PT_FRIEND + "pt";
 		lblRank.text = "ランク：" + (string)supporter["level"];
 		
 		string lblLimit = string.Empty;

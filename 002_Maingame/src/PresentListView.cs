@@ -308,7 +308,7 @@ public class PresentListView : MonoBehaviour {
 		max_present_size = _presentData.Count;
 		NowPresentNum.text = max_present_size.ToString();
 		// The shown maximum is fixed at 100, apart from the number of gifts received.
-		AllPresentNum.text = "/"+100.ToString();
+		AllPresentNum.text = "/" + Defs.PRESENT_MAX;
 		// With no gifts the list frame is hidden and the dialog doubles as the empty notice.
 		if(max_present_size <= 0){
 			ObjDialog.SetActive(true);

@@ -38,9 +38,9 @@ public class ListItemQuest : MonoBehaviour {
 	/// 0 shows New, 2 Clear, 3 Special; any other value, 1 included, hides all three.
 	/// </summary>
 	public int ClearFlag{set{
-		iconNew.SetActive(value == 0);
-		iconClear.SetActive(value == 2);
-		iconSpecialClear.SetActive(value == 3);
+		iconNew.SetActive(value == Defs.NEW);
+		iconClear.SetActive(value == Defs.CLEAR);
+		iconSpecialClear.SetActive(value == Defs.SP_CLEAR);
 	}}
 	
 	void OnPress(bool isDown) {

@@ -74,6 +74,6 @@ public class StatusSupporterApply : MonoBehaviour {
 	/// <param name="team_num">Team_num.</param>
 	public void changeTeamNum(long team_num) {
 		// Shows the count against a fixed 6, for example "4/6".
-		lblTeamText.text = team_num + "/" + 6;
+		lblTeamText.text = team_num + "/" + Defs.DECK_MAX;
 	}
 }

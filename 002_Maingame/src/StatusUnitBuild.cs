@@ -111,6 +111,6 @@ public class StatusUnitBuild : MonoBehaviour {
 	
 	// チーム枚数の変更
 	public void changeTeamNum(long team_num) {
-		lblTeamText.text = team_num + "/" + 6;
+		lblTeamText.text = team_num + "/" + Defs.DECK_MAX;
 	}
 }

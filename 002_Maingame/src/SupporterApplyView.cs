@@ -65,15 +65,15 @@ public class SupporterApplyView : MonoBehaviour {
 			text_work = "フレンドpt ";
 			int is_friend = 1;
 			if (is_friend == 1) {
-				text_work += 10;
+				text_work += Defs.GET_FRIEND_PT_FRIEND;
 			} else {
-				text_work += 5;
+				text_work += Defs.GET_FRIEND_PT_OTHER;
 			}	
 	    	text_work += "ゲット！";
 			text_box_comp.setNowPoint(text_work);
     		text_work = "フレンドpt現在値";
 	    	 text_work += "";
-	    	text_work += " / " + 10000;
+	    	text_work += " / " + Defs.FRIEND_PT_MAX;
 	    	text_box_comp.setPointGet(text_work);
 
 	    	// ボタンの表示状態を変更
@@ -100,16 +100,16 @@ public class SupporterApplyView : MonoBehaviour {
 			// 1 gives 10 points and anything else gives 5, the same as the list item.
 			int is_friend = Convert.ToInt32(_supporter["is_friend"]);
 			if (is_friend == 1) {
-				text_work += 10;
+				text_work += Defs.GET_FRIEND_PT_FRIEND;
 			} else {
-				text_work += 5;
+				text_work += Defs.GET_FRIEND_PT_OTHER;
 			}	
 		
 	    	text_work += "ゲット！";
 			text_box_comp.setNowPoint(text_work);
     		text_work = "フレンドpt現在値";
 	    	text_work += "";
-	    	text_work += " / " + 10000;
+	    	text_work += " / " + Defs.FRIEND_PT_MAX;
 	    	text_box_comp.setPointGet(text_work);
 
 	    	// ボタンの表示状態を変更

@@ -152,7 +152,7 @@ private void initRoutine() {
 			pos++;
 			// Friends stop at 27 items. Supporters share the same count and stop when the total
 			// reaches 30.
-			if (pos >= 27)
+			if (pos >= Defs.FRIEND_SUPPPORTER_SHOW_MAX)
 				break;
 		}
 		
@@ -170,7 +170,7 @@ private void initRoutine() {
 			
 			startY -= fltListInterval;
 			pos++;
-			if (pos >= 30)
+			if (pos >= Defs.SUPPPORTER_LIST_SHOW_MAX)
 				break;
 		}
 		

@@ -97,7 +97,7 @@ public class TeamBoxUnitBuild : MonoBehaviour {
 			// 0.3だけ左にいったら右にスクロール
 			if( transform.position.x <= -0.3 ) {
 				// The last team (6) cannot scroll further right.
-				if( deck_id < 6 ) {
+				if( deck_id < Defs.DECK_MAX ) {
 					// ドラッグ終了時の位置から+1しないと戻ってしまう
 					temp_offset = 1.5f - transform.position.x;
 
@@ -108,7 +108,7 @@ public class TeamBoxUnitBuild : MonoBehaviour {
 			// 0.3だけ右にいったら左にスクロール
 			else if( 0.3 <= transform.position.x) {
 				// The first team (1) cannot scroll further left.
-				if( deck_id > 1 ) {
+				if( deck_id > Defs.DECK_MIN ) {
 					// ドラッグ終了時の位置から+1しないと戻ってしまう
 					temp_offset = -1.5f - transform.position.x;
 					

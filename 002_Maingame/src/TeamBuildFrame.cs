@@ -226,7 +226,7 @@ public class TeamBuildFrame : MonoBehaviour
     {
         this.teamData = teamData;
         // Fills exactly five slots; the serialized team list needs at least five entries.
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < Defs.DECK_CHARA_MAX; i++)
         {
             Dictionary<string, object> unit = teamData.GetUnit(i);
             team[i].UnitData = unit;

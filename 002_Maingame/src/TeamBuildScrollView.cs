@@ -13,7 +13,7 @@ public class TeamBuildScrollView : MonoBehaviour
     /// <summary>
     /// Holds one frame per team; Start sizes it to the team list and fills it.
     /// </summary>
-    private TeamBuildFrame[] teamBuildFrames = new TeamBuildFrame[6];
+    private TeamBuildFrame[] teamBuildFrames = new TeamBuildFrame[Defs.DECK_MAX];
 
     private int activeTeam;
 

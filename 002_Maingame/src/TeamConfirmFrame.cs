@@ -215,7 +215,7 @@ public class TeamConfirmFrame : MonoBehaviour
             base.transform.FindChild("Supporter").GetComponent<ThumbnailButton>().UnitData = leaderUnit;
         }
         this.teamData = teamData;
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < Defs.DECK_CHARA_MAX; i++)
         {
             Dictionary<string, object> unit = teamData.GetUnit(i);
             team[i].UnitData = unit;

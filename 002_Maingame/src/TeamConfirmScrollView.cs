@@ -32,7 +32,7 @@ public class TeamConfirmScrollView : MonoBehaviour
 	/// There are six slots, so teamList must not hold more than six teams, or Start runs past the
 	/// end of the array.
 	/// </summary>
-	private TeamConfirmFrame[] teamFrames = new TeamConfirmFrame[6];
+	private TeamConfirmFrame[] teamFrames = new TeamConfirmFrame[Defs.DECK_MAX];
 	
 	private int activeTeam;
 	
@@ -142,7 +142,7 @@ public class TeamConfirmScrollView : MonoBehaviour
 	/// </summary>
 	IEnumerator Start()
 	{
-		ObjScrollPointer.GetComponent<ScrollPointer>().InitPointer(6);
+		ObjScrollPointer.GetComponent<ScrollPointer>().InitPointer(Defs.DECK_MAX);
 		
 		_SupporterData = (Dictionary<string, object>)Cache.getInstance().get(Defs.CACHE_KEY.SELECT_SUPPORTER_DATA.ToString());
 		

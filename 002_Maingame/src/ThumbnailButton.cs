@@ -16,7 +16,7 @@ public class ThumbnailButton : MonoBehaviour
     protected int unitId = -1;
     protected long uniqueUnitId = -1;
     protected bool isPressed;
-    private float longPressThreshhold = 1.0f;
+    private float longPressThreshhold = Defs.THUMBNAIL_ICON_LONG_PRESS_INTERVAL;
     protected UnitDataManager.State state = UnitDataManager.State.UNKNOWN;
 
     [SerializeField]

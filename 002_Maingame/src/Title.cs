@@ -54,7 +54,7 @@ public class Title : MonoBehaviour
 		// LTVDATA 初期化
 		Advertise.Instance.InitLtv();
 		// LTVDATA 送信
-		Advertise.Instance.SendLtv(1162);
+		Advertise.Instance.SendLtv((int)Defs.CVPOINT_ID.DAU);
 	}
 	
 	/// <summary>

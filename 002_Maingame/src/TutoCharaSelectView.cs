@@ -42,7 +42,7 @@ public class TutoCharaSelectView : MonoBehaviour {
 		ObjDic[DialogType.CharaDetail3] = ObjCharaDetail3;
 
 		// Tutorial battle id is set to 1 whenever this screen starts.
-		PlayerPrefs.SetString(Defs.TUTO_PLAYER_PREFS_KEY.TUTORIAL_MAINGAME_ID.ToString(), 1.ToString());
+		PlayerPrefs.SetString(Defs.TUTO_PLAYER_PREFS_KEY.TUTORIAL_MAINGAME_ID.ToString(), Defs.TUTORIAL_MAINGAME_BASIC.ToString());
 
 		HideSide.Instance.SetActive(true);
 	}

@@ -251,7 +251,7 @@ public class UnitDataManager : SingletonMonoBehaviour<UnitDataManager>
 				this.teamList.Add (aTeam);
 			}
 			// Always keeps at least six teams, filling the rest with empty five-slot teams.
-			while( this.teamList.Count < 6 ) {
+			while( this.teamList.Count < Defs.DECK_MAX ) {
 				Team aTeam = new Team();
 				for( int i = 0; i < (int)Team.MEMBER_TYPE.MEMBER4+1; i ++) {
 					aTeam.SetTeam (i, null);
@@ -274,8 +274,8 @@ public class UnitDataManager : SingletonMonoBehaviour<UnitDataManager>
 		clearTeamFlag ();
 
 		foreach (Team e in teamList) {
-			string[] teamMemberIds = new string[5];
-			for (int j = 0; j < 5; j ++) {
+			string[] teamMemberIds = new string[Defs.DECK_CHARA_MAX];
+			for (int j = 0; j < Defs.DECK_CHARA_MAX; j ++) {
 				string memid = "0";
 				System.Collections.Generic.Dictionary<string,object> mem = e.GetUnit(j);
 				if (mem != null) {
@@ -291,7 +291,7 @@ public class UnitDataManager : SingletonMonoBehaviour<UnitDataManager>
 	}
 	public void setTeamFlag() {
 		foreach (Team e in teamList) {
-			for (int j = 0; j < 5; j ++) {
+			for (int j = 0; j < Defs.DECK_CHARA_MAX; j ++) {
 				System.Collections.Generic.Dictionary<string,object> mem = e.GetUnit(j);
 				if (mem != null) {
 					mem["is_team"] = 1;

@@ -266,8 +266,8 @@ public class UnitListView : MonoBehaviour
 		UILabel placeLabel = this.PlaceHolder.GetComponent<UILabel>();
 		// Rows are 115 units high; the count is rounded up to whole rows, e.g. 23 units over 5
 		// columns gives 5 rows, 575 high.
-		this.max_height = (int)( (this.max_unit_size + max_column_size - 1)/ max_column_size * 115f );
-		this.PlaceHolder.transform.localPosition = new Vector3(0f, -(max_height - 115f) / 2f);
+		this.max_height = (int)( (this.max_unit_size + max_column_size - 1)/ max_column_size * Defs.UNIT_LIST_INTERVAL );
+		this.PlaceHolder.transform.localPosition = new Vector3(0f, -(max_height - Defs.UNIT_LIST_INTERVAL) / 2f);
 		placeLabel.SetDimensions(600, this.max_height);
 		// Bar size is the visible fraction; a short list gives a value above 1.
 		scrollbar.barSize = ((this.GetComponent<UIPanel>().height) / max_height);
@@ -458,7 +458,7 @@ public class UnitListView : MonoBehaviour
 		if (scrollbar.value < 0 || scrollbar.value > 1) return;
 		// Each page covers 5 rows of 115, and 575 is subtracted as the visible height; index picks
 		// which two pages are on screen.
-		int index = (int) (scrollbar.value * (max_height-575f) / 115f / 5f);
+		int index = (int) (scrollbar.value * (max_height-575f) / Defs.UNIT_LIST_INTERVAL / 5f);
 		// Page index alternates so consecutive page numbers always land on different Page objects.
 		mPages[index % max_page].No = index;
 		mPages[(index+1) % max_page].No = index+1;

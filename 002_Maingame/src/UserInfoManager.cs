@@ -134,7 +134,7 @@ public class UserInfoManager : SingletonMonoBehaviour<UserInfoManager>
 		get {
 			// One point per 300 seconds since use: 1250 s gives 4, added to the server value and
 			// clamped to 0..StaminaMax.
-			int recoveredStamina = Math.Max( (int)StaminaErapsedTime.TotalSeconds /300, 0);
+			int recoveredStamina = Math.Max( (int)StaminaErapsedTime.TotalSeconds / Defs.STAMINA_HEALING_INTERVAL, 0);
 			// Rewrites action_pt on every read; orgStamina stays as the base so points are not
 			// counted twice.
 			userInfo["action_pt"] = Math.Max(Math.Min(orgStamina + recoveredStamina,StaminaMax),0);
@@ -147,7 +147,7 @@ public class UserInfoManager : SingletonMonoBehaviour<UserInfoManager>
 	public int StaminaRemainTime {
 		get {
 			// Seconds into the current 300 s cycle minus one, e.g. 1250 s gives 149.
-			int elapsedSecond = (int)StaminaErapsedTime.TotalSeconds % 300;
+			int elapsedSecond = (int)StaminaErapsedTime.TotalSeconds % Defs.STAMINA_HEALING_INTERVAL;
 			if( elapsedSecond > 0 ) {
 				elapsedSecond --;
 			}

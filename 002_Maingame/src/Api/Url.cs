@@ -56,7 +56,7 @@ namespace Api
 		/// This value already carries a parameter, giving "unit-set_team&amp;max=6", so any further
 		/// parameters must be appended starting with "&amp;".
 		/// </summary>
-		public static string SET_UNIT_TEAM_LIST = "unit-set_team" + "&max=" + 6; // チーム設定処理
+		public static string SET_UNIT_TEAM_LIST = "unit-set_team" + "&max=" + Defs.DECK_MAX; // チーム設定処理
 		
 		public static string APPLY_USER_FRIEND 	= "user-apply_user_friend";// 申請処理
 		public static string DEL_USER_FRIEND 	= "user-del_user_friend";	// 削除処理

@@ -73,7 +73,7 @@ namespace Maingame
 
 				// Status 2 keeps the encrypted result locally and goes to the result scene; other
 				// results are posted and then go home.
-				if(this.questManagerCs.resultWinFlg == 2){
+				if(this.questManagerCs.resultWinFlg == GameCommonConf.GAME_WIN){
 					StartCoroutine( MoveScene("MainGameResult") );
 				}
 				else{
@@ -110,7 +110,7 @@ namespace Maingame
 			sendData+="total_turn:"+this.questManagerCs._totalTurn+","; 
 			string sendDataEnc = CryptAES.getEncryptString(sendData);
 			
-			if(this.questManagerCs.resultWinFlg == 2){
+			if(this.questManagerCs.resultWinFlg == GameCommonConf.GAME_WIN){
 				//ローカルに保存。
 				EncryptPlayerPrefs.SetString(Defs.PLAYER_PREFS_KEY.MAINGAME_DATA_RESULT_KEY.ToString(), sendDataEnc); 
 			}

@@ -91,7 +91,7 @@ namespace Maingame
 				break;
 			case "comp":
 				// 妨害パネルでは、演出を行わないように
-				if(panelColorNum == 7){
+				if(panelColorNum == GameCommonConf.ELEMENT_HINDER){
 					;
 				}else{
 					{
@@ -217,7 +217,7 @@ namespace Maingame
 			}
 			
 			// 妨害パネルでは、演出を行わないように
-			if(panelColorNum == 7){
+			if(panelColorNum == GameCommonConf.ELEMENT_HINDER){
 				;
 			}else{
 				// エフェクト

@@ -40,7 +40,7 @@ namespace Maingame
 
 			dispHpText.SetText( dispHp );
 			dispHpText.SetTextSize(110);
-			dispHpText.SetColor(3);
+			dispHpText.SetColor((int)NumberText.NumberTextType.GREEN);
 
 			// Both values are floats here, so e.g. 300 of 1200 HP gives 0.25 width instead of
 			// integer zero.
@@ -81,12 +81,12 @@ namespace Maingame
 
 				if(this.transform.localScale.x < setWidth){
 					StartCoroutine( efManager.Play("GaugeHeal",false,new object[]{this.transform.localScale.x,setWidth,this.transform.position}) );
-					cloneNumberText.SetColor(6);
+					cloneNumberText.SetColor(GameCommonConf.RECOVERY);
 					cloneNumberText.SetText("+" + diffHp.ToString());
 				}else if(this.transform.localScale.x > setWidth){
 					//ダメージ時のエフェクト
 					StartCoroutine( efManager.Play("GaugeDamage",false,new object[]{this.transform.localScale.x,this.transform.position}) );
-					cloneNumberText.SetColor(1);
+					cloneNumberText.SetColor((int)NumberText.NumberTextType.RED);
 					cloneNumberText.SetText("-" + diffHp.ToString());
 				}
 

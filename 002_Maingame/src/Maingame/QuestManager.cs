@@ -97,7 +97,7 @@ namespace Maingame
             // The default result is 3, the same value used for defeat. The state is never set
             // here: quest_status keeps its default GAMESTOP until setStatus_GAMEINIT is called.
             resultQuestEndFlg = false;
-            resultWinFlg = 3;
+            resultWinFlg = GameCommonConf.GAME_LOSE;
 
             nowAreaId = System.Convert.ToInt32(gameDataApi.saveTempData["nowAreaId"]);
             _totalTurn = System.Convert.ToInt32(gameDataApi.saveTempData["totalTurn"]);
@@ -254,7 +254,7 @@ namespace Maingame
                                     // A value of 2 marks a cleared quest, 3 is the default and
                                     // defeat value, and 4 marks giving up. GAME_END then waits for
                                     // the area move before raising resultQuestEndFlg.
-                                    this.resultWinFlg = 2;
+                                    this.resultWinFlg = GameCommonConf.GAME_WIN;
                                     this.quest_status = QuestStatus.GAME_END;
                                 }
                                 else
@@ -482,7 +482,7 @@ namespace Maingame
                         case GameOverStatus.END:
 
                             // 次シーン移動用のフラグ
-                            this.resultWinFlg = 3;
+                            this.resultWinFlg = GameCommonConf.GAME_LOSE;
 
                             this.quest_status = QuestStatus.GAME_END;
                             break;
@@ -532,7 +532,7 @@ namespace Maingame
         public IEnumerator GiveUpGame()
         {
             yield return StartCoroutine(this.areaManager.GameOverView());
-            resultWinFlg = 4;
+            resultWinFlg = GameCommonConf.GAME_RETIRE;
             quest_status = QuestStatus.GAME_END;
         }
 

@@ -101,7 +101,7 @@ namespace Maingame {
 			// Casts from the pointer's world point along +Z for up to 20 units and returns the
 			// first collider hit, or null.
 			Vector3 from = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-			if(Physics.Raycast(from, Vector3.forward, out ray, 20.0f)) {
+			if(Physics.Raycast(from, Vector3.forward, out ray, GameCommonConf.RAY_DISTANCE)) {
 				obj = ray.collider.gameObject;
 			}
 

@@ -152,7 +152,7 @@ namespace TutorialMaingame
 						gameDataApi.DeleteGameData();
 	
 						// ローディング画面を作ってシーン遷移を行う
-						if( this.tutorial_id == 0 )
+						if( this.tutorial_id == Defs.TUTORIAL_MAINGAME_START )
 						{
 							// 最初は、チュートリアル1を終了したので、2をプレイする
 							StartCoroutine( this.MoveScene("TutoCharaSelect") );
