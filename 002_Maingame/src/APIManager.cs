@@ -18,7 +18,6 @@ public class APIManager : SingletonMonoBehaviour<APIManager>
 	}
 
 
-	//#p9
 	public System.DateTime UtcNowDateTimeOnServer {
 		// This is the client's UTC clock shifted by the last measured difference. If the server
 		// ran 5 s ahead at the last response, this returns client now + 5 s.
@@ -206,7 +205,6 @@ public class APIManager : SingletonMonoBehaviour<APIManager>
 		yield return StartCoroutine(this.request(Api.Url.GET_UNIT_EVOLVE_LIST, callback));
 	}
 
-	//#288
 	public IEnumerator GetUserFriendList(System.Action<APIResult> callback) {
 		yield return StartCoroutine(this.requestCached(Api.Url.GET_USER_FRIEND_LIST, Defs.CACHE_EXPIRE_TIME_API_FRIEND_LIST, callback));
 	}
@@ -289,11 +287,9 @@ public class APIManager : SingletonMonoBehaviour<APIManager>
 		Lg.d (url);
 		yield return StartCoroutine (request (url, callback));
 
-		//#288
 		clearCacheExp (Api.Url.GET_USER_FRIEND_LIST);
 	}
 
-	//#288
 	public IEnumerator DelUserFriend(int mid, System.Action<APIResult> callback) {
 		var url = Api.Url.DEL_USER_FRIEND;
 		var param1 = "&mid=" + mid;
@@ -302,7 +298,6 @@ public class APIManager : SingletonMonoBehaviour<APIManager>
 		clearCacheExp (Api.Url.GET_USER_FRIEND_LIST);
 	}
 	
-	//#288
 	public IEnumerator FavUserFriend(int mid, int fav, System.Action<APIResult> callback) {
 		var url = Api.Url.FAV_USER_FRIEND;
 		var param1 = "&mid=" + mid;
@@ -414,12 +409,11 @@ public class APIManager : SingletonMonoBehaviour<APIManager>
 	}
 	#endregion
 
-	//#359 レベルアップマスター取得
+	//レベルアップマスター取得
 	public IEnumerator GetUnitLvUpMaster(System.Action<APIResult> callback){
 		yield return StartCoroutine (request (Api.Url.GET_UNIT_LV_UP_TABLE, callback));
 	}
 
-	//#356 #216
 	public void SetUnitTeamList(int active, List<string[]> teamlist, System.Action<APIResult> callback)
 	{	
 		var work = "&active=" + active;

@@ -27,7 +27,7 @@ public class TutoCharaSelectView : MonoBehaviour {
 	
 	private DialogType _selectedDetail = DialogType.CharaDetail1;
 
-	public TutoMenuMain.Scenes resumeScene = TutoMenuMain.Scenes.None;	//No.16対応 遷移先情報設定
+	public TutoMenuMain.Scenes resumeScene = TutoMenuMain.Scenes.None;	//遷移先情報設定
 	public TutoMenuMain.Scenes nextScene = TutoMenuMain.Scenes.None;
 
 	private string selectElement = string.Empty;
@@ -148,7 +148,7 @@ public class TutoCharaSelectView : MonoBehaviour {
 
 	private void ToNextScene()
 	{
-		//No.16切断対応　遷移先の設定
+		//切断対応　遷移先の設定
 		TutoMenuMain.Instance.ResumeScene(this.resumeScene);
 		TutoMenuMain.Instance.pushScene(this.nextScene);	
 	}

@@ -15,7 +15,7 @@ public class TutoOnClickSceneChange : MonoBehaviour
 	private bool isClicked;	//2連続でクリックされるのと、シーン遷移中にクリックされるのを防ぐ.
 
 	[SerializeField]
-	protected TutoMenuMain.Scenes resumeScene = TutoMenuMain.Scenes.None;		//No.16対応 遷移先のシーンを設定
+	protected TutoMenuMain.Scenes resumeScene = TutoMenuMain.Scenes.None;		//遷移先のシーンを設定
 
 	[SerializeField]
 	protected List<Defs.CACHE_KEY> onClickClearCache = new List<Defs.CACHE_KEY>();
@@ -52,7 +52,7 @@ public class TutoOnClickSceneChange : MonoBehaviour
 		// The resume target is saved after the push has been started.
 		if (resumeScene != TutoMenuMain.Scenes.None)
 		{
-			TutoMenuMain.Instance.ResumeScene(resumeScene);	//No.16対応 遷移先のシーンを設定
+			TutoMenuMain.Instance.ResumeScene(resumeScene);	//遷移先のシーンを設定
 		}
 		
 		isClicked = false;
