@@ -182,7 +182,7 @@ public class CryptAES : MonoBehaviour {
 	}
 
 	/// <summary> 
-	/// Rijandael256(RJ256)で文字列を暗号化する 
+	/// Rijndael256(RJ256)で文字列を暗号化する 
 	/// </summary> 
 	/// <param name="prm_key">暗号化キー</param> 
 	/// <param name="prm_iv">暗号化IV</param> 
@@ -226,7 +226,7 @@ public class CryptAES : MonoBehaviour {
 } 
 
 	/// <summary> 
-	/// Rijandael256(RJ256)で文字列から復号する 
+	/// Rijndael256(RJ256)で文字列から復号する 
 	/// </summary> 
 	/// <param name="prm_key">復号キー</param> 
 	/// <param name="prm_iv">復号IV</param> 

@@ -82,13 +82,13 @@ public class APIResult
 public static class FakeData
 {
 	static int max_unit_size = 82;
-	static string[] dic = new string[]{"NAME0","NAME1","NAME2","NAME3","NAME4","NAME5","NAME6","NAME7","NAME8","NAME9"};
+	static string[] names = new string[]{"NAME0","NAME1","NAME2","NAME3","NAME4","NAME5","NAME6","NAME7","NAME8","NAME9"};
 	public static APIResult createBookList( int unit_count ){
 		APIResult r = new APIResult();
 		List<object> unit_list = new List<object>();
 		for(int i = 0;i<unit_count;i++){
 			Dictionary<string,object> user = new Dictionary<string,object>();
-			user["name"] = dic[(int)((UnityEngine.Random.value) * (dic.Length))];
+			user["name"] = names[(int)((UnityEngine.Random.value) * (names.Length))];
 			user["m_unit_id"] = 3;
 			// A range of 100 to 3100, so stats are never below 100.
 			user["attack"] = (int)(UnityEngine.Random.value * 3000f + 100);
@@ -144,7 +144,7 @@ public static class FakeData
 		List<object> unit_list = new List<object>();
 		for(int i = 0;i<unit_count;i++){
 			Dictionary<string,object> user = new Dictionary<string,object>();
-			user["name"] = dic[(int)((UnityEngine.Random.value) * (dic.Length))];
+			user["name"] = names[(int)((UnityEngine.Random.value) * (names.Length))];
 			// With 82 this spans ids 1 to 82.
 			user["m_unit_id"] = (int)((max_unit_size - 1) * (UnityEngine.Random.value) + 1);
 			user["attack"] = (int)(UnityEngine.Random.value * 3000f + 100);

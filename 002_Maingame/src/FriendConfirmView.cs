@@ -13,7 +13,7 @@ public class FriendConfirmView : MonoBehaviour
   private const int makeItemLimit = 5;
 
   public GameObject ListItemPrefab;
-  private List<object> friendss;
+  private List<object> friendList;
 
   /// <summary>
   /// Moved down after each row, so each row is placed 110 below the one before; the third row sits
@@ -67,10 +67,10 @@ public class FriendConfirmView : MonoBehaviour
     }
     else
     {
-      friendss = (List<object>)data.data["friends"];
+      friendList = (List<object>)data.data["friends"];
 
       int i = 0;
-      foreach( Dictionary<string, object> friends in friendss )
+      foreach( Dictionary<string, object> friend in friendList )
       {
         GameObject icon = UnityEngine.Object.Instantiate(ListItemPrefab) as GameObject;
         icon.transform.parent = gameObject.transform;
@@ -78,7 +78,7 @@ public class FriendConfirmView : MonoBehaviour
         icon.transform.localScale = new Vector3(1f, 1f, 1f);
 
         ListItemFriend listItemFriend = icon.GetComponent<ListItemFriend>();
-        listItemFriend.Friend = friends;
+        listItemFriend.Friend = friend;
 
         fltListStartY -= fltListInterval;
         cnt++;

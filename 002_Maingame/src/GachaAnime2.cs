@@ -73,7 +73,6 @@ public class GachaAnime2 : MonoBehaviour {
 
 	void Awake(){
 		// チュートリアルなら
-		bool equalTutorial = true;
 		float seVolume = PlayerPrefs.GetInt(Defs.PLAYER_PREFS_KEY.CONF_SYS_SE.ToString());
 		UIPlaySound[] uips = this.GetComponents<UIPlaySound>();
 		foreach(UIPlaySound uip in uips)
@@ -83,7 +82,7 @@ public class GachaAnime2 : MonoBehaviour {
 		isTutorial = Cache.getInstance().get(Defs.CACHE_KEY.TUTORIAL_ANIM) as bool?;
 
 		// The flag is removed after it is read, so only one visit to this scene gets the tutorial.
-		if (isTutorial != null && (bool)isTutorial == equalTutorial) {
+		if (isTutorial != null && (bool)isTutorial) {
 			GameObject.Find("DetailUnitView").GetComponent<DetailUnitView>().tutorialRoot = true;
 			Cache.getInstance().remove(Defs.CACHE_KEY.TUTORIAL_ANIM);
 			GameObject tutorial = (GameObject)Instantiate(tutorialPrefab);
@@ -96,14 +95,13 @@ public class GachaAnime2 : MonoBehaviour {
 	}
 
 	void Update(){
-		bool equalTutorial = true;
 		if (!isTriggered) {
 			if (Input.touchCount > 0 || Input.GetMouseButtonDown(0)) {
 				if (unit != null) {
 					// Set before the scene push so it happens once; this object is then destroyed.
 					isTriggered = true;
 
-					if (isTutorial != null && (bool)isTutorial == equalTutorial) {
+					if (isTutorial != null && (bool)isTutorial) {
 						TutoMenuMain.Instance.pushScene(TutoMenuMain.Scenes.TutoSupporterDetail, unit);
 					} else {
 						MenuMain.Instance.pushSceneWithHistory(

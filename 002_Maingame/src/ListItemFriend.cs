@@ -12,7 +12,7 @@ public class ListItemFriend : MonoBehaviour {
 	// サムネイルボタン
 	public ThumbnailButton texThumbnail;	
 
-	private Dictionary<string,object> _friends	= null;
+	private Dictionary<string,object> _friend	= null;
 	private Dictionary<string,object> _unitData	= null;
 
 	int _myPosition = -1;
@@ -27,11 +27,11 @@ public class ListItemFriend : MonoBehaviour {
 	/// </summary>
 	public Dictionary<string,object> Friend {
 		set {
-			_friends = value;	
-			_unitData	= (Dictionary<string,object>)_friends["leader_unit"]; 			
+			_friend = value;	
+			_unitData	= (Dictionary<string,object>)_friend["leader_unit"]; 			
 
-			lblFriendName.text = System.Convert.ToString( _friends["name"] );
-			Rank = "ランク：" + (string)_friends ["level"];
+			lblFriendName.text = System.Convert.ToString( _friend["name"] );
+			Rank = "ランク：" + (string)_friend ["level"];
 
 			// 最終プレイ時間算出
 			string	strLastUpdate = string.Empty;
@@ -39,7 +39,7 @@ public class ListItemFriend : MonoBehaviour {
 			System.DateTime 	now_dt = SingletonMonoBehaviour<APIManager>.Instance.UtcNowDateTimeOnServer;
 			System.TimeSpan		time_span;
 
-			System.DateTime? nullableTime = SingletonMonoBehaviour<APIManager>.Instance.GetUtcDateTimeOnServer (System.Convert.ToString(_friends ["last_update"]));
+			System.DateTime? nullableTime = SingletonMonoBehaviour<APIManager>.Instance.GetUtcDateTimeOnServer (System.Convert.ToString(_friend ["last_update"]));
 
 			// An unparsable last_update leaves the play-time label empty.
 			if (nullableTime != null) {

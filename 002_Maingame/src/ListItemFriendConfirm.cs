@@ -12,21 +12,21 @@ public class ListItemFriendConfirm : MonoBehaviour
   public UILabel lblPlayTime;
   public ThumbnailButton texThumbnail;
 
-  private Dictionary<string, object> friends;
+  private Dictionary<string, object> friend;
 
   public Dictionary<string, object> Friend
   {
     set
     {
       // The label gets the raw timestamp first and is then overwritten with the relative time.
-      friends = value;
-      lblFriendName.text = (string)friends["name"];
-      lblRank.text = "ランク：" + (string)friends["level"];
-      lblPlayTime.text = (string)friends["last_update"];
+      friend = value;
+      lblFriendName.text = (string)friend["name"];
+      lblRank.text = "ランク：" + (string)friend["level"];
+      lblPlayTime.text = (string)friend["last_update"];
       // Both times go through DateTime.Parse, so "last_update" must be in a format the current
       // culture accepts.
       DateTime nowDate = DateTime.Parse(DateTime.Now.ToString());
-      DateTime targetDate = DateTime.Parse((string)friends["last_update"]);
+      DateTime targetDate = DateTime.Parse((string)friend["last_update"]);
       TimeSpan diffDate = nowDate - targetDate;
       int diffDateHour = (int)diffDate.TotalHours;
       // This row shows hours for any gap of an hour or more, with no switch to days, so two days

@@ -35,28 +35,28 @@ public class QuestionMenuListView : MonoBehaviour
 
     void Awake()
     {
-        string[] a = csvdata.text.Split('\r');
+        string[] lines = csvdata.text.Split('\r');
 
-        for (int i = 0; i < a.Length; i++)
+        for (int i = 0; i < lines.Length; i++)
         {
-            string cs = cleanString(a[i]);
-            string[] csl = cs.Split(',');
+            string line = cleanString(lines[i]);
+            string[] fields = line.Split(',');
 
-            if (cs.Length == 0)
+            if (line.Length == 0)
             {
                 continue;
             }
 
             // プレハブの生成
-            while (csl.Length < 3 && i + 1 < a.Length)
+            while (fields.Length < 3 && i + 1 < lines.Length)
             {
-                cs += cleanString(a[++i]);
-                csl = cs.Split(',');
+                line += cleanString(lines[++i]);
+                fields = line.Split(',');
             }
 
             GameObject go = NGUITools.AddChild(gameObject, prefab);
             QuestionMenuItem item = go.GetComponent<QuestionMenuItem>();
-            item.text = csl;
+            item.text = fields;
             go.transform.localPosition = new Vector3(0, -116 * (this.transform.childCount - 1));
         }
     }
