@@ -323,19 +323,29 @@ public class FriendDetailView : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Reports success only when ret.apiStatus is OK; retry and error statuses open their dialogs.
+	/// Releases the lock and tells whether ret.apiStatus is OK; retry and error statuses open their
+	/// dialogs.
 	/// </summary>
-	private void delFavoriteCallBack(APIResult ret){
+	private bool isFavoriteResultOk(APIResult ret){
 
 		exclusive_flg = false;
 
 		if( ret.apiStatus == APIResult.STATUS.RETRY ){
 			SingletonMonoBehaviour<APIManager>.Instance.OpenRetryDialog( delegate{ RegFavorite(_selectFriend); }, delegate{ });
-			return;
+			return false;
 		}else if(ret.apiStatus == APIResult.STATUS.NG ){
 			SingletonMonoBehaviour<APIManager>.Instance.OpenNGDialog( ret.apiMessage, delegate { SingletonMonoBehaviour<MenuMain>.Instance.historyBack(); });
-			return;
-		}else if( ret.apiStatus != APIResult.STATUS.OK ){
+			return false;
+		}
+		return ret.apiStatus == APIResult.STATUS.OK;
+	}
+
+	/// <summary>
+	/// Reports success only when ret.apiStatus is OK; retry and error statuses open their dialogs.
+	/// </summary>
+	private void delFavoriteCallBack(APIResult ret){
+
+		if( !isFavoriteResultOk(ret) ){
 			return;
 		}
 
@@ -352,15 +362,7 @@ public class FriendDetailView : MonoBehaviour {
 
 	private void regFavoriteCallBack(APIResult ret){
 
-		exclusive_flg = false;
-
-		if( ret.apiStatus == APIResult.STATUS.RETRY ){
-			SingletonMonoBehaviour<APIManager>.Instance.OpenRetryDialog( delegate{ RegFavorite(_selectFriend); }, delegate{ });
-			return;
-		}else if(ret.apiStatus == APIResult.STATUS.NG ){
-			SingletonMonoBehaviour<APIManager>.Instance.OpenNGDialog( ret.apiMessage, delegate { SingletonMonoBehaviour<MenuMain>.Instance.historyBack(); });
-			return;
-		}else if( ret.apiStatus != APIResult.STATUS.OK ){
+		if( !isFavoriteResultOk(ret) ){
 			return;
 		}
 
