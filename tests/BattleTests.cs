@@ -106,18 +106,30 @@ public class BattleTests : GameTest
 		Assert.EndsWith("/bg/forest_front.png?v=1", EncryptPlayerPrefs.GetString(Defs.PLAYER_PREFS_KEY.MAINGAME_DATA_BKIMG_URL_FRONT.ToString()));
 	}
 
-	/// A supporter who is not yet a friend is asked for, the request is sent, and a full friend list is told.
+	/// A supporter who is not yet a friend is asked for, the request is sent, and a full friend list is told;
+	/// a refused request is not told as sent.
 	[Fact]
 	public void SupporterApplyAsksANewSupporterSendsTheRequestAndGoesBackToQuest()
 	{
-		Boot(new Dictionary<string, string> { { "user-apply_user_friend.mid=300001", "{\"api_status\":\"FRIEND_FULL\"}" } });	// the supporter chosen
+		Boot(new Dictionary<string, string> {
+			{ "user-apply_user_friend.mid=300001", "{\"api_status\":\"FRIEND_FULL\"}" },
+			{ "user-apply_user_friend.mid=300002", "{\"api_status\":\"NG\"}" } });
 		MenuMain.Instance.pushScene(MenuMain.Scenes.Quest);
 		Settle();
-		Tap("Quest/QuestList/ListItemQuest(Clone)", "OnClick");
-		Tap("Stage/StageList", "changeScene", 0);
-		foreach (ListItemSupporter item in GameObject.Find("Supporter/SupporterList").GetComponentsInChildren<ListItemSupporter>())
-			if (item.lblSupporterName.text == "旅人アオイ") { item.gameObject.SendMessage("OnClick"); Settle(); }
-		Tap("TeamConfirm/SupporterApplyButton", "OnClick");
+		Action<string> apply = name => {
+			Tap("Quest/QuestList/ListItemQuest(Clone)", "OnClick");
+			Tap("Stage/StageList", "changeScene", 0);
+			foreach (ListItemSupporter item in GameObject.Find("Supporter/SupporterList").GetComponentsInChildren<ListItemSupporter>())
+				if (item.lblSupporterName.text == name) { item.gameObject.SendMessage("OnClick"); Settle(); }
+			Tap("TeamConfirm/SupporterApplyButton", "OnClick");
+		};
+		apply("旅人ケン");
+		Tap("SupporterApply", "pushApplyYes");
+		var refused = Find<SupporterApplyView>();
+		Assert.Equal("フレンド申請を行いますか？", ((TextBoxSupporterApply)Scene.Get(refused, "text_box_comp")).lblText.text);
+		Assert.True(refused.ApplyYesButtonObject.activeSelf);
+		Tap("SupporterApply", "pushApplyNo");
+		apply("旅人アオイ");
 		var view = Find<SupporterApplyView>();
 		var text = (TextBoxSupporterApply)Scene.Get(view, "text_box_comp");
 		Assert.Equal("フレンドpt 5ゲット！", text.lblNowPointText.text);

@@ -142,10 +142,10 @@ public class SupporterApplyView : MonoBehaviour {
 		// The flag is cleared only after the request has finished.
 		exclusive_flg = false;
 		
-		// Any status other than FRIEND_FULL, including an error, is shown as sent.
+		// Only OK is shown as sent; an error leaves the question up.
 		if(ret.apiStatus == APIResult.STATUS.FRIEND_FULL) {
 			changeState(SceneState.FULL);
-		} else {
+		} else if (ret.apiStatus == APIResult.STATUS.OK) {
 			changeState(SceneState.APPLY);
 		}
 	}
