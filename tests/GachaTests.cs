@@ -123,6 +123,11 @@ public class GachaTests : GameTest
 		Page("RareGacha").OnClickRecommend();
 		Assert.True(StandIn.RunUntil(() => GameObject.Find("/GachaRecommend/RecommendList/GachaRecommendFrame2") != null, 300));
 		Assert.Equal("ゴッドオブサン", GameObject.Find("/GachaRecommend/RecommendList/GachaRecommendFrame2/_CharaName").GetComponent<UILabel>().text);
+		// Turning to the second page leaves the chosen team as it was.
+		int team = SingletonMonoBehaviour<UnitDataManager>.Instance.ActiveTeam;
+		GameObject.Find("/GachaRecommend/RecommendList").GetComponent<UIScrollView>().MoveRelative(new Vector3(-640, 0, 0));
+		GameObject.Find("/GachaRecommend/RecommendList").SendMessage("onScroll");
+		Assert.Equal(team, SingletonMonoBehaviour<UnitDataManager>.Instance.ActiveTeam);
 	}
 
 	[Fact]

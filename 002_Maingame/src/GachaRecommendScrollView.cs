@@ -60,9 +60,6 @@ public class GachaRecommendScrollView : MonoBehaviour {
 		    activePanel != curActivePanel) {
 			activePanel = curActivePanel;
 
-			// TeamDeckからみたい場合のための処理
-			SingletonMonoBehaviour<UnitDataManager>.Instance.ActiveTeam = activePanel;
-			
 			updateData();
 		}
 		
