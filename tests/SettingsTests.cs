@@ -161,5 +161,11 @@ public class SettingsTests : GameTest
 		Push("Help");
 		GameObject.Find("/Help/HelpMenuList/HelpMenuItem(Clone)").SendMessage("OnClick");
 		Assert.Equal("パネルをフリックして攻撃します", DialogText());
+
+		// A button that opens a CSV in the dialog shows the CSV's text.
+		var csvDialog = new GameObject("CsvDialogButton").AddComponent<OnClickOpenCSVDialog>();
+		csvDialog.csvAsset = StandIn.MakeTextAsset("help", "操作,パネルをなぞります");
+		csvDialog.gameObject.SendMessage("OnClick");
+		Assert.Equal("操作,パネルをなぞります", DialogText());
 	}
 }

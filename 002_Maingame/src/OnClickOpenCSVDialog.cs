@@ -13,6 +13,7 @@ public class OnClickOpenCSVDialog : MonoBehaviour
 		if(csv == null) csv = csvAsset.text;
 		
 		var commDia = SingletonMonoBehaviour<CommonDialog>.Instance;
+		commDia.ContentTextLeftAlign = (string)csv;
 
 		commDia.OpenDialog();
 	}
