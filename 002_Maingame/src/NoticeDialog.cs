@@ -21,8 +21,10 @@ public class NoticeDialog : MonoBehaviour {
 	public void showAnimation(){
 		
 		print("showAnimation");
-		// Opening only activates the object. Closing plays the tweens in reverse.
+		// Opening plays the tweens forward, so a notice hidden before shows again.
 		gameObject.SetActive(true);
+		background.PlayForward();
+		noticeFrame.openAnimation();
 		isActive = true;
 	}
 
