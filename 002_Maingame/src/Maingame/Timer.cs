@@ -201,7 +201,6 @@ namespace Maingame
 
         public void ResetTimer()
         {
-            timeRemaining = timeLimit;
             StopTimer();
             // While a skill runs the temporary limit is kept; otherwise the default from SetTimer
             // is restored.
@@ -209,6 +208,7 @@ namespace Maingame
             {
                 timeLimit = defaultTimeLimit;
             }
+            timeRemaining = timeLimit;
 
             timerText.text = timeLimit.ToString();
 

@@ -121,9 +121,6 @@ namespace TutorialMaingame
 
 		public void ResetTimer()
 		{
-			// The remaining time is restored before the limit is possibly reverted, so it takes
-			// the limit as it stood before the reset.
-			this.timeRemaining = (float)this.timeLimit;
 			this.StopTimer();
 			// While a skill is executing, any adjusted limit is kept and not put back to the
 			// default.
@@ -131,6 +128,7 @@ namespace TutorialMaingame
 			{
 				this.timeLimit = this.defaultTimeLimit;
 			}
+			this.timeRemaining = (float)this.timeLimit;
 			this.timerText.text = this.timeLimit.ToString();
 			this.mainMaterial.SetFloat("_ClippingAngle", 0f);
 		}
